@@ -1,0 +1,9 @@
+namespace PeldeVex.Classes
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class WinCan_DrawingShapes
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace PeldeVex
+{
+    public partial class MAPVXGisViewer
+    {
+    }
+}
