@@ -1,5 +1,5 @@
-using TORLATIX.Core.UI.Infrastructure;
-using TORLATIX.Core.UI.Model;
+using CDLAB.Core.UI.Infrastructure;
+using CDLAB.Core.UI.Model;
 using TatukGIS.NDK;
 
 namespace PeldeVex

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
@@ -10,11 +10,11 @@ using PeldeVex.Forms;
 using PeldeVex.Forms.Filter;
 using PeldeVex.Forms.Filter.Components;
 using PeldeVex.Integration.GeoDatabase;
-using static TORLATIX.ValvaRia.SDK.GIS.GIS;
+using static CDLAB.WinCan.SDK.GIS.GIS;
 using System;
 using System.Linq;
-using TORLATIX.ValvaRia.SDK.GIS;
-using TORLATIX.ValvaRia.MQ;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.MQ;
 using PeldeVex.Integration.VX;
 using System.ServiceProcess;
 using System.Text;
@@ -24,7 +24,7 @@ using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using Microsoft.Extensions.DependencyInjection;
 using PeldeVex.Forms.Draw;
-using TORLATIX.Core.Logs;
+using CDLAB.Core.Logs;
 using System.Reflection;
 using System.Drawing;
 
@@ -33,7 +33,7 @@ namespace PeldeVex
     public partial class MAPVXGisViewer
     {
         private static Dictionary<string, string> m_translations = new Dictionary<string, string>();
-        public static string MissingVXConnectionMessage = TORLATIX.Core.Translation.Txt(CLASS_NAME, "MissingVXConnectionMessage", "Missing connection to ValvaRia VX");
+        public static string MissingVXConnectionMessage = CDLAB.Core.Translation.Txt(CLASS_NAME, "MissingVXConnectionMessage", "Missing connection to ValvaRia VX");
 
         /// <summary>
         /// Invalidates changes to the given point.
@@ -150,7 +150,7 @@ namespace PeldeVex
         {
             if (SelectionLayer == null)
             {
-                MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "msgPleaseSelectLayer", "Please select Layer"));
+                MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "msgPleaseSelectLayer", "Please select Layer"));
                 return;
             }
             if (SelectionLayer is TGIS_LayerVector)
@@ -245,12 +245,12 @@ namespace PeldeVex
             {
                 if (query_form.SelectionOnly)
                 {
-                    MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "msgNoResultsForSubselect", "No matching element found in current selection"));
+                    MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "msgNoResultsForSubselect", "No matching element found in current selection"));
                     return;
                 }
                 else
                 {
-                    MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "msgNoResultsForSubselect", "No matching element found"));
+                    MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "msgNoResultsForSubselect", "No matching element found"));
                     return;
                 }
             }
@@ -396,7 +396,7 @@ namespace PeldeVex
         {
             if (GISViewer.IsEmpty)
             {
-                System.Windows.Forms.MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "NoLayerForExportFound", "No layer found for export."));
+                System.Windows.Forms.MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "NoLayerForExportFound", "No layer found for export."));
                 return;
             }
 
@@ -405,7 +405,7 @@ namespace PeldeVex
             bool HasOnlyDXFLayer = GISViewer.Items.All(x => x is TGIS_LayerDXF);
             if (HasOnlyDXFLayer)
             {
-                System.Windows.Forms.MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "ExportDxfNotSupported", "Exporting DXF layers is not supported."));
+                System.Windows.Forms.MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "ExportDxfNotSupported", "Exporting DXF layers is not supported."));
                 return;
             }
 
@@ -467,12 +467,12 @@ namespace PeldeVex
 
                     TGIS_LayerPixel rasterLayer = (TGIS_LayerPixel)Legend.GIS_Layer;
 
-                    string filterDesc = TORLATIX.Core.Translation.Txt(CLASS_NAME, "exportLayerFilterLayer", "Layer Properties");
+                    string filterDesc = CDLAB.Core.Translation.Txt(CLASS_NAME, "exportLayerFilterLayer", "Layer Properties");
                     SaveFileDialog sfd = new SaveFileDialog()
                     {
                         Filter = $"{filterDesc}|*.asc",
                         DefaultExt = "asc",
-                        Title = TORLATIX.Core.Translation.Txt(CLASS_NAME, "ExportLayerCaption", "Saving Grid : {0}", Legend.GIS_Layer.Caption),
+                        Title = CDLAB.Core.Translation.Txt(CLASS_NAME, "ExportLayerCaption", "Saving Grid : {0}", Legend.GIS_Layer.Caption),
                         FileName = $"{Legend.GIS_Layer.Name}.asc",
                     };
                     sfd.SetDefaultDirectory(this);
@@ -601,7 +601,7 @@ namespace PeldeVex
 
                 if (0 == nodeepsg)
                 {
-                    MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "msgCoordsystemRequired", "Coordinate system is required"));
+                    MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "msgCoordsystemRequired", "Coordinate system is required"));
                     return;
                 }
 
@@ -746,9 +746,9 @@ namespace PeldeVex
             {
                 // The select message is sent only for shapes whose TagPointer holds a ValvaRia GIS
                 // object.
-                if (lastfound.TagPointer is TORLATIX.ValvaRia.SDK.GIS.Model.IGisObject)
+                if (lastfound.TagPointer is CDLAB.WinCan.SDK.GIS.Model.IGisObject)
                 {
-                    VxConnector.SendSelectEntityMessage(lastfound.TagPointer as TORLATIX.ValvaRia.SDK.GIS.Model.IGisObject);
+                    VxConnector.SendSelectEntityMessage(lastfound.TagPointer as CDLAB.WinCan.SDK.GIS.Model.IGisObject);
                 }
             }
         }

@@ -18,17 +18,6 @@ namespace PeldeVex
 {
     public partial class MAPVXGisViewer
     {
-        private Vector3 _rotateStartVector;
-        private double _rotationAngleRadians;
-        private TGIS_Point? _calibrationStartPoint;
-        private TGIS_Point? _calibrationEndPoint;
-        public WinCan_Selection Selection;
-        private System.Drawing.Point _lastScreenPosition;
-        private System.Drawing.Point _screenStartPosition;
-        private TGIS_Point3D _lastMapPosition;
-        public bool m_ShowEditingHandles;
-        private bool _rotateAroundFirstPoint;
-        public static string MissingVXConnectionMessage;
 
         private void ShiftEnd()
         {

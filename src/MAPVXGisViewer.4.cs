@@ -4,16 +4,16 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using TORLATIX.Core;
-using TORLATIX.Core.Logs;
-using TORLATIX.Net.Enums;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.MQ.Entity.GIS.Model;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure;
-using TORLATIX.WinCan.SDK.GIS.Integration;
-using TORLATIX.WinCan.SDK.GIS.Model;
-using TORLATIX.WinCan.WPFControls.Pdfv;
+using CDLAB.Core;
+using CDLAB.Core.Logs;
+using CDLAB.Net.Enums;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.MQ.Entity.GIS.Model;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Integration;
+using CDLAB.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.WPFControls.Pdfv;
 using Infragistics.Win.UltraWinDock;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
@@ -32,8 +32,8 @@ using PeldeVex.Forms.UserInteraction.LoadingForms;
 using WinCanMapVX.Interfaces;
 using PeldeVex.Integration.VX;
 using WinCanMapVX.MarkerControl;
-using Hole = TORLATIX.WinCan.SDK.GIS.Model.Hole;
-using TextLabel = TORLATIX.WinCan.SDK.GIS.Model.TextLabel;
+using Hole = CDLAB.WinCan.SDK.GIS.Model.Hole;
+using TextLabel = CDLAB.WinCan.SDK.GIS.Model.TextLabel;
 
 namespace PeldeVex
 {

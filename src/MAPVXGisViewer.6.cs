@@ -94,6 +94,9 @@ namespace PeldeVex
 
 		private TGIS_Point3D m_GpsPosition = new TGIS_Point3D(0, 0, 0, 0);
 		private TGIS_Point3D m_GpsPositionWGS = new TGIS_Point3D(0, 0, 0, 0);
+		/// <summary>
+		/// This is in twips; the snap methods convert it to pixels and then to a map distance.
+		/// </summary>
 		public int _snapTolerance = 125;
 
         readonly string rotateAllSelectRotationCenter = CDLAB.Core.Translation.Txt("CDLAB.App.WinCanMap.VX.MAPVXGisViewer", "RotateAllShapesNodeRotateAround", "Select node to rotate around");

@@ -1,19 +1,19 @@
 using System;
 using System.Drawing;
-using TORLATIX.Core.Calculations;
-using TORLATIX.Core.Extensions;
-using TORLATIX.WinCan;
-using TORLATIX.WinCan.SDK.GIS.Actions;
-using TORLATIX.WinCan.SDK.GIS.Base;
-using TORLATIX.WinCan.SDK.GIS.Builders;
-using TORLATIX.WinCan.SDK.GIS.Controller.SectionWizarc;
-using TORLATIX.WinCan.SDK.GIS.Export;
-using TORLATIX.WinCan.SDK.GIS.Managers;
-using TORLATIX.WinCan.SDK.GIS.Model;
-using TORLATIX.WinCan.SDK.GIS.Model.LayerSource;
-using TORLATIX.WinCan.SDK.GIS.UI.Database;
-using TORLATIX.WinCan.SDK.GIS.UI.Dialogs;
-using TORLATIX.WinCan.SDK.GIS.UI.Sections;
+using CDLAB.Core.Calculations;
+using CDLAB.Core.Extensions;
+using CDLAB.WinCan;
+using CDLAB.WinCan.SDK.GIS.Actions;
+using CDLAB.WinCan.SDK.GIS.Base;
+using CDLAB.WinCan.SDK.GIS.Builders;
+using CDLAB.WinCan.SDK.GIS.Controller.SectionWizarc;
+using CDLAB.WinCan.SDK.GIS.Export;
+using CDLAB.WinCan.SDK.GIS.Managers;
+using CDLAB.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.SDK.GIS.Model.LayerSource;
+using CDLAB.WinCan.SDK.GIS.UI.Database;
+using CDLAB.WinCan.SDK.GIS.UI.Dialogs;
+using CDLAB.WinCan.SDK.GIS.UI.Sections;
 using Infragistics.Win;
 using Infragistics.Win.AppStyling;
 using Infragistics.Win.UltraWinToolbars;
@@ -26,10 +26,6 @@ namespace PeldeVex
 {
     public partial class MAPVXGisViewer
     {
-        /// <summary>
-        /// This is in twips; the snap methods convert it to pixels and then to a map distance.
-        /// </summary>
-        public int _snapTolerance;
 
 
         #region MouseActions

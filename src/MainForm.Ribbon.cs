@@ -1,8 +1,8 @@
-using TORLATIX.ValvaRia.MapAnd3DSharedUI;
-using TORLATIX.ValvaRia.MQ;
-using TORLATIX.ValvaRia.MQ.Model;
-using TORLATIX.ValvaRia.SDK.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
+using CDLAB.WinCan.MapAnd3DSharedUI;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.MQ.Model;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

@@ -1,23 +1,23 @@
-using TORLATIX.Core;
-using TORLATIX.Core.Integrity;
-using TORLATIX.Core.Logs;
-using TORLATIX.Core.UI.RibbonBar;
-using TORLATIX.Net;
-using TORLATIX.Net.NetMessageSupport;
-using TORLATIX.TatukWrapper.CoordinateSystem;
-using TORLATIX.ValvaRia;
-using TORLATIX.ValvaRia.Database.DataAccess;
-using TORLATIX.ValvaRia.GISValidator;
-using TORLATIX.ValvaRia.MapAnd3DSharedUI;
-using TORLATIX.ValvaRia.Monitoring.Model;
-using TORLATIX.ValvaRia.MQ;
-using TORLATIX.ValvaRia.MQ.Model;
-using TORLATIX.ValvaRia.SDK.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Detail;
-using TORLATIX.ValvaRia.SDK.GIS.DTO;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Settings;
-using TORLATIX.ValvaRia.SDK.GIS.UI;
-using TORLATIX.ValvaRia.Template;
+using CDLAB.Core;
+using CDLAB.Core.Integrity;
+using CDLAB.Core.Logs;
+using CDLAB.Core.UI.RibbonBar;
+using CDLAB.Net;
+using CDLAB.Net.NetMessageSupport;
+using CDLAB.TatukWrapper.CoordinateSystem;
+using CDLAB.ValvaRia;
+using CDLAB.WinCan.Database.DataAccess;
+using CDLAB.WinCan.GISValidator;
+using CDLAB.WinCan.MapAnd3DSharedUI;
+using CDLAB.WinCan.Monitoring.Model;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.MQ.Model;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Detail;
+using CDLAB.WinCan.SDK.GIS.DTO;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Settings;
+using CDLAB.WinCan.SDK.GIS.UI;
+using CDLAB.WinCan.Template;
 using Esri.FileGDBAPI;
 using ExportDwgModels.WW;
 using Infragistics.Shared;
@@ -36,7 +36,7 @@ using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using System.IO;
 using TileCacheBuilder.Model;
-using ValvaRia.Interfaces;
+using WinCan.Interfaces;
 using PeldeVex.Classes;
 using PeldeVex.Features.ConvertSurfaceDetail;
 using PeldeVex.Features.Delete;
@@ -54,7 +54,7 @@ using PeldeVex.Forms.RibbonBar;
 using PeldeVex.Forms.Wizards.CreateConnections;
 using PeldeVex.Integration.AutoCAD;
 using PeldeVex.Integration.VX;
-using TORLATIX.ValvaRia.Backup;
+using CDLAB.WinCan.Backup;
 using PeldeVex.Handlers.InitialDataTransfer;
 using ShapeDataHandler = PeldeVex.Features.ShapeData.ShapeDataHandler;
 
@@ -100,27 +100,27 @@ namespace PeldeVex
         {
             var translatableGroups = new Dictionary<string, string>
             {
-                { "Layer", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupLayer", "Layer") },
-                { "Export", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupExport", "Export") },
-                { "Navigate", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupNavigate", "Navigate") },
-                { "Select", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupSelect", "Select") },
-                { "Gps", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupGPS", "GPS") },
-                { "Network", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupNetwork", "Network") },
-                { "Output", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupOutput", "Output") },
-                { "Edit", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupEdit", "Edit") },
-                { "Tiles", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsTilesTab", "Background Tiles") },
-                { "Window", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabWindowGroupWindow", "Window") },
-                { "ValvaRia", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabValvaRia", "ValvaRia") },
-                { "RULER", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupRULER", "Measure") }
+                { "Layer", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupLayer", "Layer") },
+                { "Export", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupExport", "Export") },
+                { "Navigate", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupNavigate", "Navigate") },
+                { "Select", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupSelect", "Select") },
+                { "Gps", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupGPS", "GPS") },
+                { "Network", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupNetwork", "Network") },
+                { "Output", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupOutput", "Output") },
+                { "Edit", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHomeGroupEdit", "Edit") },
+                { "Tiles", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsTilesTab", "Background Tiles") },
+                { "Window", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabWindowGroupWindow", "Window") },
+                { "ValvaRia", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabValvaRia", "ValvaRia") },
+                { "RULER", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabToolsGroupRULER", "Measure") }
             };
 
             var translatableTabs = new Dictionary<string, string>
             {
-                { "Home", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHome", "Home") },
-                { "Tools", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabTools", "Tools") },
-                { "Window", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabWindow", "Window") },
-                { "Measurement3D", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTab3DMeasurement", "3D Measurement") },
-                { "DDMS", TORLATIX.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabDMS", "DMS") }
+                { "Home", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabHome", "Home") },
+                { "Tools", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabTools", "Tools") },
+                { "Window", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabWindow", "Window") },
+                { "Measurement3D", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTab3DMeasurement", "3D Measurement") },
+                { "DDMS", CDLAB.Core.Translation.Txt("TORLATIX.App.ValvaRiaMap.VX.MainForm_Ribbon", "RibbonTabDMS", "DMS") }
             };
 
             // Tabs and groups are matched by key, so captions of keys missing from the

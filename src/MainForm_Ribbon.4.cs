@@ -1,9 +1,9 @@
-using TORLATIX.Core;
-using TORLATIX.Core.IO;
-using TORLATIX.Core.UI;
-using TORLATIX.Net.Enums;
-using TORLATIX.WinCan;
-using TORLATIX_Core_WIN.Settings;
+using CDLAB.Core;
+using CDLAB.Core.IO;
+using CDLAB.Core.UI;
+using CDLAB.Net.Enums;
+using CDLAB.WinCan;
+using CDLAB_Core_WIN.Settings;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
 using System;
@@ -274,8 +274,8 @@ namespace PeldeVex
                 return;
             }
 
-            var section = MAPVXGisViewer.Selection.SelectedShapes.FirstOrDefault()?.TagPointer as TORLATIX.WinCan.SDK.GIS.Model.Section;
-            var containsObservation = section?.Inspections?.SelectMany(i => VxConnector.GetGisObjects(TORLATIX.WinCan.MQ.EntityType.Observation, i.Id))?.Any(o => ((TORLATIX.WinCan.SDK.GIS.Model.Observation)o).CodeTypeFlags.HasFlag(TORLATIX.WinCan.SDK.GIS.Infrastructure.CodeTypeFlag.OBS_codeType_Bend));
+            var section = MAPVXGisViewer.Selection.SelectedShapes.FirstOrDefault()?.TagPointer as CDLAB.WinCan.SDK.GIS.Model.Section;
+            var containsObservation = section?.Inspections?.SelectMany(i => VxConnector.GetGisObjects(CDLAB.WinCan.MQ.EntityType.Observation, i.Id))?.Any(o => ((CDLAB.WinCan.SDK.GIS.Model.Observation)o).CodeTypeFlags.HasFlag(CDLAB.WinCan.SDK.GIS.Infrastructure.CodeTypeFlag.OBS_codeType_Bend));
             tlbrManager.Tools[CommandNames.RotateBend].SharedProps.Enabled = containsObservation == true;
         }
 
@@ -299,7 +299,7 @@ namespace PeldeVex
 
             this.Load += OnLoad;
 
-            antiBlinkToggle = new TORLATIX.Core.Helpers.AntiBlinkToggle(
+            antiBlinkToggle = new CDLAB.Core.Helpers.AntiBlinkToggle(
                turnOn: () => OnInitPhaseStarted(this, null),
                turnOff: () => OnInitPhaseCompleted(this, null));
         }

@@ -3,8 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using TatukGIS.NDK;
-using TORLATIX.Core;
-using TORLATIX.Core.UI.MessageDialogs;
+using CDLAB.Core;
+using CDLAB.Core.UI.MessageDialogs;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
 using PeldeVex.Forms;
@@ -406,7 +406,7 @@ namespace PeldeVex
             // selected shape on "WinCan_Sections" whose tag is a lateral section.
             var itemIsVisible = MAPVXGisViewer.Selection?.SelectedShapes.Count() == 1 &&
                                 MAPVXGisViewer.SelectionLayer?.Name == "WinCan_Sections" &&
-                                selShape.TagPointer is TORLATIX.WinCan.SDK.GIS.Model.Section section && section.IsLateralType;
+                                selShape.TagPointer is CDLAB.WinCan.SDK.GIS.Model.Section section && section.IsLateralType;
             translateLatToObsToolStripMenuItem.Visible = itemIsVisible;
         }
 

@@ -18,13 +18,13 @@ using PeldeVex.Features;
 using WinCanMapVX.Class_Extensons;
 using WinCanMapVX.MappingServices.Mapping.Ex.Services.TatukGis;
 using PeldeVex.Features.Gps;
-using TORLATIX.Core;
+using CDLAB.Core;
 using PeldeVex.Features.Inclination;
-using TORLATIX.Core.UI;
-using TORLATIX.Core.UI.MessageDialogs;
-using TORLATIX.Core_VX.UI.ContextMenuItems.Elements;
-using TORLATIX.Core.UI.ControlHandling;
-using TORLATIX.WinCan.SDK.GIS;
+using CDLAB.Core.UI;
+using CDLAB.Core.UI.MessageDialogs;
+using CDLAB.Core_VX.UI.ContextMenuItems.Elements;
+using CDLAB.Core.UI.ControlHandling;
+using CDLAB.WinCan.SDK.GIS;
 using WinCan.SDK.GIS.Logging.Interfaces;
 using PeldeVex.Features.General;
 using PeldeVex.Features.MenuTools;
@@ -33,8 +33,8 @@ using PeldeVex.Features.MessagesAndReports.Presentation;
 using PeldeVex.Forms;
 using PeldeVex.Forms.Parcel;
 
-using TORLATIX.Core_WIN.UI;
-using TORLATIX.GISValidator;
+using CDLAB.Core_WIN.UI;
+using CDLAB.GISValidator;
 
 
 namespace PeldeVex
@@ -1005,7 +1005,7 @@ namespace PeldeVex
             // method then ends without asking.
             string importedProjectPath = string.Empty;
 
-            using (var importDialog = new TORLATIX.TatukWrapper.ImportShape.ImportShapesDialog())
+            using (var importDialog = new CDLAB.TatukWrapper.ImportShape.ImportShapesDialog())
             {
                 importDialog.Owner = this;
                 importDialog.StartPosition = FormStartPosition.CenterParent;

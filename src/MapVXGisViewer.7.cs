@@ -9,14 +9,14 @@ using PeldeVex.Features.ShapeManipulation;
 using TatukGIS.NDK;
 using TatukGIS.Rendering;
 using Infragistics.Win.UltraWinToolbars;
-using TORLATIX.WinCan.Gui;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.Gui.VX.PropertyGrids;
-using TORLATIX.WinCan.Gui.VX;
-using TORLATIX.OutputFormats;
-using TORLATIX.WinCan.Gui.VX.ShapeInfo;
-using TORLATIX.WinCan.SDK;
-using SortCriteria = TORLATIX.OutputFormats.SortCriteria;
+using CDLAB.WinCan.Gui;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.Gui.VX.PropertyGrids;
+using CDLAB.WinCan.Gui.VX;
+using CDLAB.OutputFormats;
+using CDLAB.WinCan.Gui.VX.ShapeInfo;
+using CDLAB.WinCan.SDK;
+using SortCriteria = CDLAB.OutputFormats.SortCriteria;
 
 
 
@@ -556,7 +556,7 @@ namespace PeldeVex
                         GISViewer.Update();
                         // The modal message appears after the mode is fully set, so the viewer is
                         // already waiting for the rotation center when the user closes it.
-                        TORLATIX.Core.UI.MessageDialogs.VXMessageBox.Show(rotateAllSelectRotationCenter,
+                        CDLAB.Core.UI.MessageDialogs.VXMessageBox.Show(rotateAllSelectRotationCenter,
                             rotateAllCaption, MessageBoxButtons.OK, MessageBoxIcon.Information, null);
                         break;
                     case ExtendedViewerMode.gisMoveAll:

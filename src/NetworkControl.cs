@@ -1,8 +1,8 @@
-using TORLATIX.Core;
-using TORLATIX.Net;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure;
-using TORLATIX.WinCan.SDK.GIS.Visualisation;
+using CDLAB.Core;
+using CDLAB.Net;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Visualisation;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinToolbars;
 using System;
@@ -37,7 +37,7 @@ namespace PeldeVex {
 
         public UltraToolbarsManager m_TlbrManager;
 
-        private TORLATIX.WinCan.SDK.GIS.VxConnector _vxConnector;
+        private CDLAB.WinCan.SDK.GIS.VxConnector _vxConnector;
 
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Panel panel1;
@@ -52,8 +52,8 @@ namespace PeldeVex {
         public System.Windows.Forms.RadioButton rbNone;
         public System.Windows.Forms.RadioButton rbFlash;
         public Infragistics.Win.UltraWinEditors.UltraCheckEditor btnReinitialize;
-        private TORLATIX.WinCan.SDK.GIS.UI.DateRangeSelector visibleInspectionRange;
-        private TORLATIX.WinCan.SDK.GIS.UI.InspectionFilter inspectionFilter;
+        private CDLAB.WinCan.SDK.GIS.UI.DateRangeSelector visibleInspectionRange;
+        private CDLAB.WinCan.SDK.GIS.UI.InspectionFilter inspectionFilter;
 
         /// <summary>
         /// Threshold for trimming the message list, see AddListboxLine.
@@ -292,8 +292,8 @@ namespace PeldeVex {
             this.rbNone = new System.Windows.Forms.RadioButton();
             this.rbSelect = new System.Windows.Forms.RadioButton();
             this.rbSelectZoom = new System.Windows.Forms.RadioButton();
-            this.inspectionFilter = new TORLATIX.WinCan.SDK.GIS.UI.InspectionFilter();
-            this.visibleInspectionRange = new TORLATIX.WinCan.SDK.GIS.UI.DateRangeSelector();
+            this.inspectionFilter = new CDLAB.WinCan.SDK.GIS.UI.InspectionFilter();
+            this.visibleInspectionRange = new CDLAB.WinCan.SDK.GIS.UI.DateRangeSelector();
             this.panel1.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.btnReinitialize)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.cbShowPosition)).BeginInit();

@@ -45,14 +45,14 @@ namespace PeldeVex
 
             // Runs after InitializeComponent so the translated texts replace the designer
             // defaults.
-            this.btnSelectionToOutput.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "btnSelectionToOutput", "Set to Selected Extent");
-            this.btnSetVisible.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "btnSetVisible", "Set to Visible Extent");
-            this.btnSetFull.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "btnSetFull", "Set to Full Extent");
-            this.btnSetNumeric.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "btnSetNumeric", "Set Custom");
-            this.btnSetLayer.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "btnSetLayer", "Set to Active Layer Extent");
-            this.btnZoomToOutputExtent.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "btnZoomToOutputExtent", "Zoom to Output Extent");
-            this.btnDrawOutputExtent.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "btnDrawOutputExtent", "Draw Output Extent");
-            this.cbShowOutputExtent.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "cbShowOutputExtent", "Show Output Extent in Map");
+            this.btnSelectionToOutput.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "btnSelectionToOutput", "Set to Selected Extent");
+            this.btnSetVisible.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "btnSetVisible", "Set to Visible Extent");
+            this.btnSetFull.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "btnSetFull", "Set to Full Extent");
+            this.btnSetNumeric.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "btnSetNumeric", "Set Custom");
+            this.btnSetLayer.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "btnSetLayer", "Set to Active Layer Extent");
+            this.btnZoomToOutputExtent.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "btnZoomToOutputExtent", "Zoom to Output Extent");
+            this.btnDrawOutputExtent.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "btnDrawOutputExtent", "Draw Output Extent");
+            this.cbShowOutputExtent.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbShowOutputExtent", "Show Output Extent in Map");
         }
 
         /// <summary>

@@ -2,11 +2,11 @@ using System;
 using System.Windows.Forms;
 using PeldeVex.Classes;
 using TatukGIS.NDK;
-using TORLATIX;
-using TORLATIX.WinCan;
+using CDLAB;
+using CDLAB.WinCan;
 using TatukGIS.NDK.WinForms;
 using System.Linq;
-using TORLATIX.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS;
 using SharpDX;
 using String = System.String;
 
@@ -15,7 +15,7 @@ namespace PeldeVex
     internal static class Program
     {
         private const string CLASS_NAME = "TORLATIX.App.WinCanMap.Program";
-        private static TORLATIX.Core.AssemblyResolver assemblyResolver = new TORLATIX.Core.AssemblyResolver();
+        private static CDLAB.Core.AssemblyResolver assemblyResolver = new CDLAB.Core.AssemblyResolver();
         private static Form _mainForm;
 
         [STAThread]
@@ -30,23 +30,23 @@ namespace PeldeVex
             Application.ThreadException += Application_ThreadException;
 
             InitializeSdkGisLogging();
-            var l = TORLATIX.Core.Logs.Logger.Get("Program", TORLATIX.Core.Logs.VXComponent.WinCanMap);
+            var l = CDLAB.Core.Logs.Logger.Get("Program", CDLAB.Core.Logs.VXComponent.WinCanMap);
             l.Info("WinCanMap is launched");
-            TORLATIX.Core.Translation.LazyLoading = true;
-            TORLATIX.Core.Translation.ChangeToWindowsSettings();
+            CDLAB.Core.Translation.LazyLoading = true;
+            CDLAB.Core.Translation.ChangeToWindowsSettings();
 
             GisLicense.Initialize();
             // Both calls must run before any window is created.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            TORLATIX.Net.Net.DocumentsRootPath = TORLATIX.Core.VXRootPathsProvider.DocumentsRootPath;
+            CDLAB.Net.Net.DocumentsRootPath = CDLAB.Core.VXRootPathsProvider.DocumentsRootPath;
 
             // The form is kept in a field so the exception handler can close it.
             _mainForm = new MainForm_Ribbon(WinCan_MapLicence.Initialize(args));
             Application.Run(_mainForm);
         }
 
-        private static void InitializeSdkGisLogging() => LoggingExtensions.SdkGisLogger.InitializeSdkGisLogging(TORLATIX.Core.Logs.VXComponent.WinCanMap);
+        private static void InitializeSdkGisLogging() => LoggingExtensions.SdkGisLogger.InitializeSdkGisLogging(CDLAB.Core.Logs.VXComponent.WinCanMap);
 
         private static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
         {
@@ -60,8 +60,8 @@ namespace PeldeVex
             // the main form ends Application.Run.
             if (e.Exception is SharpDXException && e.Exception.Message.Contains("Memory"))
             {
-                var tit = TORLATIX.Core.Translation.Txt(CLASS_NAME, "DXMemoryExceptionTitle", "DirectX exception");
-                DialogResult res = MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "DXMemoryExceptionMessage", "Not enough graphic card memory. Application will be closed.\nTo solve this problem please remove not needed layers like pictures drawn from TIFF files or upgrade your computer"), tit, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                var tit = CDLAB.Core.Translation.Txt(CLASS_NAME, "DXMemoryExceptionTitle", "DirectX exception");
+                DialogResult res = MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "DXMemoryExceptionMessage", "Not enough graphic card memory. Application will be closed.\nTo solve this problem please remove not needed layers like pictures drawn from TIFF files or upgrade your computer"), tit, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 _mainForm.Close();
             }
             else
@@ -69,7 +69,7 @@ namespace PeldeVex
 
                 // Any other exception is logged first and then shown in the standard Windows Forms
                 // dialog.
-                TORLATIX.Core.Logs.Logger.Get("Program", TORLATIX.Core.Logs.VXComponent.WinCanMap).Exception(e.Exception, "Unhandled exception");
+                CDLAB.Core.Logs.Logger.Get("Program", CDLAB.Core.Logs.VXComponent.WinCanMap).Exception(e.Exception, "Unhandled exception");
                 var result = new ThreadExceptionDialog(e.Exception);
                 result.ShowDialog();
             }

@@ -1,13 +1,13 @@
-using TORLATIX.Core;
-using TORLATIX.Core.UI.MessageDialogs;
-using TORLATIX.ValvaRia;
-using TORLATIX.ValvaRia.MQ;
-using TORLATIX.ValvaRia.SDK.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Features.NodePoint;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Shapes;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
+using CDLAB.Core;
+using CDLAB.Core.UI.MessageDialogs;
+using CDLAB.ValvaRia;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Features.NodePoint;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Shapes;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,7 +23,7 @@ using PeldeVex.Features.ReversibleCommands.VxShapeCommands;
 using PeldeVex.Features.ShapeData;
 using PeldeVex.Forms.ShapeInfo;
 using PeldeVex.Integration.VX;
-using Translation = TORLATIX.Core.Translation;
+using Translation = CDLAB.Core.Translation;
 
 namespace PeldeVex
 {

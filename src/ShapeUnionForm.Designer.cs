@@ -10,8 +10,8 @@ namespace PeldeVex
         private System.Windows.Forms.ImageList imageList1;
         private System.Windows.Forms.PictureBox pbImage;
         private System.Windows.Forms.CheckBox cbKeepOldObjects;
-        private TORLATIX.Core.UI.ButtonBase btnCancel;
-        private TORLATIX.Core.UI.ButtonBase btnOk;
+        private CDLAB.Core.UI.ButtonBase btnCancel;
+        private CDLAB.Core.UI.ButtonBase btnOk;
         private System.Windows.Forms.GroupBox gbSettings;
         private System.Windows.Forms.GroupBox gbOutputOptions;
         private System.Windows.Forms.Label lbNewLayerName;
@@ -46,8 +46,8 @@ namespace PeldeVex
             this.imageList1 = new System.Windows.Forms.ImageList(this.components);
             this.pbImage = new System.Windows.Forms.PictureBox();
             this.cbKeepOldObjects = new System.Windows.Forms.CheckBox();
-            this.btnCancel = new TORLATIX.Core.UI.ButtonBase();
-            this.btnOk = new TORLATIX.Core.UI.ButtonBase();
+            this.btnCancel = new CDLAB.Core.UI.ButtonBase();
+            this.btnOk = new CDLAB.Core.UI.ButtonBase();
             this.gbSettings = new System.Windows.Forms.GroupBox();
             this.gbOutputOptions = new System.Windows.Forms.GroupBox();
             this.lbNewLayerName = new System.Windows.Forms.Label();
@@ -106,7 +106,7 @@ namespace PeldeVex
             // 
             // btnCancel
             // 
-            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;            ((TORLATIX.Core.UI.ButtonBase)(this.btnCancel)).Function = TORLATIX.Core.UI.ButtonBase.FunctionType.Cancel;
+            this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;            ((CDLAB.Core.UI.ButtonBase)(this.btnCancel)).Function = CDLAB.Core.UI.ButtonBase.FunctionType.Cancel;
             this.btnCancel.ImageAlign = Infragistics.Win.HAlign.Center;
             this.btnCancel.Location = new System.Drawing.Point(202, 343);
             this.btnCancel.Name = "btnCancel";
@@ -115,7 +115,7 @@ namespace PeldeVex
             // 
             // btnOk
             // 
-            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;            ((TORLATIX.Core.UI.ButtonBase)(this.btnOk)).Function = TORLATIX.Core.UI.ButtonBase.FunctionType.Ok;
+            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;            ((CDLAB.Core.UI.ButtonBase)(this.btnOk)).Function = CDLAB.Core.UI.ButtonBase.FunctionType.Ok;
             this.btnOk.ImageAlign = Infragistics.Win.HAlign.Center;
             this.btnOk.Location = new System.Drawing.Point(86, 343);
             this.btnOk.Name = "btnOk";

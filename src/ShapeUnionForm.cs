@@ -23,15 +23,15 @@ namespace PeldeVex
 
             CheckGeomtryType();
 
-            Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "frmTitle", "Union Shapes");
+            Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "frmTitle", "Union Shapes");
 
-            gbSettings.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "gbSettings", "Settings");
-            gbOutputOptions.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "gbOutputOptions", "Output Options");
-            rbCurrentLayer.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "rbCurrentLayer", "Save Result in Current Layer");
-            rbNewLayer.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "rbNewLayer", "Save Result in New Layer");
-            lbNewLayerName.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lbNewLayerName", "New Layer Name");
-            cbCopyAttributes.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "cbCopyAttributes", "Copy Fields from First Object");
-            cbKeepOldObjects.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "cbKeepOldObjects", "Keep old Objects");
+            gbSettings.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "gbSettings", "Settings");
+            gbOutputOptions.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "gbOutputOptions", "Output Options");
+            rbCurrentLayer.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "rbCurrentLayer", "Save Result in Current Layer");
+            rbNewLayer.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "rbNewLayer", "Save Result in New Layer");
+            lbNewLayerName.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lbNewLayerName", "New Layer Name");
+            cbCopyAttributes.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbCopyAttributes", "Copy Fields from First Object");
+            cbKeepOldObjects.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbKeepOldObjects", "Keep old Objects");
         }
         /// <summary>
         /// Check the Selection GeometryType

@@ -9,14 +9,14 @@ using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using TORLATIX.Core;
-using TORLATIX.Core.Logs;
-using TORLATIX.Core.LOGIC;
-using TORLATIX.ValvaRia.SDK.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Format;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
-using TORLATIX.ValvaRia.SDK.GIS.UI;
-using TORLATIX.ValvaRia.SDK.GIS.UI.DataPresenter;
+using CDLAB.Core;
+using CDLAB.Core.Logs;
+using CDLAB.Core.LOGIC;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Format;
+using CDLAB.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.SDK.GIS.UI;
+using CDLAB.WinCan.SDK.GIS.UI.DataPresenter;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
@@ -34,7 +34,7 @@ using PeldeVex.Features.ShapeData;
 using PeldeVex.Integration.TGIS;
 using PeldeVex.Integration.VX;
 using PeldeVex.Properties;
-using Translation = TORLATIX.Core.Translation;
+using Translation = CDLAB.Core.Translation;
 
 namespace PeldeVex {
     /// <summary>
@@ -1175,8 +1175,8 @@ namespace PeldeVex {
             if ( selection == null || selection.Count() > 1 || m_MAPVXGisViewer.VxLayers.SectionMeasurementLayer == null )
                 return;
 
-            var measurements = m_MAPVXGisViewer.VxConnector.GetGisObjects(TORLATIX.ValvaRia.MQ.EntityType.Measurement).Select( s => s as SectionMeasurement );
-            var insps = m_MAPVXGisViewer.VxConnector.GetGisObjects(TORLATIX.ValvaRia.MQ.EntityType.SectionInspection).Select( s => s as SectionInspection );
+            var measurements = m_MAPVXGisViewer.VxConnector.GetGisObjects(CDLAB.WinCan.MQ.EntityType.Measurement).Select( s => s as SectionMeasurement );
+            var insps = m_MAPVXGisViewer.VxConnector.GetGisObjects(CDLAB.WinCan.MQ.EntityType.SectionInspection).Select( s => s as SectionInspection );
 
             var mixedSelection = selection.ToArray();
 

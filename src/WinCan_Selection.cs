@@ -1,4 +1,4 @@
-using TORLATIX.Core;
+using CDLAB.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
-using TORLATIX.Core;
+using CDLAB.Core;
 using TatukGIS.NDK;
 using System.Drawing;
 using TatukGIS.Runtime;
@@ -19,7 +19,7 @@ using Size = System.Windows.Size;
 using Color = System.Drawing.Color;
 using PeldeVex.Forms;
 using WinCanMapVX.Helper;
-using TORLATIX.Core.Logs;
+using CDLAB.Core.Logs;
 using PeldeVex.Classes;
 
 

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using System.Runtime.CompilerServices;
-using TORLATIX.Core.Logging;
+using CDLAB.Core.Logging;
 
 namespace PeldeVex
 {

@@ -1,5 +1,5 @@
-using TORLATIX.Core.UI;
-using TORLATIX.Net.Enums;
+using CDLAB.Core.UI;
+using CDLAB.Net.Enums;
 using System.Linq;
 using PeldeVex.Integration.VX;
 

@@ -1,6 +1,6 @@
-using TORLATIX.Core;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Logging;
+using CDLAB.Core;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Logging;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using TatukGIS.NDK;

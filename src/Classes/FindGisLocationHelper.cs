@@ -1,5 +1,5 @@
-using TORLATIX.Core;
-using TORLATIX.WinCan.SDK.GIS.Logging;
+using CDLAB.Core;
+using CDLAB.WinCan.SDK.GIS.Logging;
 using ExportDwgModels;
 using System.Windows.Forms;
 using TatukGIS.NDK;

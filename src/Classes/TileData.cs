@@ -1,6 +1,6 @@
 using TatukGIS.NDK;
 using BitMiracle.LibTiff.Classic;
-using TORLATIX.WinCan.SDK.GIS.Logging;
+using CDLAB.WinCan.SDK.GIS.Logging;
 using System;
 
 namespace PeldeVex.Classes

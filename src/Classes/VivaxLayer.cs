@@ -1,6 +1,6 @@
-using TORLATIX.Core;
-using TORLATIX.WinCan.SDK.GIS.Logging;
-using TORLATIX.WinCan.VivaxApiClient;
+using CDLAB.Core;
+using CDLAB.WinCan.SDK.GIS.Logging;
+using CDLAB.WinCan.VivaxApiClient;
 using ExportDwgModels;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-using TORLATIX.Core.Logs;
+using CDLAB.Core.Logs;
 using System;
 using System.Linq;
 using System.Text;
@@ -21,7 +21,7 @@ namespace PeldeVex.FormServices
 
         public LayerAddInternetAdvancedService()
         {
-            _logger = Logger.Get("LayerAddInternetAdvancedService", TORLATIX.Core.Logs.VXComponent.GIS);
+            _logger = Logger.Get("LayerAddInternetAdvancedService", CDLAB.Core.Logs.VXComponent.GIS);
         }
 
         #region Public

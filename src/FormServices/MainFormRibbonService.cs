@@ -1,5 +1,5 @@
-using TORLATIX.Core.Logs;
-using TORLATIX.ValvaRia.SDK.GIS;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.SDK.GIS;
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;

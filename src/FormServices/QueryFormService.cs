@@ -1,4 +1,4 @@
-using TORLATIX.ValvaRia.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -8,8 +8,8 @@ namespace PeldeVex.Forms
         /// Required designer variable.
         /// </summary>
         private System.ComponentModel.IContainer components = null;
-        private TORLATIX.Core.UI.ButtonBase btnOk;
-        private TORLATIX.Core.UI.ButtonBase btnCancel;
+        private CDLAB.Core.UI.ButtonBase btnOk;
+        private CDLAB.Core.UI.ButtonBase btnCancel;
         private GroupBox gbFieldName;
         private ComboBox comboBox1;
         private GroupBox gbValue;
@@ -38,8 +38,8 @@ namespace PeldeVex.Forms
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BulkUpdateForm));
-            btnOk = new TORLATIX.Core.UI.ButtonBase();
-            btnCancel = new TORLATIX.Core.UI.ButtonBase();
+            btnOk = new CDLAB.Core.UI.ButtonBase();
+            btnCancel = new CDLAB.Core.UI.ButtonBase();
             gbFieldName = new GroupBox();
             comboBox1 = new ComboBox();
             gbValue = new GroupBox();
@@ -53,7 +53,7 @@ namespace PeldeVex.Forms
             // 
             btnOk.Anchor = System.Windows.Forms.AnchorStyles.None;
             btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
-            btnOk.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.PrimaryCommitButton;
+            btnOk.Function = CDLAB.Core.UI.ButtonBase.FunctionType.PrimaryCommitButton;
             btnOk.ImageAlign = Infragistics.Win.HAlign.Center;
             btnOk.Location = new System.Drawing.Point(162, 124);
             btnOk.Name = "btnOk";
@@ -65,7 +65,7 @@ namespace PeldeVex.Forms
             // 
             btnCancel.Anchor = System.Windows.Forms.AnchorStyles.None;
             btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            btnCancel.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.SecondaryCancelButton;
+            btnCancel.Function = CDLAB.Core.UI.ButtonBase.FunctionType.SecondaryCancelButton;
             btnCancel.ImageAlign = Infragistics.Win.HAlign.Center;
             btnCancel.Location = new System.Drawing.Point(268, 124);
             btnCancel.Name = "btnCancel";

@@ -3,13 +3,13 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Forms;
-using TORLATIX.ValvaRia.MQ;
+using CDLAB.WinCan.MQ;
 using TatukGIS.NDK;
 using PeldeVex.Features.ShapeData;
 using PeldeVex.Integration.VX;
-using TORLATIX.Core;
-using TORLATIX.ValvaRia.SDK.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
+using CDLAB.Core;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Model;
 
 namespace PeldeVex.Forms
 {

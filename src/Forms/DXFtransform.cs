@@ -1,10 +1,10 @@
-using TORLATIX.Core;
-using TORLATIX.Core.UI;
+using CDLAB.Core;
+using CDLAB.Core.UI;
 using Infragistics.Win;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ButtonBase = TORLATIX.Core.UI.ButtonBase;
+using ButtonBase = CDLAB.Core.UI.ButtonBase;
 
 namespace PeldeVex.Forms
 {

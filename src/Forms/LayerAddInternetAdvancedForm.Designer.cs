@@ -54,8 +54,8 @@ partial class LayerAddInternetAdvancedForm
     	this.ultraTabControl1 = new Infragistics.Win.UltraWinTabControl.UltraTabControl();
     	this.ultraTabSharedControlsPage1 = new Infragistics.Win.UltraWinTabControl.UltraTabSharedControlsPage();
     	this.ultraPanel1 = new Infragistics.Win.Misc.UltraPanel();
-    	this.btnOk = new TORLATIX.Core.UI.ButtonBase();
-    	this.btnCancel = new TORLATIX.Core.UI.ButtonBase();
+    	this.btnOk = new CDLAB.Core.UI.ButtonBase();
+    	this.btnCancel = new CDLAB.Core.UI.ButtonBase();
     	this.chbOpInvertAxix = new Infragistics.Win.UltraWinEditors.UltraCheckEditor();
     	this.chbOpIgnoreAxis = new Infragistics.Win.UltraWinEditors.UltraCheckEditor();
     	this.lblUrl = new Infragistics.Win.Misc.UltraLabel();
@@ -375,7 +375,7 @@ partial class LayerAddInternetAdvancedForm
     	this.btnOk.Appearance = appearance15;
     	this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
     	this.btnOk.Enabled = false;
-    	this.btnOk.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.Ok;
+    	this.btnOk.Function = CDLAB.Core.UI.ButtonBase.FunctionType.Ok;
     	this.btnOk.ImageSize = new System.Drawing.Size(32, 32);
     	this.btnOk.Location = new System.Drawing.Point(8, 20);
     	this.btnOk.Name = "btnOk";
@@ -392,7 +392,7 @@ partial class LayerAddInternetAdvancedForm
     	appearance14.ImageHAlign = Infragistics.Win.HAlign.Center;
     	this.btnCancel.Appearance = appearance14;
     	this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-    	this.btnCancel.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.Cancel;
+    	this.btnCancel.Function = CDLAB.Core.UI.ButtonBase.FunctionType.Cancel;
     	this.btnCancel.ImageSize = new System.Drawing.Size(32, 32);
     	this.btnCancel.Location = new System.Drawing.Point(8, 70);
     	this.btnCancel.Name = "btnCancel";
@@ -463,8 +463,8 @@ partial class LayerAddInternetAdvancedForm
 	private Infragistics.Win.UltraWinTabControl.UltraTabControl ultraTabControl1;
 	private Infragistics.Win.UltraWinTabControl.UltraTabSharedControlsPage ultraTabSharedControlsPage1;
 	private Infragistics.Win.Misc.UltraPanel ultraPanel1;
-	private TORLATIX.Core.UI.ButtonBase btnOk;
-	private TORLATIX.Core.UI.ButtonBase btnCancel;
+	private CDLAB.Core.UI.ButtonBase btnOk;
+	private CDLAB.Core.UI.ButtonBase btnCancel;
 	private Infragistics.Win.UltraWinEditors.UltraComboEditor cbxUrl;
 	private Infragistics.Win.UltraWinEditors.UltraComboEditor cbxServiceVersion;
 	private Infragistics.Win.UltraWinEditors.UltraComboEditor cbxServiceType;

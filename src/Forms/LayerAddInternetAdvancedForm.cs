@@ -1,6 +1,6 @@
-using TORLATIX.Core;
-using TORLATIX.Core.UI.MessageDialogs;
-using TORLATIX.ValvaRia.SDK.GIS;
+using CDLAB.Core;
+using CDLAB.Core.UI.MessageDialogs;
+using CDLAB.WinCan.SDK.GIS;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinTabControl;
@@ -49,21 +49,21 @@ namespace PeldeVex.Forms
 		//
 		private void InitializeTranslations()
 		{
-			Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "frmTitle", "Add Layer from Internet - Advanced");
-			tabChooseService.Tab.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "tabService", "Choose a service");
-			lblUrl.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblServiceUrl", "URL  :");
-			lblServiceType.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblServiceType", "Service type  :");
-			lblServiceVersion.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblServiceVersion", "Version  :");
-			grpConnection.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "grpConnection", "Connection (optional)");
-			lblConnUsername.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblConnUserName", "User name  :");
-			lblConnPassword.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblConnPassword", "Password  :");
-			lblConnProxyUrl.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblConnProxyUrl", "Proxy Url  :");
-			tabChooseLayer.Tab.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "tabLayer", "Choose a layer");
-			grpLayerOptions.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "grpLayerOptions", "Options");
-			lblOpOutputFormat.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblOpOutputFormat", "Output format  :");
-			lblOpCoordSystem.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblOpCoordSystem", "Coordinate System  :");
-			chbOpInvertAxix.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "chbOpInvertAxis", "Invert axis orientation");
-			chbOpIgnoreAxis.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "chbOpIgnoreAxis", "Ignore axis orientation");
+			Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "frmTitle", "Add Layer from Internet - Advanced");
+			tabChooseService.Tab.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "tabService", "Choose a service");
+			lblUrl.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblServiceUrl", "URL  :");
+			lblServiceType.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblServiceType", "Service type  :");
+			lblServiceVersion.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblServiceVersion", "Version  :");
+			grpConnection.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "grpConnection", "Connection (optional)");
+			lblConnUsername.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblConnUserName", "User name  :");
+			lblConnPassword.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblConnPassword", "Password  :");
+			lblConnProxyUrl.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblConnProxyUrl", "Proxy Url  :");
+			tabChooseLayer.Tab.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "tabLayer", "Choose a layer");
+			grpLayerOptions.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "grpLayerOptions", "Options");
+			lblOpOutputFormat.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblOpOutputFormat", "Output format  :");
+			lblOpCoordSystem.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblOpCoordSystem", "Coordinate System  :");
+			chbOpInvertAxix.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "chbOpInvertAxis", "Invert axis orientation");
+			chbOpIgnoreAxis.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "chbOpIgnoreAxis", "Ignore axis orientation");
 		}
 
 		private void InitializeServiceTabControls()

@@ -4,15 +4,15 @@ using System.Linq;
 using System.Windows.Forms;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
-using TORLATIX.Core.Logs;
-using TORLATIX.ValvaRia.Database;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.Database;
 using PeldeVex.Integration.VX;
-using ILogger = TORLATIX.Core.Logs.ILogger;
-using Logger = TORLATIX.Core.Logs.Logger;
-using TORLATIX.Core;
-using TORLATIX.Core.UI;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
-using TORLATIX.ValvaRia.MQ;
+using ILogger = CDLAB.Core.Logs.ILogger;
+using Logger = CDLAB.Core.Logs.Logger;
+using CDLAB.Core;
+using CDLAB.Core.UI;
+using CDLAB.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.MQ;
 
 namespace PeldeVex.Forms
 {
@@ -37,20 +37,20 @@ namespace PeldeVex.Forms
 
             //Translations
             //-----------------------
-            gbScope.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "gbScope", "Scope");
-            gbExtentOptions.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "gbExtentOptions", "Extent Options");
-            gbOutputOptions.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "gbOutputOptions", "Output Options");
-            gbProjectionOptions.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "gbProjectionOptions", "Projection Options");
-            lblExportMapping.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "lblExportMapping", "Use mapping from layer");
-            rbFullExtent.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "rbFullExtent", "Use Full Extent");
-            rbOutputExtent.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "rbOutputExtent", "Use Output Extent");
-            cbClipExtent.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "cbClipExtent", "Clip Shapes on Extent");
-            cbSelectionOnly.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "cbSelectionOnly", "Selection Only");
+            gbScope.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "gbScope", "Scope");
+            gbExtentOptions.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "gbExtentOptions", "Extent Options");
+            gbOutputOptions.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "gbOutputOptions", "Output Options");
+            gbProjectionOptions.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "gbProjectionOptions", "Projection Options");
+            lblExportMapping.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "lblExportMapping", "Use mapping from layer");
+            rbFullExtent.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "rbFullExtent", "Use Full Extent");
+            rbOutputExtent.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "rbOutputExtent", "Use Output Extent");
+            cbClipExtent.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbClipExtent", "Clip Shapes on Extent");
+            cbSelectionOnly.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbSelectionOnly", "Selection Only");
 
             // Title
             if (m_MAPVXGisViewer.SelectionLayer != null)
             {
-                this.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "frmTitle", "Export Layer") + " - " + m_MAPVXGisViewer.SelectionLayer.Caption;
+                this.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "frmTitle", "Export Layer") + " - " + m_MAPVXGisViewer.SelectionLayer.Caption;
             }
 
             SetMappingsComboBox();
@@ -61,7 +61,7 @@ namespace PeldeVex.Forms
 
             if (shapeTypes.Count < 1)
             {
-                MessageBox.Show(TORLATIX.Core.Translation.Txt(CLASS_NAME, "NoShapeToExport", "No shape for export found."));
+                MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "NoShapeToExport", "No shape for export found."));
                 return;
             }
 
@@ -303,8 +303,8 @@ namespace PeldeVex.Forms
 
         private System.Windows.Forms.GroupBox gbProjectionOptions;
         private System.Windows.Forms.GroupBox gbExtentOptions;
-        private TORLATIX.Core.UI.ButtonBase btnCancel;
-        private TORLATIX.Core.UI.ButtonBase btnOk;
+        private CDLAB.Core.UI.ButtonBase btnCancel;
+        private CDLAB.Core.UI.ButtonBase btnOk;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Button btnSelectCS;
         private System.Windows.Forms.TextBox textBox1;
@@ -334,8 +334,8 @@ namespace PeldeVex.Forms
             this.rbFullExtent = new System.Windows.Forms.RadioButton();
             this.cbClipExtent = new System.Windows.Forms.CheckBox();
             this.cbSelectionOnly = new System.Windows.Forms.CheckBox();
-            this.btnCancel = new TORLATIX.Core.UI.ButtonBase();
-            this.btnOk = new TORLATIX.Core.UI.ButtonBase();
+            this.btnCancel = new CDLAB.Core.UI.ButtonBase();
+            this.btnOk = new CDLAB.Core.UI.ButtonBase();
             this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
             this.gbOutputOptions = new System.Windows.Forms.GroupBox();
             this.cbExportMappingLayerName = new System.Windows.Forms.ComboBox();
@@ -447,7 +447,7 @@ namespace PeldeVex.Forms
             appearance1.ImageHAlign = Infragistics.Win.HAlign.Right;
             this.btnCancel.Appearance = appearance1;
             this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCancel.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.Cancel;
+            this.btnCancel.Function = CDLAB.Core.UI.ButtonBase.FunctionType.Cancel;
             this.btnCancel.ImageSize = new System.Drawing.Size(32, 32);
             this.btnCancel.Location = new System.Drawing.Point(208, 11);
             this.btnCancel.Name = "btnCancel";
@@ -463,7 +463,7 @@ namespace PeldeVex.Forms
             appearance2.ImageHAlign = Infragistics.Win.HAlign.Right;
             this.btnOk.Appearance = appearance2;
             this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btnOk.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.OK;
+            this.btnOk.Function = CDLAB.Core.UI.ButtonBase.FunctionType.OK;
             this.btnOk.ImageSize = new System.Drawing.Size(32, 32);
             this.btnOk.Location = new System.Drawing.Point(102, 11);
             this.btnOk.Name = "btnOk";

@@ -5,9 +5,9 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
-using TORLATIX.Core;
-using TORLATIX.Core.Logs;
-using TORLATIX.WinCan.SDK.GIS.GIS;
+using CDLAB.Core;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.SDK.GIS.GIS;
 using TatukGIS.NDK;
 using PeldeVex.Classes;
 

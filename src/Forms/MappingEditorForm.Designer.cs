@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
-using TORLATIX.Core.UI;
-using TORLATIX.Net.UI;
+using CDLAB.Core.UI;
+using CDLAB.Net.UI;
 
 namespace PeldeVex.Forms
 {
@@ -24,12 +24,12 @@ namespace PeldeVex.Forms
         private GroupBox gbAvailableFields;
         private Label lblLayerFields;
         private Label lblValvaRiaFields;
-        private TORLATIX.Core.UI.ButtonBase btnAdd;
-        private TORLATIX.Core.UI.ButtonBase btnRemove;
-        private TORLATIX.Core.UI.ButtonBase btnOk;
+        private CDLAB.Core.UI.ButtonBase btnAdd;
+        private CDLAB.Core.UI.ButtonBase btnRemove;
+        private CDLAB.Core.UI.ButtonBase btnOk;
         private OpenFileDialog openFileDialog1;
         private Label lbType;
-        private TORLATIX.Core.UI.ButtonBase btnCancel;
+        private CDLAB.Core.UI.ButtonBase btnCancel;
         private System.Windows.Forms.ComboBox cbMappingType;
         private System.Windows.Forms.TableLayoutPanel tableLayoutPanel;
         private System.Windows.Forms.Panel panelButtons;
@@ -37,9 +37,9 @@ namespace PeldeVex.Forms
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Panel layerFieldsPanel;
         private System.Windows.Forms.FlowLayoutPanel flowLayoutPanel1;
-        private TORLATIX.Net.UI.ButtonBase tsLoadMapping;
-        private TORLATIX.Net.UI.ButtonBase tsRevertMapping;
-        private TORLATIX.Net.UI.ButtonBase tsClearMapping;
+        private CDLAB.Net.UI.ButtonBase tsLoadMapping;
+        private CDLAB.Net.UI.ButtonBase tsRevertMapping;
+        private CDLAB.Net.UI.ButtonBase tsClearMapping;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn1;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
 
@@ -89,16 +89,16 @@ namespace PeldeVex.Forms
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
             this.panelButtons = new System.Windows.Forms.Panel();
-            this.btnAdd = new TORLATIX.Core.UI.ButtonBase();
-            this.btnRemove = new TORLATIX.Core.UI.ButtonBase();
+            this.btnAdd = new CDLAB.Core.UI.ButtonBase();
+            this.btnRemove = new CDLAB.Core.UI.ButtonBase();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
-            this.tsLoadMapping = new TORLATIX.Net.UI.ButtonBase();
-            this.tsRevertMapping = new TORLATIX.Net.UI.ButtonBase();
-            this.tsClearMapping = new TORLATIX.Net.UI.ButtonBase();
+            this.tsLoadMapping = new CDLAB.Net.UI.ButtonBase();
+            this.tsRevertMapping = new CDLAB.Net.UI.ButtonBase();
+            this.tsClearMapping = new CDLAB.Net.UI.ButtonBase();
             this.dataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.btnCancel = new TORLATIX.Core.UI.ButtonBase();
-            this.btnOk = new TORLATIX.Core.UI.ButtonBase();
+            this.btnCancel = new CDLAB.Core.UI.ButtonBase();
+            this.btnOk = new CDLAB.Core.UI.ButtonBase();
             ((System.ComponentModel.ISupportInitialize)(this.mappedGridView)).BeginInit();
             this.gbFieldMapping.SuspendLayout();
             this.gbAvailableFields.SuspendLayout();
@@ -427,7 +427,7 @@ namespace PeldeVex.Forms
             appearance6.ImageHAlign = Infragistics.Win.HAlign.Center;
             this.btnCancel.Appearance = appearance6;
             this.btnCancel.DialogResult = DialogResult.Cancel;
-            this.btnCancel.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.StandardButton_Cancel;
+            this.btnCancel.Function = CDLAB.Core.UI.ButtonBase.FunctionType.StandardButton_Cancel;
             this.btnCancel.ImageSize = new System.Drawing.Size(32, 32);
             this.btnCancel.Location = new System.Drawing.Point(752, 465);
             this.btnCancel.Name = "btnCancel";
@@ -444,7 +444,7 @@ namespace PeldeVex.Forms
             appearance7.ImageHAlign = Infragistics.Win.HAlign.Center;
             this.btnOk.Appearance = appearance7;
             this.btnOk.DialogResult = DialogResult.OK;
-            this.btnOk.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.StandardButton_Ok;
+            this.btnOk.Function = CDLAB.Core.UI.ButtonBase.FunctionType.StandardButton_Ok;
             this.btnOk.ImageSize = new System.Drawing.Size(32, 32);
             this.btnOk.Location = new System.Drawing.Point(636, 465);
             this.btnOk.Name = "btnOk";

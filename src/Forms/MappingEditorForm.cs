@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
-using TORLATIX.Core;
-using TORLATIX.Core.UI;
-using TORLATIX.Net.UI;
+using CDLAB.Core;
+using CDLAB.Core.UI;
+using CDLAB.Net.UI;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Forms

@@ -23,19 +23,19 @@ namespace PeldeVex.Forms
         {
             InitializeComponent();
             m_MAPVXGisViewer = p_MAPVXGisViewer;
-            this.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.AddShape);
-            btnOk.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.OK);
-            btnCancel.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Cancel);
+            this.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.AddShape);
+            btnOk.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.OK);
+            btnCancel.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Cancel);
 
-            lblSectionsLayer.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_TransferPipes_Layer);
-            lblLogField.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_LogTransfers_Log_Field);
-            lblLogString.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_LogTransfers_Log_Value);
-            gbOptions.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_Transfer_Options);
-            cbSelectionOnly.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Selection);
-            cbLogTransfer.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_LogTransfers_Log_Transfers);
-            cbSkipLogged.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_LogTransfers_Skip_logged);
-            rbFromManholes.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_TransferPipes_Coordinate_derivation_Manholes);
-            rbFromSectionShape.Text = TORLATIX.Core.Translation.Txt(Globals.Trans_Key, TORLATIX.Core.MessageType.Caption, (Int32)TORLATIX.Core.MessageId.Plugin_MAPVX_TransferPipes_Coordinate_derivation_Section);
+            lblSectionsLayer.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_TransferPipes_Layer);
+            lblLogField.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_LogTransfers_Log_Field);
+            lblLogString.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_LogTransfers_Log_Value);
+            gbOptions.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_Transfer_Options);
+            cbSelectionOnly.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Selection);
+            cbLogTransfer.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_LogTransfers_Log_Transfers);
+            cbSkipLogged.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_LogTransfers_Skip_logged);
+            rbFromManholes.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_TransferPipes_Coordinate_derivation_Manholes);
+            rbFromSectionShape.Text = CDLAB.Core.Translation.Txt(Globals.Trans_Key, CDLAB.Core.MessageType.Caption, (Int32)CDLAB.Core.MessageId.Plugin_MAPVX_TransferPipes_Coordinate_derivation_Section);
 
 
             // find layers

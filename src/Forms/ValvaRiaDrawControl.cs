@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using TORLATIX.Core;
+using CDLAB.Core;
 using PeldeVex.Forms.Draw;
 
 using Infragistics.Win;

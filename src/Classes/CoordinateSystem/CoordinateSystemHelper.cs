@@ -29,7 +29,7 @@ namespace PeldeVex.Classes.CoordinateSystem
                 //settings
                 System.Windows.Forms.CheckBox saveAsDefaultProjection = new System.Windows.Forms.CheckBox();
 
-                saveAsDefaultProjection.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "cbSetAsDefaultCS", "Save as default coordiante system");
+                saveAsDefaultProjection.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbSetAsDefaultCS", "Save as default coordiante system");
                 // Sits below the dialog's own controls; the position is fixed, not computed from
                 // the dialog layout.
                 saveAsDefaultProjection.Location = new System.Drawing.Point(8, 126);
@@ -68,13 +68,13 @@ namespace PeldeVex.Classes.CoordinateSystem
 
                 var dropDownItems = new List<KeyValuePair<CoordinateSystemDialogDestination, string>>();
                 dropDownItems.Add(new KeyValuePair<CoordinateSystemDialogDestination, string>(CoordinateSystemDialogDestination.MainView,
-                    TORLATIX.Core.Translation.Txt(CLASS_NAME, "cdApplyToMainView", "Apply to main view (not directly to layers)")));
+                    CDLAB.Core.Translation.Txt(CLASS_NAME, "cdApplyToMainView", "Apply to main view (not directly to layers)")));
                 dropDownItems.Add(new KeyValuePair<CoordinateSystemDialogDestination, string>(CoordinateSystemDialogDestination.VxLayers,
-                    TORLATIX.Core.Translation.Txt(CLASS_NAME, "cdApplyToVxLayers", "Apply to ValvaRia VX layers")));
+                    CDLAB.Core.Translation.Txt(CLASS_NAME, "cdApplyToVxLayers", "Apply to ValvaRia VX layers")));
                 dropDownItems.Add(new KeyValuePair<CoordinateSystemDialogDestination, string>(CoordinateSystemDialogDestination.NotVxLayers,
-                    TORLATIX.Core.Translation.Txt(CLASS_NAME, "cdApplyToNonVxLayers", "Apply to non ValvaRia VX layers")));
+                    CDLAB.Core.Translation.Txt(CLASS_NAME, "cdApplyToNonVxLayers", "Apply to non ValvaRia VX layers")));
                 dropDownItems.Add(new KeyValuePair<CoordinateSystemDialogDestination, string>(CoordinateSystemDialogDestination.All,
-                    TORLATIX.Core.Translation.Txt(CLASS_NAME, "cdApplyToAll", "Apply to All")));
+                    CDLAB.Core.Translation.Txt(CLASS_NAME, "cdApplyToAll", "Apply to All")));
                 
                 // Bound to a list of key/value pairs so SelectedValue yields the enum member
                 // directly; the first item, MainView, is preselected.
@@ -84,7 +84,7 @@ namespace PeldeVex.Classes.CoordinateSystem
                 destinationCombo.ValueMember = "Key";
                 // This Text has no effect: with DataSource set, the combo's text follows the
                 // selected item's display value.
-                destinationCombo.Text = TORLATIX.Core.Translation.Txt(CLASS_NAME, "cbSetAsDefaultCS", "Save as default coordiante system");
+                destinationCombo.Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbSetAsDefaultCS", "Save as default coordiante system");
                 destinationCombo.Location = new System.Drawing.Point(8, 126);
                 destinationCombo.Size = new System.Drawing.Size(230, 23);
 

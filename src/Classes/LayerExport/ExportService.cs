@@ -2,9 +2,9 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using TORLATIX.Core;
-using TORLATIX.Core.UI;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.Core;
+using CDLAB.Core.UI;
+using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Classes.LayerExport

@@ -1,8 +1,8 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using TORLATIX.WinCan.SDK.GIS.Features.NodePoint;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Features.NodePoint;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Classes.Layers

@@ -1,13 +1,13 @@
 using System.Windows.Forms;
-using TORLATIX.Core.Logs;
+using CDLAB.Core.Logs;
 using PeldeVex.Features.LayerTooltip;
 using PeldeVex.Features.Selection;
 using ConverterTileTextureMap;
-using TORLATIX.SDK.GIS.Helpers;
-using TORLATIX.SDK.GIS.Layers.Vector;
-using TORLATIX.WinCan.SDK.GIS.Helpers;
-using TORLATIX.WinCan.SDK.GIS.Layers.Vector;
-using TORLATIX.Core.UI;
+using CDLAB.SDK.GIS.Helpers;
+using CDLAB.SDK.GIS.Layers.Vector;
+using CDLAB.WinCan.SDK.GIS.Helpers;
+using CDLAB.WinCan.SDK.GIS.Layers.Vector;
+using CDLAB.Core.UI;
 using WinCanMapVX.TGIS.Forms;
 using TatukGIS.NDK;
 

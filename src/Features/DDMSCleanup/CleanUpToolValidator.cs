@@ -1,4 +1,4 @@
-using TORLATIX.Core.UI;
+using CDLAB.Core.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;

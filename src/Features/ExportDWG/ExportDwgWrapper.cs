@@ -1,4 +1,4 @@
-using TORLATIX.Core.Logs;
+using CDLAB.Core.Logs;
 using ExportDwgModels;
 using System;
 using System.Collections.Generic;

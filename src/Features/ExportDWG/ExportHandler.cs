@@ -1,7 +1,7 @@
 using System.IO;
 using Newtonsoft.Json;
-using TORLATIX.Core.LOGIC;
-using TORLATIX.Core.Logs;
+using CDLAB.Core.LOGIC;
+using CDLAB.Core.Logs;
 using System.Diagnostics;
 
 namespace PeldeVex.Features.ExportDWG

@@ -1,5 +1,5 @@
 using System.Drawing;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.DbConnection;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.DbConnection;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 

@@ -1,4 +1,4 @@
-using ValvaRia.WPF;
+using WinCan.WPF;
 
 namespace PeldeVex.Features.LinkData
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.Measurement

@@ -1,11 +1,11 @@
-using TORLATIX.App.WinCan.VX.LOGIC.GeoSensor;
-using TORLATIX.Core.Logs;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.MQ.Model;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Shapes;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.App.WinCan.VX.LOGIC.GeoSensor;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.MQ.Model;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Shapes;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,7 +87,7 @@ namespace PeldeVex.Features.Measurement
         {
             // The cast yields null for other measurement types, and the member access below would
             // then throw.
-            var sectionMeasurement = e.SectionMeasurement as TORLATIX.WinCan.SDK.GIS.Model.SectionMeasurement;
+            var sectionMeasurement = e.SectionMeasurement as CDLAB.WinCan.SDK.GIS.Model.SectionMeasurement;
 
             // Only "forward" and "combined" are recognised; any other method string, including
             // "backward", maps to isForward false and isCombined false.
@@ -105,7 +105,7 @@ namespace PeldeVex.Features.Measurement
         {
             // Deleted batches can mix entity types; only section measurements raise
             // MeasurementDeleted, once each.
-            foreach (TORLATIX.WinCan.SDK.GIS.Model.SectionMeasurement sectionMeasurement in e.DeletedEntities.OfType<TORLATIX.WinCan.SDK.GIS.Model.SectionMeasurement>())
+            foreach (CDLAB.WinCan.SDK.GIS.Model.SectionMeasurement sectionMeasurement in e.DeletedEntities.OfType<CDLAB.WinCan.SDK.GIS.Model.SectionMeasurement>())
             {
                 // Only PK is set here, unlike the add path, which also sets InspectionFk.
                 MeasurementDeleted?.Invoke(new Measurement3D(null,
@@ -156,7 +156,7 @@ namespace PeldeVex.Features.Measurement
 
         private void OnSectionMeasurementAdded_SelectAsSectionShape(object sender, ReceivedSectionMeasurementEventArgs e)
         {
-            var sectionMeasurement = e.SectionMeasurement as TORLATIX.WinCan.SDK.GIS.Model.SectionMeasurement;
+            var sectionMeasurement = e.SectionMeasurement as CDLAB.WinCan.SDK.GIS.Model.SectionMeasurement;
 
             // Other measurements arriving meanwhile are ignored and the wait stays attached until
             // the matching id comes in.
@@ -215,7 +215,7 @@ namespace PeldeVex.Features.Measurement
 
             var section = selection
                 .SelectedShapes.Select(shape => shape.TagPointer)
-                .OfType<TORLATIX.WinCan.SDK.GIS.Model.Section>()
+                .OfType<CDLAB.WinCan.SDK.GIS.Model.Section>()
                 .FirstOrDefault();
 
             // A single selected shape that is not a section raises nothing, so listeners keep the
@@ -242,7 +242,7 @@ namespace PeldeVex.Features.Measurement
             var measurements = from meas
                                    in vxConnector
                                    .GetGisObjects(EntityType.SectionMeasurement)
-                                   .OfType<TORLATIX.WinCan.SDK.GIS.Model.SectionMeasurement>()
+                                   .OfType<CDLAB.WinCan.SDK.GIS.Model.SectionMeasurement>()
                                    .Where(meas => meas.Type == "3DGS")
 
                                join insp in vxConnector
@@ -258,7 +258,7 @@ namespace PeldeVex.Features.Measurement
             return measurements.ToArray();
         }
 
-        private static Measurement3D CreateMeasurement3D(TORLATIX.WinCan.SDK.GIS.Model.SectionMeasurement meas)
+        private static Measurement3D CreateMeasurement3D(CDLAB.WinCan.SDK.GIS.Model.SectionMeasurement meas)
         {
             var item = new Measurement3D(null, isForward: meas.Method == "forward", startNodePK: meas.StartNodeFk ?? Guid.Empty, isCombined: meas.Method == "combined")
             {
@@ -284,13 +284,13 @@ namespace PeldeVex.Features.Measurement
         public WinCan.Measurement3D.Models.Section GetSectionByInspection(Guid inspectionPk)
         {
             // Returns null when the inspection or its parent section cannot be found.
-            var insp = this.vxConnector.GetGisObject(inspectionPk, EntityType.SectionInspection) as TORLATIX.WinCan.SDK.GIS.Model.SectionInspection;
+            var insp = this.vxConnector.GetGisObject(inspectionPk, EntityType.SectionInspection) as CDLAB.WinCan.SDK.GIS.Model.SectionInspection;
 
-            if (insp is TORLATIX.WinCan.SDK.GIS.Model.SectionInspection)
+            if (insp is CDLAB.WinCan.SDK.GIS.Model.SectionInspection)
             {
-                var section = this.vxConnector.GetGisObject(insp.ParentId, EntityType.Section) as TORLATIX.WinCan.SDK.GIS.Model.Section;
+                var section = this.vxConnector.GetGisObject(insp.ParentId, EntityType.Section) as CDLAB.WinCan.SDK.GIS.Model.Section;
 
-                if (section is TORLATIX.WinCan.SDK.GIS.Model.Section)
+                if (section is CDLAB.WinCan.SDK.GIS.Model.Section)
                 {
                     return new WinCan.Measurement3D.Models.Section()
                     {
@@ -339,7 +339,7 @@ namespace PeldeVex.Features.Measurement
         /// <remarks>Latest inspection of the selected section.</remarks>
         public WinCan.Measurement3D.Models.SectionInspection GetDefaultInspection(Guid sectionPK)
         {
-            var section = vxConnector.GetGisObject(sectionPK, EntityType.Section) as TORLATIX.WinCan.SDK.GIS.Model.Section;
+            var section = vxConnector.GetGisObject(sectionPK, EntityType.Section) as CDLAB.WinCan.SDK.GIS.Model.Section;
 
             // Only a missing section is null-guarded here; LatestInspection itself is dereferenced
             // without a check.
@@ -349,14 +349,14 @@ namespace PeldeVex.Features.Measurement
         /// <inheritdoc/>
         public WinCan.Measurement3D.Models.SectionInspection GetDefaultInspection(Guid sectionPK, Guid insertionNodePK)
         {
-            var section = vxConnector.GetGisObject(sectionPK, EntityType.Section) as TORLATIX.WinCan.SDK.GIS.Model.Section;
+            var section = vxConnector.GetGisObject(sectionPK, EntityType.Section) as CDLAB.WinCan.SDK.GIS.Model.Section;
 
             // Entering at the from node means a downstream inspection and at the to node an
             // upstream one; the newest date wins and SortOrder breaks ties. A node matching
             // neither end gives null.
             var defaultInspection = section?.Inspections
-                .Where(insp => (insertionNodePK == section.FromNodeReference && insp.Direction == TORLATIX.WinCan.MQData.InspectionDirection.Downstream)
-                            || (insertionNodePK == section.ToNodeReference && insp.Direction == TORLATIX.WinCan.MQData.InspectionDirection.Upstream))
+                .Where(insp => (insertionNodePK == section.FromNodeReference && insp.Direction == CDLAB.WinCan.MQData.InspectionDirection.Downstream)
+                            || (insertionNodePK == section.ToNodeReference && insp.Direction == CDLAB.WinCan.MQData.InspectionDirection.Upstream))
                 .OrderByDescending(insp => insp.InspectionDate)
                 .ThenByDescending(insp => insp.SortOrder)
                 .FirstOrDefault();
@@ -419,7 +419,7 @@ namespace PeldeVex.Features.Measurement
         public WinCan.Measurement3D.Models.Section GetSectionById(Guid? sectionPk)
         {
             // The section id must have a value and resolve to a section; otherwise this throws.
-            var section = vxConnector.GetGisObject(sectionPk.Value, EntityType.Section) as TORLATIX.WinCan.SDK.GIS.Model.Section;
+            var section = vxConnector.GetGisObject(sectionPk.Value, EntityType.Section) as CDLAB.WinCan.SDK.GIS.Model.Section;
 
             return new WinCan.Measurement3D.Models.Section()
             {
@@ -436,7 +436,7 @@ namespace PeldeVex.Features.Measurement
 
     internal static class ModelsExtensions
     {
-        public static WinCan.Measurement3D.Models.SectionInspection To3DSectionInspection(this TORLATIX.WinCan.SDK.GIS.Model.SectionInspection secinsp)
+        public static WinCan.Measurement3D.Models.SectionInspection To3DSectionInspection(this CDLAB.WinCan.SDK.GIS.Model.SectionInspection secinsp)
         {
             return new WinCan.Measurement3D.Models.SectionInspection()
             {

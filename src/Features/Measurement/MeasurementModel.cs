@@ -1,12 +1,12 @@
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System.ComponentModel;
 
 namespace PeldeVex.Features.Measurement
 {
     public class MeasurementModel
     {
-            private TORLATIX.WinCan.SDK.GIS.Model.Section section;
-            public TORLATIX.WinCan.SDK.GIS.Model.Section Section
+            private CDLAB.WinCan.SDK.GIS.Model.Section section;
+            public CDLAB.WinCan.SDK.GIS.Model.Section Section
             {
                 get
                 {

@@ -1,7 +1,7 @@
-using TORLATIX.App.WinCan.VX.LOGIC.GeoSensor;
-using TORLATIX.Core;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.App.WinCan.VX.LOGIC.GeoSensor;
+using CDLAB.Core;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;

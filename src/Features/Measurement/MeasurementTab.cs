@@ -1,5 +1,5 @@
-using TORLATIX.Core.Enums;
-using TORLATIX.Net.Enums;
+using CDLAB.Core.Enums;
+using CDLAB.Net.Enums;
 using Infragistics.Win.UltraWinToolbars;
 using PeldeVex.Classes;
 

@@ -1,10 +1,10 @@
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using System.Collections.Generic;
 using System.Linq;
 using TatukGIS.NDK;
 using System.Drawing;
-using TORLATIX.ValvaRia.SDK.GIS.Features.GEM;
-using TORLATIX.ValvaRia.SDK.GIS.Features.Measurement;
+using CDLAB.WinCan.SDK.GIS.Features.GEM;
+using CDLAB.WinCan.SDK.GIS.Features.Measurement;
 
 namespace PeldeVex.Features.Measurement
 {

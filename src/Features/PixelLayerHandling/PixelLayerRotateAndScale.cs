@@ -3,7 +3,7 @@ using TatukGIS.NDK;
 using System.Drawing;
 using System.Windows.Forms;
 using PeldeVex.Features.ShapeManipulation;
-using TORLATIX.ValvaRia.SDK.GIS.GIS;
+using CDLAB.WinCan.SDK.GIS.GIS;
 
 namespace PeldeVex.Features.PixelLayerHandling
 {

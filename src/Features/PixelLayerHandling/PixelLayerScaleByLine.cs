@@ -2,8 +2,8 @@ using System;
 using TatukGIS.NDK;
 using System.Windows.Forms;
 using PeldeVex.Features.ShapeManipulation;
-using TORLATIX.Core.Logs;
-using TORLATIX.ValvaRia.SDK.GIS.GIS;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.SDK.GIS.GIS;
 
 namespace PeldeVex.Features.PixelLayerHandling
 {

@@ -1,6 +1,6 @@
 using TatukGIS.NDK;
 using System.Windows.Forms;
-using TORLATIX.ValvaRia.SDK.GIS.GIS;
+using CDLAB.WinCan.SDK.GIS.GIS;
 
 namespace PeldeVex.Features.PixelLayerHandling
 {

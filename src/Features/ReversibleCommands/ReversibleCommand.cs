@@ -1,6 +1,6 @@
 using System;
-using TORLATIX.Core.Logs;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands

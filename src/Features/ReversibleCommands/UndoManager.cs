@@ -1,6 +1,6 @@
-using TORLATIX.Core;
-using TORLATIX.Core.Logs;
-using TORLATIX.Core.UI.MessageDialogs;
+using CDLAB.Core;
+using CDLAB.Core.Logs;
+using CDLAB.Core.UI.MessageDialogs;
 using System;
 using System.Collections.Generic;
 using TatukGIS.NDK;
@@ -102,7 +102,7 @@ namespace PeldeVex.Features.ReversibleCommands
             }
             catch (NotImplementedException nieError)
             {
-                var logger = Logger.Get<UndoManager>(TORLATIX.Core.Logs.VXComponent.MapWinCanVX);
+                var logger = Logger.Get<UndoManager>(CDLAB.Core.Logs.VXComponent.MapWinCanVX);
                 string message = Translation.Txt(CLASS_NAME, "NotImplementedException", "Redoing {0} is not available. Nothing has been done.", command.Name);
                 logger.Error(message);
                 logger.Exception(nieError, "");

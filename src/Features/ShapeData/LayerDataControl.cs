@@ -1,6 +1,6 @@
-using TORLATIX.Core;
-using TORLATIX.Core.Logs;
-using TORLATIX.Core.UI.Infrastructure;
+using CDLAB.Core;
+using CDLAB.Core.Logs;
+using CDLAB.Core.UI.Infrastructure;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using System;

@@ -1,4 +1,4 @@
-using TORLATIX.ValvaRia.MQ;
+using CDLAB.WinCan.MQ;
 using System;
 using System.Data.Common;
 using System.Windows.Forms;

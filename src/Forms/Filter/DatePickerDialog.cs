@@ -10,8 +10,8 @@ namespace PeldeVex.Forms.Filter
 	public class DatePickerDialog : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.DateTimePicker dateTimePicker;
-        private TORLATIX.Core.UI.ButtonBase btnOk;
-        private TORLATIX.Core.UI.ButtonBase btnCancel;
+        private CDLAB.Core.UI.ButtonBase btnOk;
+        private CDLAB.Core.UI.ButtonBase btnCancel;
         /// <summary>
         /// Required designer variable.
         /// </summary>
@@ -57,8 +57,8 @@ namespace PeldeVex.Forms.Filter
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DatePickerDialog));
             this.dateTimePicker = new System.Windows.Forms.DateTimePicker();
-            this.btnOk = new TORLATIX.Core.UI.ButtonBase();
-            this.btnCancel = new TORLATIX.Core.UI.ButtonBase();
+            this.btnOk = new CDLAB.Core.UI.ButtonBase();
+            this.btnCancel = new CDLAB.Core.UI.ButtonBase();
             this.SuspendLayout();
             // 
             // dateTimePicker
@@ -72,7 +72,7 @@ namespace PeldeVex.Forms.Filter
             // 
             this.btnOk.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.btnOk.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.OK;
+            this.btnOk.Function = CDLAB.Core.UI.ButtonBase.FunctionType.OK;
             this.btnOk.ImageAlign = Infragistics.Win.HAlign.Center;
             this.btnOk.Location = new System.Drawing.Point(8, 67);
             this.btnOk.Name = "btnOk";
@@ -83,7 +83,7 @@ namespace PeldeVex.Forms.Filter
             // 
             this.btnCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnCancel.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.Cancel;
+            this.btnCancel.Function = CDLAB.Core.UI.ButtonBase.FunctionType.Cancel;
             this.btnCancel.ImageAlign = Infragistics.Win.HAlign.Center;
             this.btnCancel.Location = new System.Drawing.Point(127, 67);
             this.btnCancel.Name = "btnCancel";

@@ -12,7 +12,7 @@ namespace PeldeVex.Forms.Filter
             Infragistics.Win.Appearance appearance2 = new Infragistics.Win.Appearance();
             this.gbControls = new System.Windows.Forms.GroupBox();
             this.queryItemsPanel = new System.Windows.Forms.FlowLayoutPanel();
-            this.btnClose = new TORLATIX.Core.UI.ButtonBase();
+            this.btnClose = new CDLAB.Core.UI.ButtonBase();
             this.QueryText = new System.Windows.Forms.RichTextBox();
             this.lbName = new System.Windows.Forms.Label();
             this.lblSelectionCount = new System.Windows.Forms.Label();
@@ -50,7 +50,7 @@ namespace PeldeVex.Forms.Filter
             // 
             this.btnClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnClose.Function = TORLATIX.Core.UI.ButtonBase.FunctionType.Close;
+            this.btnClose.Function = CDLAB.Core.UI.ButtonBase.FunctionType.Close;
             this.btnClose.ImageAlign = Infragistics.Win.HAlign.Center;
             this.btnClose.Location = new System.Drawing.Point(673, 477);
             this.btnClose.Margin = new System.Windows.Forms.Padding(0);
@@ -165,7 +165,7 @@ namespace PeldeVex.Forms.Filter
         }
 
         public System.Windows.Forms.GroupBox gbControls;
-        private TORLATIX.Core.UI.ButtonBase btnClose;
+        private CDLAB.Core.UI.ButtonBase btnClose;
         private System.Windows.Forms.RichTextBox QueryText;
         private System.Windows.Forms.Label lbName;
         private System.Windows.Forms.Label lblSelectionCount;

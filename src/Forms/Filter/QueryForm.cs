@@ -1,6 +1,6 @@
-using TORLATIX.Core;
-using TORLATIX.Core.UI;
-using TORLATIX.Interfaces;
+using CDLAB.Core;
+using CDLAB.Core.UI;
+using CDLAB.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -8,9 +8,9 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using TatukGIS.NDK;
-using TORLATIX.ValvaRia.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS;
 using PeldeVex.Features.LinkData;
-using TORLATIX.Core.Data.Query;
+using CDLAB.Core.Data.Query;
 
 namespace PeldeVex.Forms.Filter
 {
@@ -191,7 +191,7 @@ namespace PeldeVex.Forms.Filter
             SelectionButtons.FillButtons(new Size(200, 36), buttons, _gisViewer.Settings["QueryFormLastUsedSelectionButton", string.Empty]);
         }
 
-        private void OnReceivedVisibleRowKeys(object sender, TORLATIX.ValvaRia.MQ.Model.ReceivedVisibleRowKeysEventArgs e)
+        private void OnReceivedVisibleRowKeys(object sender, CDLAB.WinCan.MQ.Model.ReceivedVisibleRowKeysEventArgs e)
         {
             // The incoming key list is capped at 400 so the generated IN query stays bounded. For
             // example, 1000 keys from the main application yield a query on the first 400, and the

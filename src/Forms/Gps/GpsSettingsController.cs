@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml;
 using System;
 using System.Linq;
-using TORLATIX.Core;
+using CDLAB.Core;
 
 namespace PeldeVex.Forms.Gps
 {

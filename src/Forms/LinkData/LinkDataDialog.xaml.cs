@@ -1,5 +1,5 @@
 using System.Windows;
-using TORLATIX.Core;
+using CDLAB.Core;
 
 namespace PeldeVex.Forms.LinkData
 {

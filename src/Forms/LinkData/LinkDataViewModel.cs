@@ -4,10 +4,10 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using TORLATIX.Core;
+using CDLAB.Core;
 using Microsoft.Win32;
 using TatukGIS.NDK;
-using ValvaRia.WPF;
+using WinCan.WPF;
 using PeldeVex.Features.LinkData;
 
 namespace PeldeVex.Forms.LinkData

@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.Data;
 using TatukGIS.NDK;
 using TatukGIS.RTL;
-using ValvaRia.WPF;
+using WinCan.WPF;
 
 namespace PeldeVex.Forms.LinkData
 {

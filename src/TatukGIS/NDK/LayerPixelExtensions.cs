@@ -10,9 +10,9 @@ namespace TatukGIS.NDK
         /// World file order is A, D, B, E, C, F, one value per line. Invariant culture keeps the
         /// decimal point independent of the user's locale.
         /// </summary>
-        public static void SaveWorldFile(this TGIS_LayerPixel layer, TORLATIX.ValvaRia.SDK.GIS.GIS.WorldFile data)
+        public static void SaveWorldFile(this TGIS_LayerPixel layer, CDLAB.WinCan.SDK.GIS.GIS.WorldFile data)
         {
-            using (StreamWriter sw = new StreamWriter(TORLATIX.ValvaRia.SDK.GIS.GIS.WorldFile.GetWorldFilePath(((TGIS_Layer)layer).Path)))
+            using (StreamWriter sw = new StreamWriter(CDLAB.WinCan.SDK.GIS.GIS.WorldFile.GetWorldFilePath(((TGIS_Layer)layer).Path)))
             {
                 sw.WriteLine(data.A.ToString(CultureInfo.InvariantCulture));
                 sw.WriteLine(data.D.ToString(CultureInfo.InvariantCulture));
@@ -28,7 +28,7 @@ namespace TatukGIS.NDK
         /// </summary>
         public static void SetWorldData(this TGIS_LayerPixel layer, double x, double y)
         {
-            TORLATIX.ValvaRia.SDK.GIS.GIS.WorldFile worldData = new TORLATIX.ValvaRia.SDK.GIS.GIS.WorldFile();
+            CDLAB.WinCan.SDK.GIS.GIS.WorldFile worldData = new CDLAB.WinCan.SDK.GIS.GIS.WorldFile();
             worldData.A = 1;
             worldData.E = -1;
             worldData.C = x;
@@ -37,16 +37,16 @@ namespace TatukGIS.NDK
             ((TGIS_Layer)layer).ReOpen();
         }
 
-        public static TORLATIX.ValvaRia.SDK.GIS.GIS.WorldFile ReadWorldFile(this TGIS_LayerPixel layer)
+        public static CDLAB.WinCan.SDK.GIS.GIS.WorldFile ReadWorldFile(this TGIS_LayerPixel layer)
         {
-            return TORLATIX.ValvaRia.SDK.GIS.GIS.WorldFile.ReadWorldData(((TGIS_Layer)layer).Path);
+            return CDLAB.WinCan.SDK.GIS.GIS.WorldFile.ReadWorldData(((TGIS_Layer)layer).Path);
         }
         /// <summary>
         /// A missing world file is not an error.
         /// </summary>
         public static void RemoveWorldFile(this TGIS_LayerPixel layer)
         {
-            string path = TORLATIX.ValvaRia.SDK.GIS.GIS.WorldFile.GetWorldFilePath(((TGIS_Layer)layer).Path);
+            string path = CDLAB.WinCan.SDK.GIS.GIS.WorldFile.GetWorldFilePath(((TGIS_Layer)layer).Path);
             if (File.Exists(path))
             {
                 File.Delete(path);

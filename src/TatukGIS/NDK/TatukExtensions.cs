@@ -1,7 +1,7 @@
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
-using TORLATIX.ValvaRia.SDK.GIS.Utils;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.SDK.GIS.Utils;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,5 +1,5 @@
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.ValvaRia.SDK.GIS.Model;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -154,7 +154,7 @@ namespace TatukGIS.NDK
                     var orig_point = shape.GetPoint3D(0, 0);
                     var point = new Point3D(orig_point.X, orig_point.Y, z != null ? z.Value : orig_point.Z);
 
-                    return TORLATIX.ValvaRia.SDK.GIS.Features.NodePoint.NodeShapePointHelper.Cover.CreateNewShape(point, depth)?.ToWKTString();
+                    return CDLAB.WinCan.SDK.GIS.Features.NodePoint.NodeShapePointHelper.Cover.CreateNewShape(point, depth)?.ToWKTString();
                 case TGIS_ShapeType.Polygon:
                     resultb.Append("POLYGON ZM((");
                     AppendPoints(resultb, tmp, z);

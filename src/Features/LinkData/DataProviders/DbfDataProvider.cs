@@ -1,4 +1,4 @@
-using TORLATIX.Core.Logs;
+using CDLAB.Core.Logs;
 using System;
 using System.Collections.Generic;
 using System.Data;

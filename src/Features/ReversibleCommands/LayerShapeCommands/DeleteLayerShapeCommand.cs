@@ -54,7 +54,7 @@ namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands
         {
             // The cleanup check applies only when the cleanup module is licensed and the layer is
             // DDMS or GDMS; otherwise deletion is always allowed.
-            return !WinCan_MapLicence.HaveLiceseFor(TORLATIX.Net.Enums.Modules.DDMS_12408_CleanUp)
+            return !WinCan_MapLicence.HaveLiceseFor(CDLAB.Net.Enums.Modules.DDMS_12408_CleanUp)
                 || !Layer.IsDdmsOrGdmsLayer()
                 || Features.DDMSCleanup.CleanUpToolValidator.ValidateBeforeDelete(Layer, _shapesIds);
         }

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TORLATIX.ValvaRia.SDK.GIS.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands

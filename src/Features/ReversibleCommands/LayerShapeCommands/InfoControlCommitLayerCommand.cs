@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
-using TORLATIX.ValvaRia.SDK.GIS.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands

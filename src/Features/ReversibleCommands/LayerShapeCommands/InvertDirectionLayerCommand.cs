@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using TORLATIX.ValvaRia.SDK.GIS.GIS;
-using TORLATIX.ValvaRia.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
 using PeldeVex.Features.ShapeManipulation;
 

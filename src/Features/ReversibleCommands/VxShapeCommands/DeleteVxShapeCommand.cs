@@ -1,5 +1,5 @@
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

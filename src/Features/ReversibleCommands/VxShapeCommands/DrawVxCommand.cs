@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands

@@ -1,5 +1,5 @@
 using System;
-using TORLATIX.WinCan.MQ;
+using CDLAB.WinCan.MQ;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands

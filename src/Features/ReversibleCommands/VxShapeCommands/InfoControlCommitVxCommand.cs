@@ -1,9 +1,9 @@
-using TORLATIX.Core;
-using TORLATIX.Core.Logs;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.Core;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
 {
     public partial class InfoControlCommitVxCommand : ReversibleCommand
     {
-        static readonly ILogger _logger = TORLATIX.Core.Logs.Logger.Get<InfoControlCommitVxCommand>(VXComponent.MapWinCanVX);
+        static readonly ILogger _logger = CDLAB.Core.Logs.Logger.Get<InfoControlCommitVxCommand>(VXComponent.MapWinCanVX);
         /// <summary>
         /// Strang projects build OBJ_Key from group and asset number.
         /// </summary>

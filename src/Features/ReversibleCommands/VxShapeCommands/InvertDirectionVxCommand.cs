@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using TORLATIX.Core.Logs;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands

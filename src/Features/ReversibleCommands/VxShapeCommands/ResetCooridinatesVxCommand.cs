@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
-using TORLATIX.Core.Logs;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using TatukGIS.NDK;
 using PeldeVex.Integration.VX;
 
@@ -10,7 +10,7 @@ namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
 {
     public class ResetCooridinatesVxCommand : ICommand
     {
-        private readonly TORLATIX.WinCan.SDK.GIS.VxConnector _vxConnector;
+        private readonly CDLAB.WinCan.SDK.GIS.VxConnector _vxConnector;
 
         /// <summary>
         /// Keyed by node id, holding the shape WKT the node had before its first reset, which is
@@ -21,7 +21,7 @@ namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
 
         private readonly IEnumerable<ImportedNode> _nodesToReset;
 
-        public ResetCooridinatesVxCommand(TORLATIX.WinCan.SDK.GIS.VxConnector vxConnector, IEnumerable<ImportedNode> nodesToReset)
+        public ResetCooridinatesVxCommand(CDLAB.WinCan.SDK.GIS.VxConnector vxConnector, IEnumerable<ImportedNode> nodesToReset)
         {
             _nodesToReset = nodesToReset;
             _vxConnector = vxConnector;

@@ -1,7 +1,7 @@
-using TORLATIX.Core.Logs;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.Core.Logs;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
 using PeldeVex.Features.ShapeManipulation;
 using PeldeVex.Integration.VX;

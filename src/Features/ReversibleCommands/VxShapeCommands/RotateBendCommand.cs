@@ -1,4 +1,4 @@
-using TORLATIX.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands

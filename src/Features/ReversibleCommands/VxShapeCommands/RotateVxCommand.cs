@@ -1,7 +1,7 @@
 using System.Collections.Generic;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 using PeldeVex.Integration.VX;
 

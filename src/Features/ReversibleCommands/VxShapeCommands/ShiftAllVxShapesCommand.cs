@@ -1,7 +1,7 @@
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.Core.Logs;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.Core.Logs;
 using PeldeVex.Features.ShapeManipulation;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands

@@ -1,14 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TORLATIX.WinCan.MQ;
-using TORLATIX.WinCan.SDK.GIS;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure;
-using TORLATIX.WinCan.SDK.GIS.Infrastructure.Dimension;
-using TORLATIX.WinCan.SDK.GIS.Model;
+using CDLAB.WinCan.MQ;
+using CDLAB.WinCan.SDK.GIS;
+using CDLAB.WinCan.SDK.GIS.Infrastructure;
+using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
+using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
-using TORLATIX.Core;
-using TORLATIX.Core.Logs;
+using CDLAB.Core;
+using CDLAB.Core.Logs;
 using PeldeVex.Extensions;
 using PeldeVex.Integration.VX;
 
