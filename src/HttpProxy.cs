@@ -1,7 +1,6 @@
 using CDLAB.Core;
 using CDLAB.Core.LOGIC;
 using CDLAB.Net.Licensing.Utils;
-using CDLAB.Net.Proxy;
 using CDLAB.WinCan.Monitoring;
 using System;
 using System.Drawing;

@@ -7,6 +7,7 @@ using System.IO;
 using System.Windows.Forms;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
+using PeldeVex.Classes.CoordinateSystem;
 
 namespace PeldeVex
 {
@@ -153,6 +154,13 @@ namespace PeldeVex
                 m_GisViewer.InvalidateWholeMap();
             }
 
+        }
+
+        /// <summary>
+        /// Create mode for a layer of no fixed shape type ("Create new layer").
+        /// </summary>
+        public LayerNewForm(MAPVXGisViewer p_viewer) : this(p_viewer, TGIS_ShapeType.Unknown)
+        {
         }
 
         /// <summary>

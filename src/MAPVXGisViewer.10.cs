@@ -8,9 +8,8 @@ using PeldeVex.Features.ReversibleCommands.LayerShapeCommands;
 using PeldeVex.Features.ReversibleCommands.VxShapeCommands;
 using PeldeVex.Forms;
 using PeldeVex.Forms.Filter;
-using PeldeVex.Forms.Filter.Components;
 using PeldeVex.Integration.GeoDatabase;
-using static CDLAB.WinCan.SDK.GIS.GIS;
+using CDLAB.WinCan.SDK.GIS.GIS;
 using System;
 using System.Linq;
 using CDLAB.WinCan.SDK.GIS;
@@ -18,12 +17,8 @@ using CDLAB.WinCan.MQ;
 using PeldeVex.Integration.VX;
 using System.ServiceProcess;
 using System.Text;
-using PeldeVex.Features.ReversibleCommands.ShapeCommands;
-using PeldeVex.Properties;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
-using Microsoft.Extensions.DependencyInjection;
-using PeldeVex.Forms.Draw;
 using CDLAB.Core.Logs;
 using System.Reflection;
 using System.Drawing;
@@ -123,7 +118,7 @@ namespace PeldeVex
                         // The world file is read before the layer is added. A pixel layer without
                         // valid world data is then placed at the drop point.
                         WorldFile worldfile = WorldFile.ReadWorldData(s);
-                        var rlayer = MainForm.ValvaRiaLayer.AddLayer(s) as TGIS_LayerPixel;
+                        var rlayer = MainForm.WinCanLayer.AddLayer(s) as TGIS_LayerPixel;
 
 
                         if (rlayer != null && !worldfile.IsValid)
@@ -158,7 +153,7 @@ namespace PeldeVex
                 try
                 {
                     this.m_selectByAttributesForm = new QueryForm((TGIS_LayerVector)this.SelectionLayer, this.VxConnector, this, this.GisDataLinker);
-                    this.m_selectByAttributesForm.SelectionToValvaRia = new Action(SelectionToValvaRia);
+                    this.m_selectByAttributesForm.SelectionToValvaRia = new Action(SelectionToWinCan);
                     this.m_selectByAttributesForm.QueryChanged += SelectByAttributesForm_QueryChanged;
                     this.m_selectByAttributesForm.ShowDialog();
                 }
@@ -305,7 +300,7 @@ namespace PeldeVex
             // On ValvaRia layers only ValvaRia_Sections may be reversed, and other ValvaRia layers
             // are silently ignored. The two command types are reversible commands for ValvaRia and
             // plain layers.
-            if (VxLayersHandler.IsValvaRiaLayer(Selection.Layer))
+            if (VxLayersHandler.IsWinCanLayer(Selection.Layer))
             {
                 if (Selection.Layer.Name != "ValvaRia_Sections")
                     return;
@@ -359,7 +354,7 @@ namespace PeldeVex
                 GISViewer.Add(result);
                 // The new memory layer is added to the viewer and the ValvaRia object list, so
                 // later calls with the same name find it.
-                AddValvaRiaObjectList(result);
+                AddWinCanObjectList(result);
             }
 
             return result;
@@ -640,7 +635,7 @@ namespace PeldeVex
                         // Marks the node geometry as confirmed by GPS before it is sent as a new
                         // node.
                         fields["ProtectedGeometryChangeSource"] = "GpsConfirmed";
-                        this.VxConnector.SendToValvaRiaVX(EntityType.Node, fields);
+                        this.VxConnector.SendToWinCanVX(EntityType.Node, fields);
                     }
 
                     #endregion OSTN15
@@ -662,13 +657,13 @@ namespace PeldeVex
                     {
                         var fields = form.GetNodeFields();
                         fields["ProtectedGeometryChangeSource"] = "GpsConfirmed";
-                        this.VxConnector.SendToValvaRiaVX(EntityType.Node, fields);
+                        this.VxConnector.SendToWinCanVX(EntityType.Node, fields);
                     }
                 }
             }
         }
 
-        public void ThemetoValvaRia()
+        public void ThemetoWinCan()
         {
             // The layer must support point or arc shapes. Other layers are ignored.
             if (SelectionLayer == null || (

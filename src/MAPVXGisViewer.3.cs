@@ -15,7 +15,6 @@ using System.Windows.Forms;
 using TatukGIS.NDK;
 using PeldeVex.Features.ReversibleCommands.LayerShapeCommands;
 using PeldeVex.Features.ReversibleCommands.VxShapeCommands;
-using PeldeVex.Forms;
 using PeldeVex.Integration.VX;
 using Application = System.Windows.Forms.Application;
 using Color = System.Drawing.Color;

@@ -8,32 +8,18 @@ using CDLAB.Core;
 using CDLAB.Core.Logs;
 using CDLAB.Net.Enums;
 using CDLAB.WinCan.MQ;
-using CDLAB.WinCan.MQ.Entity.GIS.Model;
 using CDLAB.WinCan.SDK.GIS;
 using CDLAB.WinCan.SDK.GIS.Infrastructure;
-using CDLAB.WinCan.SDK.GIS.Integration;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.WPFControls.Pdfv;
 using Infragistics.Win.UltraWinDock;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using TileCacheBuilder;
 using PeldeVex.Classes;
-using PeldeVex.Extensions;
-using PeldeVex.Features.Export;
-using PeldeVex.Features.ReversibleCommands.DefaultCommands;
 using PeldeVex.Features.ReversibleCommands.LayerShapeCommands;
 using PeldeVex.Features.ReversibleCommands.VxShapeCommands;
 using PeldeVex.Forms;
-using PeldeVex.Forms.Measure;
-using PeldeVex.Forms.Measure.Shapes;
-using PeldeVex.Forms.UserInteraction;
-using PeldeVex.Forms.UserInteraction.LoadingForms;
-using WinCanMapVX.Interfaces;
 using PeldeVex.Integration.VX;
-using WinCanMapVX.MarkerControl;
-using Hole = CDLAB.WinCan.SDK.GIS.Model.Hole;
-using TextLabel = CDLAB.WinCan.SDK.GIS.Model.TextLabel;
 
 namespace PeldeVex
 {

@@ -1,6 +1,5 @@
 using CDLAB.Core;
 using CDLAB.Core.UI.MessageDialogs;
-using CDLAB.Core.Utilities;
 using CDLAB.WinCan.SDK.GIS;
 using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
@@ -12,22 +11,13 @@ using CDLAB.WinCan.MQ;
 using PeldeVex.Features.ShapeManipulation;
 using PeldeVex.Forms.Draw;
 using System.Xml.Linq;
-using PeldeVex.Helpers;
 using System.Windows.Forms;
 using System.Data;
-using CDLAB.WinCan.SDK.GIS.Exceptions;
 using System.Linq;
-using CDLAB.WinCan.SDK.GIS.Model.Plans;
-using CDLAB.WinCan.SDK.GIS.Resources;
-using PeldeVex.Extensions;
-using PeldeVex.Integration.VX;
-using PeldeVex.Features;
 using TatukGIS.NDK.WinForms;
-using PeldeVex.Integration.VX.Filters.Processing;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
-using PeldeVex.Forms.Draw.Base;
 
 namespace PeldeVex
 {
@@ -406,6 +396,50 @@ namespace PeldeVex
         internal void CancelPlaceStartMh()
         {
             _placeStartMHTool = null;
+        }
+
+        /// <summary>
+        /// Joins two selected sections that meet at a node into the one that ends there: its
+        /// shape runs on along the other, it ends at the other's end node, and the other section
+        /// is deleted in VX.
+        /// </summary>
+        internal void JoinSections()
+        {
+            var sections = Selection.SelectedShapes.Select(x => x.TagPointer).OfType<Section>().ToList();
+            if (Selection.Layer?.Name != "WinCan_Sections" || sections.Count != 2)
+            {
+                MessageBox.Show(Translation.Txt(CLASS_NAME_WinCan, "SelectSectionsToJoin", "Please select two sections to join"));
+                return;
+            }
+
+            var first = sections[0];
+            var second = sections[1];
+            if (second.ToNodeReference == first.FromNodeReference)
+            {
+                first = sections[1];
+                second = sections[0];
+            }
+            if (first.ToNodeReference != second.FromNodeReference)
+            {
+                MessageBox.Show(Translation.Txt(CLASS_NAME_WinCan, "SectionsNotConnected", "The sections do not meet at a node"));
+                return;
+            }
+
+            // The shared node point is taken once, from the first section.
+            TGIS_Shape joined = ((TGIS_Shape)first.ExternalItem).CreateCopy();
+            TGIS_Shape secondShape = (TGIS_Shape)second.ExternalItem;
+            for (int i = 1; i < secondShape.GetNumPoints(); i++)
+            {
+                joined.AddPoint3D(secondShape.GetPoint3D(0, i));
+            }
+
+            VxConnector.SendToWinCanVX(EntityType.Section, new System.Collections.Generic.Dictionary<string, object>
+            {
+                ["OBJ_PK"] = first.Id,
+                ["OBJ_ToNode_REF"] = second.ToNodeReference,
+                ["OBJ_Shape_WKT"] = joined.ExportToWKT()
+            });
+            VxConnector.SendDeleteEntityMessage(second.Id, EntityType.Section);
         }
 
         /// <summary>

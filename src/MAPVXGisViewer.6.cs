@@ -13,7 +13,6 @@ using PeldeVex.Forms;
 using PeldeVex.Forms.Draw;
 using PeldeVex.Integration.VX;
 using PeldeVex.Classes;
-using WinCanMapVX.Presentation.Properties;
 using WinCan.SharedResources;
 using CDLAB.Core.Logs;
 using CDLAB.Core.UI.MessageDialogs;
@@ -23,7 +22,6 @@ using CDLAB.WinCan.MQ;
 using CDLAB.WinCan.SDK.GIS;
 using CDLAB.WinCan.SDK.GIS.Model;
 using PeldeVex.Features.LinkData;
-using PeldeVex.Features.SelectFeatures;
 
 namespace PeldeVex
 {

@@ -1,26 +1,12 @@
 using System;
 using System.Drawing;
-using CDLAB.Core.Calculations;
-using CDLAB.Core.Extensions;
 using CDLAB.WinCan;
-using CDLAB.WinCan.SDK.GIS.Actions;
-using CDLAB.WinCan.SDK.GIS.Base;
-using CDLAB.WinCan.SDK.GIS.Builders;
-using CDLAB.WinCan.SDK.GIS.Controller.SectionWizarc;
-using CDLAB.WinCan.SDK.GIS.Export;
-using CDLAB.WinCan.SDK.GIS.Managers;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.SDK.GIS.Model.LayerSource;
-using CDLAB.WinCan.SDK.GIS.UI.Database;
-using CDLAB.WinCan.SDK.GIS.UI.Dialogs;
-using CDLAB.WinCan.SDK.GIS.UI.Sections;
 using Infragistics.Win;
-using Infragistics.Win.AppStyling;
 using Infragistics.Win.UltraWinToolbars;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using TatukGIS.NDK;
-using PeldeVex.Features.ShapeManipulation;
 
 namespace PeldeVex
 {

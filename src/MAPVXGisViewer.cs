@@ -21,7 +21,7 @@ using CDLAB.WinCan.SDK.GIS.Model;
 using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Shapes;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
-using Vector3 = PeldeVex.Classes.Vector3;
+using Vector3 = PeldeVex.Vector3;
 using LayerShapeCommands = PeldeVex.Features.ReversibleCommands.LayerShapeCommands;
 
 namespace PeldeVex
@@ -533,7 +533,7 @@ namespace PeldeVex
             // The cast in the filter throws if the connector returns anything but Observation
             // objects here.
             List<IGisObject> bendObservations = VxConnector.GetGisObjects(EntityType.Observation, inspectionId)
-                .Where(o => ((Observation)o).CodeTypeFlags.HasFlag(CodeTypeFlag.Bend))
+                .Where(o => ((Observation)o).CodeTypeFlags.HasFlag(CDLAB.WinCan.SDK.GIS.Infrastructure.CodeTypeFlag.OBS_codeType_Bend))
                 .ToList();
             if (bendObservations.Count < 1)
             {

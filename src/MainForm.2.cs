@@ -19,10 +19,7 @@ using Infragistics.Win.UltraWinToolbars;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 
-using PeldeVex;
 using PeldeVex.Forms;
-using PeldeVex.Properties;
-using PeldeVex.ShapeUnion;
 
 using ListViewItem = System.Windows.Forms.ListViewItem;
 
@@ -42,7 +39,7 @@ namespace PeldeVex {
     private void GISLegend_LayerSelect(object _sender, TGIS_LayerEventArgs e) {
       // Both the layer helper and the viewer's selection layer follow the legend, so later layer
       // commands and selections act on the layer picked here.
-      m_ValvaRia_Layer.m_Layer = e.Layer;
+      m_WinCan_Layer.m_Layer = e.Layer;
       m_MAPVXGISViewer.SelectionLayer = e.Layer;
 
       // The shape-data panel is only refreshed while it is visible. Identify refreshes it again
@@ -159,7 +156,7 @@ namespace PeldeVex {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void LayerExtentClick(object sender, EventArgs e) {
-      m_ValvaRia_Layer.LayerExtent();
+      m_WinCan_Layer.LayerExtent();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -182,34 +179,34 @@ namespace PeldeVex {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void menuLayerSaveProps_Click(object sender, EventArgs e) {
-      m_ValvaRia_Layer.SaveProperties();
+      m_WinCan_Layer.SaveProperties();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void menuLayerLoadProps_Click(object sender, EventArgs e) {
-      m_ValvaRia_Layer.LoadProperties();
+      m_WinCan_Layer.LoadProperties();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void menuLayerShowProps_Click(object sender, EventArgs e) {
-      m_ValvaRia_Layer.ShowLayerProperties();
+      m_WinCan_Layer.ShowLayerProperties();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void menuLayerUp_Click(object sender, EventArgs e) {
-      m_ValvaRia_Layer.LayerUp();
+      m_WinCan_Layer.LayerUp();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void menuLayerDown_Click(object sender, EventArgs e) {
-      m_ValvaRia_Layer.LayerDown();
+      m_WinCan_Layer.LayerDown();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void AddLayerClick(object sender, EventArgs e) {
       // Nothing is refreshed when AddLayers reports false, so the snap list and legend stay as
       // they were.
-      if (m_ValvaRia_Layer.AddLayers(statusProgress) == true) {
+      if (m_WinCan_Layer.AddLayers(statusProgress) == true) {
         // Refresh snap layers list
         SetSnappingLayers();
         if (GISLegend.GIS_Layer == null) {
@@ -224,7 +221,7 @@ namespace PeldeVex {
     private void RemoveLayerClick(object sender, EventArgs e) {
       // Closing may clear the legend's layer, so a remaining layer is picked again below. Snap
       // captions are refreshed first so the removed layer can no longer be chosen.
-      m_ValvaRia_Layer.CloseLayer();
+      m_WinCan_Layer.CloseLayer();
       // Refresh snap layers list
       SetSnappingLayers();
       if (GISLegend.GIS_Layer == null) {
@@ -236,26 +233,26 @@ namespace PeldeVex {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void menuLayerRestructure_Click(object sender, EventArgs e) {
-      m_ValvaRia_Layer.LayerRestructure();
+      m_WinCan_Layer.LayerRestructure();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void NewPointLayer(object sender, EventArgs e) {
-      m_ValvaRia_Layer.NewPointLayer();
+      m_WinCan_Layer.NewPointLayer();
       // Refresh snap layers list
       SetSnappingLayers();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void NewLineLayer(object sender, EventArgs e) {
-      m_ValvaRia_Layer.NewLineLayer();
+      m_WinCan_Layer.NewLineLayer();
       // Refresh snap layers list
       SetSnappingLayers();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void NewPolygonLayer(object sender, EventArgs e) {
-      m_ValvaRia_Layer.NewPolygonLayer();
+      m_WinCan_Layer.NewPolygonLayer();
       // Refresh snap layers list
       SetSnappingLayers();
     }
@@ -376,7 +373,7 @@ namespace PeldeVex {
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void menuLayerData_Click(object sender, EventArgs e) {
-      m_ValvaRia_Layer.ShowDataPanel(DataShapeModeType.dsNone);
+      m_WinCan_Layer.ShowDataPanel(DataShapeModeType.dsNone);
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

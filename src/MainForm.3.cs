@@ -8,8 +8,8 @@ using TatukGIS.NDK.WinForms;
 
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinStatusBar;
+using PeldeVex.Features.ShapeData;
 
-using PeldeVex;
 
 
 

@@ -24,7 +24,7 @@ this.MAPVXGisViewer.Selection.GetFirstSelected()?.TagPointer as IGisObject;
 private void _3dConnector_NewestMeasurementsReceived(object c, ReceivedSectionMeasurementEventArgs e)
 {
 // The single received measurement is wrapped in a one-element array for ShowNewestMeasurements.
-ValvaRiaLayer.ShowNewestMeasurements(new[] { e.SectionMeasurement as SectionMeasurement });
+WinCanLayer.ShowNewestMeasurements(new[] { e.SectionMeasurement as SectionMeasurement });
 }
 
 private IEnumerable<IGisObject> GetGisObjectsOfSectionInspection(SectionInspection i)

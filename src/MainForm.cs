@@ -10,7 +10,7 @@ namespace PeldeVex {
         public MAPVXGisViewer       m_MAPVXGISViewer;
 
         private WinCan_Layer        m_WinCan_Layer;
-        private WinCan_Server       m_Server;
+        private WinCan_InterprocessServer       m_Server;
         private WinCan_Settings     m_WinCanSettings;
         
         public MainForm() {

@@ -3,29 +3,18 @@ using CDLAB.Core.Integrity;
 using CDLAB.Core.Logs;
 using CDLAB.Core.UI.RibbonBar;
 using CDLAB.Net;
-using CDLAB.Net.NetMessageSupport;
 using CDLAB.TatukWrapper.CoordinateSystem;
-using CDLAB.ValvaRia;
-using CDLAB.WinCan.Database.DataAccess;
-using CDLAB.WinCan.GISValidator;
+using CDLAB.WinCan;
 using CDLAB.WinCan.MapAnd3DSharedUI;
-using CDLAB.WinCan.Monitoring.Model;
 using CDLAB.WinCan.MQ;
 using CDLAB.WinCan.MQ.Model;
 using CDLAB.WinCan.SDK.GIS;
-using CDLAB.WinCan.SDK.GIS.Detail;
-using CDLAB.WinCan.SDK.GIS.DTO;
-using CDLAB.WinCan.SDK.GIS.Infrastructure.Settings;
 using CDLAB.WinCan.SDK.GIS.UI;
-using CDLAB.WinCan.Template;
-using Esri.FileGDBAPI;
-using ExportDwgModels.WW;
 using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinToolbars;
-using RestSharp;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
@@ -36,27 +25,16 @@ using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using System.IO;
 using TileCacheBuilder.Model;
-using WinCan.Interfaces;
 using PeldeVex.Classes;
-using PeldeVex.Features.ConvertSurfaceDetail;
-using PeldeVex.Features.Delete;
-using PeldeVex.Features.ImportTools;
+using PeldeVex.Classes.CoordinateSystem;
 using PeldeVex.Features.LinkData;
-using PeldeVex.Features.Locates;
 using PeldeVex.Features.Measurement;
 using PeldeVex.Features.MenuTools;
 using PeldeVex.Features.ReversibleCommands;
-using PeldeVex.Features.ServiceData;
 using PeldeVex.Features.ShapeData;
 using PeldeVex.Forms;
-using PeldeVex.Forms.ImportWizard;
 using PeldeVex.Forms.RibbonBar;
-using PeldeVex.Forms.Wizards.CreateConnections;
-using PeldeVex.Integration.AutoCAD;
 using PeldeVex.Integration.VX;
-using CDLAB.WinCan.Backup;
-using PeldeVex.Handlers.InitialDataTransfer;
-using ShapeDataHandler = PeldeVex.Features.ShapeData.ShapeDataHandler;
 
 namespace PeldeVex
 {
@@ -65,7 +43,7 @@ namespace PeldeVex
     /// </summary>
     public partial class MainForm_Ribbon : Form
     {
-        public ValvaRia_Layer ValvaRiaLayer { get; set; }
+        public WinCan_Layer WinCanLayer { get; set; }
 
         public string ProjectTheme
         {
@@ -165,9 +143,9 @@ namespace PeldeVex
             {
                 IsViewerMode = licenceType == ApplicationLicenceType.ViewerNoLicense || licenceType == ApplicationLicenceType.EntryViewer
             };
-            MAPVXGisViewer = new MAPVXGisViewer(this, GISLegend, GISViewer, m_ValvaRiaSettings, VxConnector, GISDataLinker);
+            MAPVXGisViewer = new MAPVXGisViewer(this, GISLegend, GISViewer, m_WinCanSettings, VxConnector, GISDataLinker);
 
-            VxConnector.GeneratorOptions.FixReversedPipeShape = m_ValvaRiaSettings["FixReversedPipeShapes", true];
+            VxConnector.GeneratorOptions.FixReversedPipeShape = m_WinCanSettings["FixReversedPipeShapes", true];
             TemplateCatalogProvider.TemplateDirectory = Path.Combine(VXRootPathsProvider.DocumentsRootPath, "Common",
                 "Templates");
             SettingsProvider.Instance.SettingsPath = Path.Combine(VXRootPathsProvider.DocumentsRootPath, "Common",
@@ -209,13 +187,13 @@ namespace PeldeVex
             VxConnector.MessageReceivingPhaseStarted += OnMessagingPhaseStarted;
             VxConnector.MessageReceivingPhaseCompleted += OnMessagingPhaseCompleted;
 
-            valvaRiaDrawControl1.VisibleChanged += UpdateDrawPanel;
+            winCanDrawControl1.VisibleChanged += UpdateDrawPanel;
             UpdateDockPanels();
 
-            valvaRiaDrawControl1.Gis = MAPVXGisViewer;
+            winCanDrawControl1.Gis = MAPVXGisViewer;
 
-            valvaRiaDrawControl1.styleImagesList.Images.Clear();
-            valvaRiaDrawControl1.pointStylesListView.Items.Clear();
+            winCanDrawControl1.styleImagesList.Images.Clear();
+            winCanDrawControl1.pointStylesListView.Items.Clear();
 
             var symbolsPath = Path.Combine(VXRootPathsProvider.DocumentsRootPath, "PeldeVex", "Symbols");
             // When the symbols folder does not exist no point styles are listed; the counter keeps
@@ -231,8 +209,8 @@ namespace PeldeVex
                     // that image indices stay in step with the items.
                     if (!File.Exists(img))
                         img = Path.Combine(symbolsPath, "noimage.png");
-                    valvaRiaDrawControl1.styleImagesList.Images.Add(Image.FromFile(img));
-                    valvaRiaDrawControl1.pointStylesListView.Items.Add(styleBaseName, i);
+                    winCanDrawControl1.styleImagesList.Images.Add(Image.FromFile(img));
+                    winCanDrawControl1.pointStylesListView.Items.Add(styleBaseName, i);
                     ++i;
                 }
 
@@ -256,7 +234,7 @@ namespace PeldeVex
             networkControl1.SetVxConnector(VxConnector);
             // The timeout setting is stored as text; a value that does not parse leaves the
             // network control's own timeout in place and is only logged.
-            if(int.TryParse(m_ValvaRiaSettings["ConnectionInitializationTimeoutMilliseconds", "5000"], out int msValue))
+            if(int.TryParse(m_WinCanSettings["ConnectionInitializationTimeoutMilliseconds", "5000"], out int msValue))
                 networkControl1.ConnectionInitializationTimeout = TimeSpan.FromMilliseconds(msValue);
 			else
                 _logger.Error("Cannot parse value of option ConnectionInitializationTimeoutMilliseconds to int. Using 5 seconds as default");
@@ -270,10 +248,10 @@ namespace PeldeVex
             GISViewer.ContextMenuStrip = puMenuMain;
             MAPVXGisViewer.m_ContextMenuCalibration = puMenuCalibration;
 
-            ValvaRiaLayer = new ValvaRia_Layer(GISLegend, MAPVXGisViewer, dockManager);
+            WinCanLayer = new WinCan_Layer(GISLegend, MAPVXGisViewer, dockManager);
             _vxLayersHandler.SectionMeasurementAdded += _vxLayersHandler_SectionMeasurementAdded;
-            m_ValvaRia_Isybau = new PeldeVex.Classes.ValvaRia_Isybau(ValvaRiaLayer);
-            mapTileControl.Initialize(m_ValvaRiaSettings, MAPVXGisViewer, TileProviderFactory.GetTileProviders());
+            m_WinCan_Isybau = new PeldeVex.Classes.WinCan_Isybau(WinCanLayer);
+            mapTileControl.Initialize(m_WinCanSettings, MAPVXGisViewer, TileProviderFactory.GetTileProviders());
 
             ActiveControl = GISViewer;
 
@@ -310,7 +288,7 @@ namespace PeldeVex
                 {
                     // A tag with MatchingLayers None applies to every layer; otherwise the button
                     // is enabled when any of its layer flags matches the selected layer's type.
-                    bool enabled = (buttonToolTag.MatchingLayers == LayerType.None) || (buttonToolTag.MatchingLayers & selectedLayerType) > 0;
+                    bool enabled = (buttonToolTag.MatchingLayers == LayerType.NotDefined) || (buttonToolTag.MatchingLayers & selectedLayerType) > 0;
                     // Licence-slot buttons that match the layer take their enabled state from the
                     // licence alone, so a matching layer never overrides a missing licence.
                     if (enabled && buttonToolTag.LicenseSlotRequired)
@@ -432,7 +410,7 @@ namespace PeldeVex
             {
                 (tools["OUTPUT_EXTENT"] as StateButtonTool).InitializeChecked(!dockPane.Closed);
             }
-            else if (dockPane.Control is ValvaRiaDrawControl)
+            else if (dockPane.Control is WinCanDrawControl)
             {
                 (tools["DRAW"] as PopupMenuTool).InitializeChecked(!dockPane.Closed);
             }

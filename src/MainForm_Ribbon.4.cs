@@ -1,9 +1,7 @@
 using CDLAB.Core;
-using CDLAB.Core.IO;
 using CDLAB.Core.UI;
 using CDLAB.Net.Enums;
 using CDLAB.WinCan;
-using CDLAB_Core_WIN.Settings;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinToolbars;
 using System;

@@ -6,34 +6,19 @@ using System.Windows;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win;
-using Infragistics.Win.SupportDialogs.BrowserDialog;
 using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinGrid;
 
 using PeldeVex.Classes;
-using WinCanMapVX.Visuals;
-using PeldeVex.Features;
-using WinCanMapVX.Class_Extensons;
-using WinCanMapVX.MappingServices.Mapping.Ex.Services.TatukGis;
-using PeldeVex.Features.Gps;
 using CDLAB.Core;
-using PeldeVex.Features.Inclination;
 using CDLAB.Core.UI;
 using CDLAB.Core.UI.MessageDialogs;
-using CDLAB.Core_VX.UI.ContextMenuItems.Elements;
-using CDLAB.Core.UI.ControlHandling;
 using CDLAB.WinCan.SDK.GIS;
-using WinCan.SDK.GIS.Logging.Interfaces;
-using PeldeVex.Features.General;
 using PeldeVex.Features.MenuTools;
-using PeldeVex.Features.MessagesAndReports;
-using PeldeVex.Features.MessagesAndReports.Presentation;
 using PeldeVex.Forms;
-using PeldeVex.Forms.Parcel;
 
-using CDLAB.Core_WIN.UI;
 using CDLAB.GISValidator;
 
 
@@ -855,23 +840,23 @@ namespace PeldeVex
                 // In each mode case, a checked button sets its mode, and unchecking falls back to
                 // gisDefault.
                 case "SELECT_LOCALIZE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectLocalize : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectLocalize : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "SELECT_POINT":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectPoint : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectPoint : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "SELECT_CIRCLE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectCircle : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectCircle : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "SELECT_RECTANGLE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectRectangle : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectRectangle : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "SELECT_POLYGON":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectPolygon : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSelectPolygon : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 #endregion
@@ -879,12 +864,12 @@ namespace PeldeVex
                 #region Edit Shapes
 
                 case "EDIT_SHAPE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisEditShape : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisEditShape : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "DRAW_POINT":
                 case DrawPointAdvKey:
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisAddPoint : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawPoint : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "DRAW_LINE":
@@ -897,24 +882,24 @@ namespace PeldeVex
                     }
                     else
                     {
-                        this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisAddArc : ExtendedViewerMode.gisDefault;
+                        this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawLine : ExtendedViewerMode.gisUserDefined;
                     }
                     break;
 
                 case "DRAW_POLYGON":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisAddPoly : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawPolygon : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "DRAW_RECTANGLE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisAddRectangle : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawRectangle : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "DRAW_CIRCLE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisAddCircle : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawCircleCenter : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "SPLIT_BY_LINE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisCutByLine : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSplitByLine : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 #endregion
@@ -922,49 +907,49 @@ namespace PeldeVex
                 #region WinCan
 
                 case "WINCAN_SENDMAPPOSITION":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisSetMapPosition : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawPointMessage : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "WINCAN_ROTATE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateTransform : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateSectionVertexEx : ExtendedViewerMode.gisUserDefined;
                     break;
                 case "WINCAN_ROTATE_BEND":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateTransformIncludingSerial : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateBend : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "WINCAN_SHIFT":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisShiftTransform : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisMoveNodeEx : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "WINCAN_ROTATE_AND_SCALE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateScaleTransform : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateAndScaleExSnap : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "WINCAN_ROTATE_SIMPLE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateTransformMirror : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRotateSimple : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "SHOW_IN_VX_BUTTON":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisShowInWinCan : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisLocateVX : ExtendedViewerMode.gisUserDefined;
                     break;
                 #endregion
 
                 #region Tools
 
                 case "TOOLS_RULER":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRuler : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisMeasureLine : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "TOOLS_RULER_MEASURE_RECTANGLE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRulerMeasureRect : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisMeasureRectangle : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "TOOLS_RULER_MEASURE_CIRCLE":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRulerMeasureCircle : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisMeasureCircle : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "TOOLS_RULER_MEASURE_POLYGON":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisRulerMeasurePolygon : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisMeasurePolygon : ExtendedViewerMode.gisUserDefined;
                     break;
 
 
@@ -973,11 +958,11 @@ namespace PeldeVex
                 #region Navigate
 
                 case "NAVIGATE_PAN":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisPan : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrag : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "NAVIGATE_ZOOM":
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisZoom : ExtendedViewerMode.gisDefault;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisZoom : ExtendedViewerMode.gisUserDefined;
                     break;
                 #endregion
 

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Net.Http;
 using System.Windows.Forms;
 using Infragistics.Win;
-using Infragistics.Win.SupportDialogs.DialogOwners;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinStatusBar;
@@ -18,36 +17,23 @@ using TatukGIS.NDK;
 using PeldeVex.Integration.VX;
 using CDLAB.Core;
 using CDLAB.Core.Helpers;
-using CDLAB.Core.Msg;
 using CDLAB.Core.Logs;
 using CDLAB.Core.UI;
 using CDLAB.Core.UI.MessageDialogs;
 using CDLAB.TatukWrapper.CoordinateSystem;
 using CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models;
-using CDLAB.Template.winCanMap;
 using CDLAB.WinCan.Database;
-using CDLAB.WinCan.Monitoring.Controls;
 using CDLAB.WinCan.MQ;
 using CDLAB.WinCan.MQ.Model;
 using CDLAB.WinCan.SDK.GIS;
-using CDLAB.WinCan.SDK.GIS.Helpers;
 using CDLAB.WinCan.SDK.GIS.Infrastructure;
-using CDLAB.WinCan.SDK.GIS.Metadata.Fields;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.SDK.GIS.UI.Tools;
 using PeldeVex.Classes.CoordinateSystem;
-using PeldeVex.Features.MenuDiagram;
-using PeldeVex.Features.MenuReport;
-using PeldeVex.Features.MenuTools;
-using PeldeVex.Forms;
-using PeldeVex.Forms.Analytics;
-using WinCanMapVX.GUI;
 using Infragistics.Win.Misc;
 using CDLAB.Net;
 using CDLAB.WinCan.Monitoring;
 using PeldeVex.Integration.GeoDatabase;
 using PeldeVex.Forms.Draw;
-using PeldeVex.Forms.Editor;
 
 namespace PeldeVex
 {
@@ -571,14 +557,14 @@ namespace PeldeVex
                 {
                     // Project and ProjectAndVxLayers change the viewer CS. ProjectAndVxLayers and
                     // AllLayers change the CS of each vector layer.
-                    if (projectionSystemDialogResult.Destination == CoordinateSystemDialogDestination.Project ||
-                        projectionSystemDialogResult.Destination == CoordinateSystemDialogDestination.ProjectAndVxLayers)
+                    if (projectionSystemDialogResult.Destination == CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination.Project ||
+                        projectionSystemDialogResult.Destination == CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination.ProjectAndVxLayers)
                     {
                         GISViewer.CS = projectionSystemDialogResult.CoordinateSystem;
                     }
                     
-                    if (projectionSystemDialogResult.Destination == CoordinateSystemDialogDestination.ProjectAndVxLayers ||
-                        projectionSystemDialogResult.Destination == CoordinateSystemDialogDestination.AllLayers)
+                    if (projectionSystemDialogResult.Destination == CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination.ProjectAndVxLayers ||
+                        projectionSystemDialogResult.Destination == CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination.AllLayers)
                     {
                         foreach (TGIS_LayerVector item in MAPVXGisViewer.GISViewer.Items.OfType<TGIS_LayerVector>())
                         {

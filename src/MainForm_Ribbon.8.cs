@@ -5,47 +5,28 @@ using CDLAB.Net;
 using CDLAB.WinCan;
 using CDLAB.WinCan.Database;
 using CDLAB.WinCan.MQ;
-using CDLAB.WinCan.Resources.Exports;
 using CDLAB.WinCan.SDK.GIS;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.SDK.GIS.UI.TGIS_Controls;
-using CDLAB.WinCan.SplashScreen;
-using CDLAB.WinCan.Template;
-using CDLAB.WinCan.Template.ViewModels.Exports;
-using CDLAB.WinCan.Template.Windows.Exports;
 using ExportDwgModels;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinDock;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinToolbars;
-using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using TatukGIS.NDK;
 using PeldeVex.Classes;
-using WinCanMapVX.Configuration;
 using PeldeVex.Features.DDMSCleanup;
-using PeldeVex.Features.ExportDWG;
-using PeldeVex.Features.ExportJobs;
 using PeldeVex.Features.Measure;
 using PeldeVex.Features.Measurement;
-using PeldeVex.Features.MenuTools;
-using PeldeVex.Features.Settings;
 using PeldeVex.Features.PRILAVEXExport;
 using PeldeVex.Forms;
-using PeldeVex.Forms.MessageBoxes;
-using PeldeVex.Forms.RibbonBar;
-using PeldeVex.Forms.Selection;
-using WinCanMapVX.GIS;
-using PeldeVex.Integration.VX;
-using WinCanMapVX.VX_GIS;
 
 namespace PeldeVex
 {
@@ -210,6 +191,27 @@ namespace PeldeVex
         private void _templatesVieModelBuilder_TemplatesChanged(object sender, EventArgs e)
         {
             UpdateTemplates();
+        }
+
+        /// <summary>
+        /// Changed templates may define other custom fields, so they are read again with the
+        /// next VX data.
+        /// </summary>
+        private void UpdateTemplates()
+        {
+            VxConnector.LayerFieldsPovider.ClearCustomFields();
+        }
+
+        private void OnSelectionChanged(object sender, EventArgs e)
+        {
+            // The inclination plot follows the first selected VX object.
+            _staticMap_SelectedObjectChanged(sender, e);
+        }
+
+        private void _vxLayersHandler_SectionMeasurementAdded(object sender, CDLAB.WinCan.MQ.Model.ReceivedSectionMeasurementEventArgs e)
+        {
+            // A measurement that arrives is shown at once as the newest one.
+            _3dConnector_NewestMeasurementsReceived(sender, e);
         }
 
         private void puMenuMainFilterinWinCan_Click(object sender, EventArgs e)

@@ -3,20 +3,11 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using System.Resources;
-using PeldeVex.Features;
-using PeldeVex.Features.ShapeManipulation;
 
 using TatukGIS.NDK;
-using TatukGIS.Rendering;
 using Infragistics.Win.UltraWinToolbars;
-using CDLAB.WinCan.Gui;
 using CDLAB.WinCan.SDK.GIS;
-using CDLAB.WinCan.Gui.VX.PropertyGrids;
-using CDLAB.WinCan.Gui.VX;
-using CDLAB.OutputFormats;
-using CDLAB.WinCan.Gui.VX.ShapeInfo;
 using CDLAB.WinCan.SDK;
-using SortCriteria = CDLAB.OutputFormats.SortCriteria;
 
 
 

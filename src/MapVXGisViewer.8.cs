@@ -6,36 +6,19 @@ using System.Windows.Forms;
 using CDLAB.Core;
 using CDLAB.Core.UI.Dialogs;
 using CDLAB.Core.UI.MessageDialogs;
-using CDLAB.TatukWrapper.NDK;
 using CDLAB.WinCan.Database;
-using CDLAB.WinCan.Database.Underlayment;
 using CDLAB.WinCan.MQ;
 using CDLAB.WinCan.SDK.GIS;
-using CDLAB.WinCan.SDK.GIS.Editing;
 using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.SDK.GIS.Reading;
 using CDLAB.WinCan.SDK.GIS.UI;
-using CDLAB.WinCan.SDK.GIS.Writer;
 using TatukGIS.NDK;
-using WinCanMapVX._Code.Forms;
 using PeldeVex.Classes;
-using PeldeVex.Classes.Writer;
-using PeldeVex.Classes.Writer.ManholeShape;
-using PeldeVex.Features;
 using PeldeVex.Features.Measurement;
-using PeldeVex.Features.ObjectSnap;
 using PeldeVex.Features.PixelLayerHandling;
-using PeldeVex.Features.ShapeManipulation;
 using PeldeVex.Forms;
-using PeldeVex.Forms.Editing;
 using PeldeVex.Integration.VX;
-using WinCanMapVXUI.Controls;
-using WinCanMapVXUI.Controls.Editing;
-using WinCanMapVXUI.Controls.ReCa;
-using WinCanMapVXUI.Controls.Sketching;
-using WinCanMapVXUI.Properties;
 
 namespace PeldeVex
 {

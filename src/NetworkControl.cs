@@ -87,6 +87,14 @@ namespace PeldeVex {
             SelectMessageAction();
         }
 
+        public void SetVxConnector(CDLAB.WinCan.SDK.GIS.VxConnector vxConnector) {
+            // The check boxes start and stop this connector; a lost connection unchecks them and
+            // a reinitialize request restarts it.
+            _vxConnector = vxConnector;
+            _vxConnector.ConnectionLost += VxConnectorConnectionLost;
+            _vxConnector.ReinitializeRequired += VxConnectorReinitializeRequired;
+        }
+
         /// <summary>
         /// Stops and restarts the link by toggling the check box, whose handler does the work.
         /// Theme changes and layer parameters are saved before the connection drops. Remediation

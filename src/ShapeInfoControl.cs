@@ -1,6 +1,6 @@
 using CDLAB.Core;
 using CDLAB.Core.UI.MessageDialogs;
-using CDLAB.ValvaRia;
+using CDLAB.WinCan;
 using CDLAB.WinCan.MQ;
 using CDLAB.WinCan.SDK.GIS;
 using CDLAB.WinCan.SDK.GIS.Features.NodePoint;
@@ -174,7 +174,7 @@ namespace PeldeVex
             if(wktShape == null)
                 return;
 
-            if (wktShape is INodePointRetrievable nodePointRetrievable && VxLayersHandler.IsValvaRiaLayer((TGIS_LayerVector)gisShape.Layer))
+            if (wktShape is INodePointRetrievable nodePointRetrievable && VxLayersHandler.IsWinCanLayer((TGIS_LayerVector)gisShape.Layer))
             {
                 var cover = NodeShapePointHelper.Cover.GetPoint(nodePointRetrievable);
                 var chamber = NodeShapePointHelper.Chamber.GetPoint(nodePointRetrievable);
@@ -343,6 +343,31 @@ namespace PeldeVex
 
                     linkedDataGridView.Rows.Add(row);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Lists the shape's fields as name/value rows. The hidden third column keeps the field
+        /// name for the commit; the linked-data tab follows the shape's layer.
+        /// </summary>
+        private void RenderFields(TGIS_Shape myshape)
+        {
+            shapeDataGridView.Columns.Clear();
+            shapeDataGridView.Columns.Add("Name", COLUMN_FIELD_NAME);
+            shapeDataGridView.Columns.Add("Value", COLUMN_VALUE);
+            shapeDataGridView.Columns.Add("OriginalFieldName", string.Empty);
+            shapeDataGridView.Columns["Name"].ReadOnly = true;
+            shapeDataGridView.Columns["OriginalFieldName"].Visible = false;
+
+            for (int i = 0; i < myshape.Layer.Fields.Count; i++)
+            {
+                string fieldName = myshape.Layer.FieldInfo(i).NewName;
+                shapeDataGridView.Rows.Add(fieldName, myshape.GetField(fieldName), fieldName);
+            }
+
+            if (m_gisDataLinker != null)
+            {
+                RenderLinkedField(myshape);
             }
         }
 
@@ -667,7 +692,7 @@ namespace PeldeVex
 
             // ValvaRia layers are saved through a VX command and need an open connection. Other
             // layers are written to the shape and the layer directly.
-            if (VxLayersHandler.IsValvaRiaLayer((TGIS_LayerVector)m_currentshape.Layer))
+            if (VxLayersHandler.IsWinCanLayer((TGIS_LayerVector)m_currentshape.Layer))
             {
                 if (VxConnector.IsConnected == false)
                 {
@@ -957,7 +982,7 @@ namespace PeldeVex
                 return;
             }
 
-            if (VxLayersHandler.IsValvaRiaLayer((TGIS_LayerVector)m_currentshape.Layer))
+            if (VxLayersHandler.IsWinCanLayer((TGIS_LayerVector)m_currentshape.Layer))
             {
                 var cmd = new DeleteVxShapeCommand(m_currentshape, m_MAPVXGisViewer.MainForm);
                 cmd.Execute();
@@ -1040,7 +1065,7 @@ namespace PeldeVex
             };
 
             batchItems.AddItem(type, parameters);
-            VxConnector.SendBatchToValvaRiaVX(batchItems);
+            VxConnector.SendBatchToWinCanVX(batchItems);
         }
 
         private void DeselectShape()

@@ -35,7 +35,7 @@ namespace PeldeVex
             foreach (TGIS_LayerAbstract gisLayer in _items)
             {
                 TGIS_Layer layer = gisLayer as TGIS_Layer;
-                if (layer != null && layer.IsWinCanLayer() && !ContainsTmpKey(layer.Name))
+                if (layer != null && VxLayersHandler.IsWinCanLayer(layer) && !ContainsTmpKey(layer.Name))
                 {
                     TStrings strings = new TStrings();
                     layer.ParamsList.SaveToStrings(strings);
@@ -54,7 +54,7 @@ namespace PeldeVex
             if (m_TmpParamsList.Count > 0)
             {
                 foreach (TGIS_LayerAbstract gisLayer in _items)
-                    if (gisLayer is TGIS_Layer layer && layer.IsWinCanLayer() && ContainsTmpKey(layer.Name))
+                    if (gisLayer is TGIS_Layer layer && VxLayersHandler.IsWinCanLayer(layer) && ContainsTmpKey(layer.Name))
                         layer.ParamsList.LoadFromStrings(m_TmpParamsList[GetTmpKey(layer.Name)]);
 
                 // The snapshot is used only once; after loading, it is dropped even for layers

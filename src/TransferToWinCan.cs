@@ -161,7 +161,7 @@ namespace PeldeVex
                 return false;
             }
 
-            if (layer.IsWinCanLayer())
+            if (VxLayersHandler.IsWinCanLayer(layer))
             {
                 MessageBox.Show(Translation.Txt(CLASS_NAME, "PleaseSelectNotWinCanLayer", "Transfer feature is not available for WinCan layers"));
                 return false;
@@ -191,6 +191,41 @@ namespace PeldeVex
             }
 
             return true;
+        }
+
+        private void TransferSections()
+        {
+            TransferShapes(CDLAB.WinCan.MQ.EntityType.Section);
+        }
+
+        private void TransferNodes()
+        {
+            TransferShapes(CDLAB.WinCan.MQ.EntityType.Node);
+        }
+
+        /// <summary>
+        /// Sends each selected shape as a new VX object: every mapped VX field gets the value of
+        /// its layer field, and the geometry goes as WKT in the destination system. Stops before
+        /// the next shape once the user cancels.
+        /// </summary>
+        private void TransferShapes(CDLAB.WinCan.MQ.EntityType entityType)
+        {
+            foreach (TGIS_Shape shape in _selection.SelectedShapes)
+            {
+                if (_model.CancelTransfer)
+                    break;
+
+                var fields = new System.Collections.Generic.Dictionary<string, object>();
+                foreach (var mappedField in _mapping)
+                {
+                    if (_selection.Layer.FindField(mappedField.Value) != -1)
+                        fields[mappedField.Key] = shape.GetField(mappedField.Value);
+                }
+                fields["OBJ_Shape_WKT"] = shape.CreateCopyCS(_destinationCS).ExportToWKT();
+
+                _vxConnector.SendToWinCanVX(entityType, fields);
+                _model.ItemsTransfered++;
+            }
         }
     }
 }

@@ -7,7 +7,7 @@ using System.IO;
 
 namespace PeldeVex
 {
-	public class ValvaRia_InterprocessServer
+	public class WinCan_InterprocessServer
 	{
 		public delegate void NewMessageHandler(string message);
 		public event NewMessageHandler NewClientMessage;
@@ -19,7 +19,7 @@ namespace PeldeVex
 		private string m_PipeName;
 
 
-		public ValvaRia_InterprocessServer(string uniqueName)
+		public WinCan_InterprocessServer(string uniqueName)
 		{
 			m_ServerIsWaitingForConnection = false;
 			m_Running = false;

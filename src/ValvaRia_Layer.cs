@@ -16,7 +16,6 @@ using CDLAB.WinCan.SDK.GIS;
 using CDLAB.WinCan.SDK.GIS.Format;
 using CDLAB.WinCan.SDK.GIS.Model;
 using CDLAB.WinCan.SDK.GIS.UI;
-using CDLAB.WinCan.SDK.GIS.UI.DataPresenter;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
@@ -26,27 +25,24 @@ using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using TatukGIS.RTL;
 using PeldeVex.Classes;
-using PeldeVex.Classes.Enum;
 using PeldeVex.Classes.LayerExport;
 using PeldeVex.Classes.Layers;
 using PeldeVex.Features.Helpers;
 using PeldeVex.Features.ShapeData;
-using PeldeVex.Integration.TGIS;
 using PeldeVex.Integration.VX;
-using PeldeVex.Properties;
 using Translation = CDLAB.Core.Translation;
 
 namespace PeldeVex {
     /// <summary>
     /// Class methods for handling layers
     /// </summary>
-    public partial class ValvaRia_Layer {
+    public partial class WinCan_Layer {
 
         /// <summary>
         /// Every translation lookup in this class is keyed on this name.
         /// </summary>
         private const string CLASS_NAME = "TORLATIX.App.ValvaRiaMap.VX.ValvaRia_Layer";
-        private readonly Logger _logger = Logger.Get(nameof(ValvaRia_Layer), VXComponent.ValvaRiaMap);
+        private readonly Logger _logger = Logger.Get(nameof(WinCan_Layer), VXComponent.WinCanMap);
 
         public TatukGIS.NDK.TGIS_Layer m_Layer {
             get;
@@ -68,7 +64,7 @@ namespace PeldeVex {
         /// </summary>
         private HashSet<TGIS_Layer> m_modifiedLayerThemes;
 
-        public ValvaRia_Layer( TGIS_ControlLegend p_legend, MAPVXGisViewer p_viewer, Infragistics.Win.UltraWinDock.UltraDockManager p_dockmanager ) {
+        public WinCan_Layer( TGIS_ControlLegend p_legend, MAPVXGisViewer p_viewer, Infragistics.Win.UltraWinDock.UltraDockManager p_dockmanager ) {
             m_GISLegend = p_legend;
             m_MAPVXGisViewer = p_viewer;
             m_GISViewer = p_viewer.GISViewer;
@@ -178,7 +174,7 @@ namespace PeldeVex {
 
             // A ValvaRia layer is not removed on its own. Confirming clears all VX data, and the
             // current layer moves to the top layer.
-            if (VxLayersHandler.IsValvaRiaLayer(layer)) {
+            if (VxLayersHandler.IsWinCanLayer(layer)) {
                 string title = Translation.Txt(CLASS_NAME, "RemovingValvaRiaLayerTitle", "Removing ValvaRia layer");
 
                 string question = Translation.Txt(CLASS_NAME, "RemovingValvaRiaLayerConfirmMessage",
@@ -307,7 +303,7 @@ namespace PeldeVex {
             }
         }
 
-        public bool IsVxLayersThemeChanged => m_modifiedLayerThemes.Any(x => VxLayersHandler.IsValvaRiaLayer(x));
+        public bool IsVxLayersThemeChanged => m_modifiedLayerThemes.Any(x => VxLayersHandler.IsWinCanLayer(x));
 
         /// <summary>
         /// The config folder is created first so saving into a new folder works. Layers without a
@@ -315,7 +311,7 @@ namespace PeldeVex {
         /// </summary>
         public void SaveVxLayersThemeChanges() {
             foreach ( var layer in m_GISViewer.Items.OfType<TGIS_Layer>() ) {
-                if ( VxLayersHandler.IsValvaRiaLayer(layer) && !String.IsNullOrEmpty(layer.ConfigName)) {
+                if ( VxLayersHandler.IsWinCanLayer(layer) && !String.IsNullOrEmpty(layer.ConfigName)) {
 
                     FileInfo file = new FileInfo(layer.ConfigName);
                     Directory.CreateDirectory(file.DirectoryName);
@@ -331,17 +327,17 @@ namespace PeldeVex {
         /// a temporary key in ParamsManager are skipped, and entries are matched by Name, first
         /// match only.
         /// </summary>
-        public void LoadVxLayersParamsListFromValvaRiaProjectExt() {
+        public void LoadVxLayersParamsListFromWinCanProjectExt() {
 
-            if ( m_MAPVXGisViewer.ValvaRiaProjectExtension?.LayersData?.Count > 0 ) {
+            if ( m_MAPVXGisViewer.WinCanProjectExtension?.LayersData?.Count > 0 ) {
 
-                var layerDataToLoadOffset = m_GISViewer.Items.Count - m_MAPVXGisViewer.ValvaRiaProjectExtension.LayersData.Count;
+                var layerDataToLoadOffset = m_GISViewer.Items.Count - m_MAPVXGisViewer.WinCanProjectExtension.LayersData.Count;
 
                 for ( int i = 0; i < m_GISViewer.Items.Count; i++ ) {
 
                     var layer = m_GISViewer.Items[i] as TGIS_Layer;
                     if ( layer != null && !ParamsManager.ContainsTmpKey(layer.Name) ) {
-                        var layerData = m_MAPVXGisViewer.ValvaRiaProjectExtension.LayersData.FirstOrDefault(l => l.Name == layer.Name);
+                        var layerData = m_MAPVXGisViewer.WinCanProjectExtension.LayersData.FirstOrDefault(l => l.Name == layer.Name);
                         layerData?.UpdateLayer(layer, layerDataToLoadOffset);
                     }
                 }
@@ -350,7 +346,7 @@ namespace PeldeVex {
 
         public void ClearVxLayerThemeChanges() {
             foreach ( var layer in m_GISViewer.Items.OfType<TGIS_Layer>() ) {
-                if ( VxLayersHandler.IsValvaRiaLayer(layer) && m_modifiedLayerThemes.Contains(layer) )
+                if ( VxLayersHandler.IsWinCanLayer(layer) && m_modifiedLayerThemes.Contains(layer) )
                     m_modifiedLayerThemes.Remove(layer);
             }
         }
@@ -412,6 +408,29 @@ namespace PeldeVex {
             }
         }
 
+        /// <summary>
+        /// Takes the layer out of the viewer without asking, together with its data panel. When
+        /// it was the current layer, the top layer becomes current.
+        /// </summary>
+        public void RemoveLayer(TGIS_Layer layer) {
+            var layerDataControl = layer.TagPointer as LayerDataControl;
+            if ( layerDataControl != null ) {
+                var dockablePane = m_Dockmanager.PaneFromControl(layerDataControl);
+                layer.TagPointer = null;
+                dockablePane?.Close();
+                m_Dockmanager.ControlPanes.Remove(dockablePane);
+                layerDataControl.Dispose();
+            }
+
+            m_GISViewer.Delete(layer.Name);
+
+            if ( layer == m_Layer ) {
+                m_Layer = GetTopLayer();
+            }
+
+            m_GISViewer.InvalidateWholeMap();
+        }
+
         public void RevertLayer() {
 
             // Runs only for layers whose Path is not empty. An open data panel is refreshed
@@ -448,7 +467,7 @@ namespace PeldeVex {
                 m_Layer.ZOrder = 0;
 
                 m_GISViewer.InvalidateWholeMap();
-                m_MAPVXGisViewer.SaveValvaRiaProjectExtensions();
+                m_MAPVXGisViewer.SaveWinCanProjectExtensions();
             }
         }
 
@@ -458,7 +477,7 @@ namespace PeldeVex {
                 // Move(-1) goes one step toward the top, and Move(1) one step toward the bottom.
                 m_Layer.Move(-1);
                 m_GISViewer.InvalidateWholeMap();
-                m_MAPVXGisViewer.SaveValvaRiaProjectExtensions();
+                m_MAPVXGisViewer.SaveWinCanProjectExtensions();
             }
         }
 
@@ -467,7 +486,7 @@ namespace PeldeVex {
 
                 m_Layer.Move(1);
                 m_GISViewer.InvalidateWholeMap();
-                m_MAPVXGisViewer.SaveValvaRiaProjectExtensions();
+                m_MAPVXGisViewer.SaveWinCanProjectExtensions();
             }
         }
 
@@ -478,7 +497,7 @@ namespace PeldeVex {
                 m_Layer.ZOrder = Int32.MaxValue;
 
                 m_GISViewer.InvalidateWholeMap();
-                m_MAPVXGisViewer.SaveValvaRiaProjectExtensions();
+                m_MAPVXGisViewer.SaveWinCanProjectExtensions();
             }
         }
 
@@ -805,7 +824,7 @@ namespace PeldeVex {
                     m_GISViewer.Hierarchy.Groups[0].AddLayer(layer);
                 }
 
-                m_MAPVXGisViewer.AddValvaRiaObjectList( layer );
+                m_MAPVXGisViewer.AddWinCanObjectList( layer );
 
                 //For Project with filter modify sublayers
                 if (layer is TGIS_LayerProject layerProject )
@@ -835,7 +854,7 @@ namespace PeldeVex {
                 _logger.Exception(e, "Cannot add layer for file:" + filename);
             }
 
-            m_MAPVXGisViewer.AddValvaRiaObjectList( layer );
+            m_MAPVXGisViewer.AddWinCanObjectList( layer );
 
             // The first layer added to an empty map zooms to the full extent.
             if ( m_GISViewer.Items.Count == 1 ) {
@@ -878,7 +897,7 @@ namespace PeldeVex {
 
         private bool IsImage( FileInfo file ) {
             var ext = file.Extension.ToLower();
-            return GIS.WorldFile.SupportedImageFileExtensions.Contains( ext );
+            return CDLAB.WinCan.SDK.GIS.GIS.WorldFile.SupportedImageFileExtensions.Contains( ext );
         }
 
         /// <summary>
@@ -1060,7 +1079,7 @@ namespace PeldeVex {
                 return;
             }
 
-            if ( VxLayersHandler.IsValvaRiaLayer(m_Layer) ) {
+            if ( VxLayersHandler.IsWinCanLayer(m_Layer) ) {
                 string layername = m_Layer.Name;
                 if ( VxLayersHandler.IsRemediationSubLayer(layername) ) {
                     layername = "ValvaRia_Remediations";
@@ -1226,7 +1245,7 @@ namespace PeldeVex {
 
             // The grid is filtered only when its ShowSelected option is on and the selection layer
             // is a VX layer.
-            if ( viewer.ShowSelected && VxLayersHandler.IsValvaRiaLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
+            if ( viewer.ShowSelected && VxLayersHandler.IsWinCanLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
                 List<IGisObject> selectedObjects = m_MAPVXGisViewer.Selection.SelectedShapes.Select( x => x.TagPointer ).OfType<IGisObject>().ToList();
 
                 viewer.ShowObjects( selectedObjects );
@@ -1281,7 +1300,7 @@ namespace PeldeVex {
             m_vxDataControl = dockablePane;
         }
         private void GridViewer_OnShowSelectedClick( object sender, EventArgs e ) {
-            if ( !VxLayersHandler.IsValvaRiaLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
+            if ( !VxLayersHandler.IsWinCanLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
                 MessageBox.Show( Translation.Txt( CLASS_NAME, "OnShowSelectedClickNotVxLayer", "'Show selected' works only on ValvaRia VX layers"));
                 return;
             }
@@ -1393,6 +1412,14 @@ namespace PeldeVex {
         #region Zkopirovani obsahu Layeru do Exportniho Layeru
 
         /// <summary>
+        /// Exports the whole layer, all shapes over its full extent, with no mapping layer.
+        /// </summary>
+        public void ExportLayer(TGIS_Shape firstshape, string filename, TGIS_CSCoordinateSystem mycoordsys, TGIS_Layer selectionLayer, Func<Guid, IGisObject> getNode)
+        {
+            ExportLayer(firstshape, filename, mycoordsys, selectionLayer, getNode, true, null, false, default(TGIS_Extent), false);
+        }
+
+        /// <summary>
         /// The output format comes from the file extension. A full-extent request, or an empty
         /// outputExtent, uses the whole selection layer's extent. The scope "GIS_SELECTED=true"
         /// limits the export to selected shapes.
@@ -1427,7 +1454,7 @@ namespace PeldeVex {
                 case ".shp":
                     // A VX layer exported to SHP without a mapping layer goes through the service
                     // that knows the VX fields, and returns early.
-                    if (mappingLayer == null && VxLayersHandler.IsValvaRiaLayer(selectionLayer)) {
+                    if (mappingLayer == null && VxLayersHandler.IsWinCanLayer(selectionLayer)) {
                         var shpExportService = new ShpExportService(m_MAPVXGisViewer.VxConnector.LayerFieldsPovider);
                         shpExportService.ExportToSHP(selectionLayer, mycoordsys, filename, extent, scope, getNode, selectedShape );
                         return;
@@ -1599,8 +1626,8 @@ namespace PeldeVex {
         /// Removes every layer that is not a ValvaRia layer.
         /// </summary>
         internal void ClearLayers() {
-            m_GISViewer.Items.RemoveAll( layer => !VxLayersHandler.IsValvaRiaLayer( layer as TGIS_Layer ) );
-            if ( VxLayersHandler.IsValvaRiaLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
+            m_GISViewer.Items.RemoveAll( layer => !VxLayersHandler.IsWinCanLayer( layer as TGIS_Layer ) );
+            if ( VxLayersHandler.IsWinCanLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
                m_MAPVXGisViewer.SelectionLayer = null;
             }
         }

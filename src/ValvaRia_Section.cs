@@ -134,7 +134,7 @@ namespace PeldeVex
             msg += "<z>" + String.Format("{0:0.00}", (currentpoint.Z)) + "</z>\r\n";
             msg += "</ObservationStartCoord>\r\n";
 
-            m_MAPVXGisviewer.m_ValvaRiaMsgClient.SendMSgString(msg);
+            m_MAPVXGisviewer.m_WinCanMsgClient.SendMSgString(msg);
         }
 
 
@@ -249,13 +249,13 @@ namespace PeldeVex
                         // manholes are only registered with the draw control.
                         case 0:
                             m_NodeToNodePipeLenght = 0.0d;
-                            this.m_MAPVXGisviewer.m_MainForm.valvaRiaDrawControl1.addSection(m_SectionName, m_SectionId);
+                            this.m_MAPVXGisviewer.m_MainForm.winCanDrawControl1.addSection(m_SectionName, m_SectionId);
                             if (this["manhole_start_id"] == "")
                             {
                             }
                             else
                             {
-                                this.m_MAPVXGisviewer.m_MainForm.valvaRiaDrawControl1.addManhole(this["manhole_start_id"]);
+                                this.m_MAPVXGisviewer.m_MainForm.winCanDrawControl1.addManhole(this["manhole_start_id"]);
                             }
 
                             if (this["manhole_end_id"] == "")
@@ -263,7 +263,7 @@ namespace PeldeVex
                             }
                             else
                             {
-                                this.m_MAPVXGisviewer.m_MainForm.valvaRiaDrawControl1.addManhole(this["manhole_end_id"]);
+                                this.m_MAPVXGisviewer.m_MainForm.winCanDrawControl1.addManhole(this["manhole_end_id"]);
                             }
                             break;
 
@@ -291,8 +291,8 @@ namespace PeldeVex
                                 }
                                 else
                                 {
-                                    this.m_MAPVXGisviewer.m_MainForm.valvaRiaDrawControl1.addManhole(this["manhole_start_id"]);
-                                    this.m_MAPVXGisviewer.m_MainForm.valvaRiaDrawControl1.addSection(m_SectionName, m_SectionId);
+                                    this.m_MAPVXGisviewer.m_MainForm.winCanDrawControl1.addManhole(this["manhole_start_id"]);
+                                    this.m_MAPVXGisviewer.m_MainForm.winCanDrawControl1.addSection(m_SectionName, m_SectionId);
                                 }
                             }
                             else
@@ -305,8 +305,8 @@ namespace PeldeVex
                                 }
                                 else
                                 {
-                                    this.m_MAPVXGisviewer.m_MainForm.valvaRiaDrawControl1.addManhole(this["manhole_end_id"]);
-                                    this.m_MAPVXGisviewer.m_MainForm.valvaRiaDrawControl1.addSection(m_SectionName, m_SectionId);
+                                    this.m_MAPVXGisviewer.m_MainForm.winCanDrawControl1.addManhole(this["manhole_end_id"]);
+                                    this.m_MAPVXGisviewer.m_MainForm.winCanDrawControl1.addSection(m_SectionName, m_SectionId);
                                 }
                             }
 

@@ -5,7 +5,7 @@ using PeldeVex.Integration.VX;
 
 namespace PeldeVex
 {
-    public static class ValvaRia_WKT
+    public static class WinCan_WKT
     {
         public static TGIS_Shape GetShapeFromWKT( string wkt )
         {

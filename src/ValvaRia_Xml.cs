@@ -8,7 +8,6 @@ using CDLAB.Core_VX;
 using TatukGIS.NDK.WinForms;
 using TatukGIS.NDK;
 using System.Windows.Forms;
-using PeldeVex.Forms;
 using TatukGIS.RTL;
 using System.Xml.Schema;
 using System.Linq;
@@ -20,7 +19,7 @@ namespace PeldeVex
     /// build sections, observations and manholes; the other handlers select, flash, position, edit
     /// or restyle. It works on the viewer's own layers and dictionaries.
     /// </summary>
-    class ValvaRia_Xml
+    class WinCan_Xml
     {
         MAPVXGisViewer m_MAPVXGisViewer;
         TatukGIS.NDK.WinForms.TGIS_ViewerWnd m_GISViewer;
@@ -44,7 +43,7 @@ namespace PeldeVex
         /// </summary>
         Dictionary<string, object> m_ValvaRiaObjectList;
 
-        public ValvaRia_Xml(MAPVXGisViewer p_viewer)
+        public WinCan_Xml(MAPVXGisViewer p_viewer)
         {
             m_MAPVXGisViewer = p_viewer;
             m_GISViewer = m_MAPVXGisViewer.m_GISViewer;
@@ -211,7 +210,7 @@ namespace PeldeVex
                 case "ResetNetworkControl":
                     if (m_NetworkControl != null)
                     {
-                        m_NetworkControl.addListboxLine("ResetNetworkControl");
+                        m_NetworkControl.AddListboxLine("ResetNetworkControl");
                     }
                     break;
                 case "Zoom80Percent":
@@ -417,7 +416,7 @@ namespace PeldeVex
                                 if (sectionlength > 0)
                                 {
                                     zoompoint = ((TGIS_ShapeArc)FoundShape).GetPointOnLine(sectionlength, 0);
-                                    m_MAPVXGisViewer.ValvariaPosition = zoompoint;
+                                    m_MAPVXGisViewer.WincanPosition = zoompoint;
                                 }
                             }
                         }
@@ -596,7 +595,7 @@ namespace PeldeVex
                                 if ((sectionlength > 0) && (FoundShape.Length() > sectionlength))
                                 {
                                     zoompoint = ((TGIS_ShapeArc)FoundShape).GetPointOnLine(sectionlength, 0);
-                                    m_MAPVXGisViewer.ValvariaPosition = zoompoint;
+                                    m_MAPVXGisViewer.WincanPosition = zoompoint;
                                 }
                             }
                         }
@@ -811,7 +810,7 @@ namespace PeldeVex
                             // Observation shapes are points, and their first point becomes
                             // ValvariaPosition.
                             zoompoint = ((TGIS_ShapePoint)myshape).GetFirstPoint();
-                            m_MAPVXGisViewer.ValvariaPosition = zoompoint;
+                            m_MAPVXGisViewer.WincanPosition = zoompoint;
                         }
                     }
                 }
@@ -1022,7 +1021,7 @@ namespace PeldeVex
             string myname = "";
             string location_id = "";
             string section_id = "";
-            ValvaRia_Mapping property_mapping = null;
+            WinCan_Mapping property_mapping = null;
             TGIS_Shape TestShape = null;
             TGIS_LayerVector mylayer = (TGIS_LayerVector)m_MAPVXGisViewer.m_GISViewer.Get("SelectionLayer");
 
@@ -1125,10 +1124,10 @@ namespace PeldeVex
                 {
                     if (myuserlayer.UserObject != null)
                     {
-                        property_mapping = ((ValvaRia_ObjectList)myuserlayer.UserObject).GetMapping();
+                        property_mapping = ((WinCan_ObjectList)myuserlayer.UserObject).GetMapping();
                         if (property_mapping != null)
                         {
-                            if (property_mapping.m_ValvaRiaMappingType == ValvaRiaMappingType.sections)
+                            if (property_mapping.m_WinCanMappingType == WinCanMappingType.sections)
                             {
                                 // Message keys are translated into this layer's field names
                                 // through its mapping. Keys without a mapping are dropped, so one
@@ -1205,7 +1204,7 @@ namespace PeldeVex
         {
             string location_id = "";
             string mydim = "";
-            ValvaRia_Mapping property_mapping = null;
+            WinCan_Mapping property_mapping = null;
             TGIS_Shape TestShape = null;
             TGIS_LayerVector mylayer = (TGIS_LayerVector)m_MAPVXGisViewer.m_GISViewer.Get("SelectionLayer");
 
@@ -1246,10 +1245,10 @@ namespace PeldeVex
                     {
                         if (mylayer2.UserObject != null)
                         {
-                            property_mapping = ((ValvaRia_ObjectList)mylayer2.UserObject).GetMapping();
+                            property_mapping = ((WinCan_ObjectList)mylayer2.UserObject).GetMapping();
                             if (property_mapping != null)
                             {
-                                if (property_mapping.m_ValvaRiaMappingType == ValvaRiaMappingType.sections)
+                                if (property_mapping.m_WinCanMappingType == WinCanMappingType.sections)
                                 {
                                     if (property_mapping.ContainsKey("LocationId"))
                                     {
@@ -1293,7 +1292,7 @@ namespace PeldeVex
         {
             string location_id = "";
             string mydim = "";
-            ValvaRia_Mapping property_mapping = null;
+            WinCan_Mapping property_mapping = null;
             TGIS_Shape TestShape = null;
             TGIS_LayerVector mylayer = (TGIS_LayerVector)m_MAPVXGisViewer.m_GISViewer.Get("SelectionLayerTransform");
 
@@ -1336,13 +1335,13 @@ namespace PeldeVex
                     {
                         if (mylayer2.UserObject != null)
                         {
-                            property_mapping = ((ValvaRia_ObjectList)mylayer2.UserObject).GetMapping();
+                            property_mapping = ((WinCan_ObjectList)mylayer2.UserObject).GetMapping();
                             if (property_mapping != null)
                             {
                                 // Only layers with a manholes mapping are searched, using the
                                 // field the mapping gives for TransformId. An empty field name
                                 // skips the layer.
-                                if (property_mapping.m_ValvaRiaMappingType == ValvaRiaMappingType.manholes)
+                                if (property_mapping.m_WinCanMappingType == WinCanMappingType.manholes)
                                 {
                                     if (property_mapping.ContainsKey("TransformId"))
                                     {
@@ -1591,7 +1590,7 @@ namespace PeldeVex
         public void Process1301(XmlReader reader)
         {
             string mysection = "";
-            m_MAPVXGisViewer.m_MainForm.valvaRiaDrawControl1.clearlists();
+            m_MAPVXGisViewer.m_MainForm.winCanDrawControl1.clearlists();
             // Passing true deletes and recreates the four layers with their fixed field lists, so
             // all shapes from earlier messages are gone. Both maps are cleared below.
             getSectionLayer(true);

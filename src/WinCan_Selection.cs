@@ -6,7 +6,6 @@ using System.Linq;
 using TatukGIS.NDK;
 using TatukGIS.RTL;
 using System.Windows.Forms;
-using WinCanMapVX.Delete_Edit;
 using PeldeVex.Integration.VX;
 using PeldeVex.Features.ReversibleCommands.LayerShapeCommands;
 using PeldeVex.Features.ReversibleCommands.VxShapeCommands;

@@ -6,11 +6,9 @@ using System.Xml;
 using CDLAB.Core;
 using TatukGIS.NDK;
 using System.Drawing;
-using TatukGIS.Runtime;
 using System.Windows;
 using System.Security.Permissions;
 using System.Windows.Media;
-using TatukGIS.Viewer;
 using TatukGIS.RTL;
 
 using Application = System.Windows.Application;
@@ -18,7 +16,6 @@ using Thickness = System.Windows.Thickness;
 using Size = System.Windows.Size;
 using Color = System.Drawing.Color;
 using PeldeVex.Forms;
-using WinCanMapVX.Helper;
 using CDLAB.Core.Logs;
 using PeldeVex.Classes;
 

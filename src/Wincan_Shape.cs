@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using System.Runtime.CompilerServices;
-using CDLAB.Core.Logging;
 
 namespace PeldeVex
 {

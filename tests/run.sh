@@ -2,7 +2,7 @@
 # Builds the program and its tests, runs them under Mono and Xvfb, and ends with "N passed, N failed".
 set -uo pipefail
 cd "$(dirname "$0")/.."
-dotnet build tests/PeldeVex.Tests -c Release -nologo -v q || { echo "0 passed, 1 failed"; exit 1; }
+dotnet build tests/PeldeVex.Tests -c Release -nologo -v q -clp:ErrorsOnly || { echo "0 passed, 1 failed"; exit 1; }
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=tests/PeldeVex.Tests/bin/Release/net48

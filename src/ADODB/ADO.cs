@@ -55,7 +55,7 @@ namespace ADODB
 	public interface Field : Field20
 	{
 		[DispId(0)]
-		object Value { [DispId(0), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Struct)] get; [DispId(0), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
+		dynamic Value { [DispId(0), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [return: MarshalAs(UnmanagedType.Struct)] get; [DispId(0), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)] [param: In, MarshalAs(UnmanagedType.Struct)] set; }
 	}
 
 	[ComImport]
@@ -161,6 +161,52 @@ namespace ADODB
 		/// CursorType and LockType default to Unspecified (-1), leaving both to ADO.
 		/// </summary>
 		[DispId(1022), MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
-		void Open([In, Optional, MarshalAs(UnmanagedType.Struct)] object Source, [In, Optional, MarshalAs(UnmanagedType.Struct)] object ActiveConnection, [In] CursorTypeEnum CursorType = CursorTypeEnum.adOpenUnspecified, [In] LockTypeEnum LockType = LockTypeEnum.adLockUnspecified, [In, Optional, DefaultParameterValue(-1)] int Options);
+		void Open([In, Optional, MarshalAs(UnmanagedType.Struct)] object Source, [In, Optional, MarshalAs(UnmanagedType.Struct)] object ActiveConnection, [In] CursorTypeEnum CursorType = CursorTypeEnum.adOpenUnspecified, [In] LockTypeEnum LockType = LockTypeEnum.adLockUnspecified, [In] int Options = -1);
+	}
+
+	[ComImport]
+	[Guid("00000534-0000-0010-8000-00AA006D2EA4")]
+	[TypeIdentifier]
+	public interface _ADO
+	{
+	}
+
+	[ComImport]
+	[Guid("0000054D-0000-0010-8000-00AA006D2EA4")]
+	[TypeIdentifier]
+	public interface Fields20
+	{
+	}
+
+	/// <summary>
+	/// The co-class interfaces: new Connection() and new Recordset() create the ADO objects
+	/// through their CoClass.
+	/// </summary>
+	[ComImport]
+	[Guid("00000550-0000-0010-8000-00AA006D2EA4")]
+	[CoClass(typeof(ConnectionClass))]
+	public interface Connection : _Connection
+	{
+	}
+
+	[ComImport]
+	[Guid("00000514-0000-0010-8000-00AA006D2EA4")]
+	[ClassInterface(ClassInterfaceType.None)]
+	public class ConnectionClass
+	{
+	}
+
+	[ComImport]
+	[Guid("00000556-0000-0010-8000-00AA006D2EA4")]
+	[CoClass(typeof(RecordsetClass))]
+	public interface Recordset : _Recordset
+	{
+	}
+
+	[ComImport]
+	[Guid("00000535-0000-0010-8000-00AA006D2EA4")]
+	[ClassInterface(ClassInterfaceType.None)]
+	public class RecordsetClass
+	{
 	}
 }

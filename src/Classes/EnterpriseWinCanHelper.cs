@@ -4,7 +4,6 @@ using CDLAB.WinCan.SDK.GIS.Logging;
 using System.Net.NetworkInformation;
 using System.Windows.Forms;
 using TatukGIS.NDK;
-using PeldeVex.Forms;
 using PeldeVex.Integration.VX;
 
 namespace PeldeVex.Classes

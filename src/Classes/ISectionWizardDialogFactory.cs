@@ -1,7 +1,6 @@
 using PeldeVex.Forms;
 using CDLABCommon = CDLAB.WinCan.Database.CDLABCommon;
 using CDLAB.Core.UI.MessageDialogs;
-using CDLAB.WinCan.IO;
 
 namespace PeldeVex.Classes
 {

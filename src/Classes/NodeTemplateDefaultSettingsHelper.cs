@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using PeldeVex.Classes;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Classes

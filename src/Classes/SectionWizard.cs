@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TatukGIS.NDK;
-using PeldeVex.Forms;
 using PeldeVex.Forms.Draw;
 using static CDLAB.Core.Translation;
 

@@ -1,5 +1,4 @@
 using TatukGIS.NDK;
-using BitMiracle.LibTiff.Classic;
 using CDLAB.WinCan.SDK.GIS.Logging;
 using System;
 

@@ -21,7 +21,7 @@ namespace PeldeVex.Classes
         static List<string> LoadedVivaxFiles = new List<string>();
         internal static readonly string VivaxLayerName = "Vivax";
         internal static int count = 1;
-        private static readonly ILogger _logger = Logger.Get<WinCanLayer>();
+        private static readonly ILogger _logger = Logger.Get<WinCan_Layer>();
 
         public static void AddVivaxCSVLayer(TGIS_LayerVector layer)
         {

@@ -1,20 +1,9 @@
 using CDLAB.Core.Logs;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.SDK.GIS.UI.Viewer;
-using CDLAB.WinCan.SDK.GIS.WPF.Import3DModels;
-using Newtonsoft.Json;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using PeldeVex.Classes.Menus;
-using PeldeVex.Classes.SectionsManager;
-using PeldeVex.Integration.VX;
-using PeldeVex.Properties;
-using WinCanMapVX.UI;
-using WinCanMapVX.UI.Menu;
-using WinCanMapVX.UI.WizardsAndDockPanels.StructurePropertiesManagement;
-using WinCanVX.Classes;
 
 namespace PeldeVex.Classes
 {

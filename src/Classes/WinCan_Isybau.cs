@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Xml;
 using TatukGIS.NDK;
 using TatukGIS.RTL;
-using PeldeVex;
 
 namespace PeldeVex.Classes
 {

@@ -8,7 +8,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using PeldeVex.Forms;
-using static PeldeVex.Properties.Settings;
 
 namespace PeldeVex.Classes
 {

@@ -352,6 +352,21 @@ namespace PeldeVex.FormServices
 
         private const string ServiceVersionDefault = "Default";
 
+        /// <summary>
+        /// An address that already names a request is used as it is; otherwise the WMTS
+        /// GetCapabilities query is appended, e.g. "https://host/wmts" gives
+        /// "https://host/wmts?SERVICE=WMTS&amp;REQUEST=GetCapabilities".
+        /// </summary>
+        private static string GetWMTSGetCapabilitiesRequest(string url)
+        {
+            if (url.IndexOf("REQUEST=", StringComparison.OrdinalIgnoreCase) >= 0)
+            {
+                return url;
+            }
+
+            return url + (url.Contains("?") ? "&" : "?") + "SERVICE=WMTS&REQUEST=GetCapabilities";
+        }
+
         #endregion "Private"
     }
 }

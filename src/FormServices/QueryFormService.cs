@@ -262,7 +262,7 @@ namespace PeldeVex.FormServices
         /// </summary>
         public static string GetKeyFieldName(TGIS_LayerVector layer, GisDataLinker gisDataLinker)
         {
-            if (VxLayersHandler.IsValvaRiaLayer(layer))
+            if (VxLayersHandler.IsWinCanLayer(layer))
             {
                 foreach (TGIS_FieldInfo fi in layer.Fields)
                 {
@@ -279,7 +279,7 @@ namespace PeldeVex.FormServices
                 return string.Empty;
             }
 
-            var valvariaMapping = layerData.ValvaRiaMapping;
+            var valvariaMapping = layerData.WinCanMapping;
             if (valvariaMapping == null)
             {
                 return string.Empty;
@@ -316,7 +316,7 @@ namespace PeldeVex.FormServices
         public static List<FieldItem> GetLayerFields(TGIS_LayerVector layer, VxConnector vxConnector, GisDataLinker gisDataLinker)
         {
             var fieldItems = new List<FieldItem>();
-            if (VxLayersHandler.IsValvaRiaLayer(layer))
+            if (VxLayersHandler.IsWinCanLayer(layer))
             {
                 var layerFieldsProvider = vxConnector.LayerFieldsPovider;
                 var shapeFields = layerFieldsProvider.GetLayerFields(layer.Name);

@@ -1,5 +1,4 @@
 using CDLAB.Core;
-using CDLAB.Core.Interfaces;
 using CDLAB.Core.UI;
 using System;
 using System.ComponentModel;

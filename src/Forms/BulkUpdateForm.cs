@@ -190,7 +190,7 @@ namespace PeldeVex.Forms
 
             // ValvaRia layers are changed only through VxConnector messages; their shapes are not
             // edited locally.
-            if (VxLayersHandler.IsValvaRiaLayer(m_bulkUpdateLayer))
+            if (VxLayersHandler.IsWinCanLayer(m_bulkUpdateLayer))
             {
                 if (UpdateVxLayer())
                 {
@@ -240,7 +240,7 @@ namespace PeldeVex.Forms
                 if (section != null)
                 {
                     bulkUpdateData["OBJ_PK"] = section.Id;
-                    VxConnector.SendToValvaRiaVX(EntityType.Section, bulkUpdateData);
+                    VxConnector.SendToWinCanVX(EntityType.Section, bulkUpdateData);
                     continue;
                 }
                 var node = shape.TagPointer as Node;
@@ -253,14 +253,14 @@ namespace PeldeVex.Forms
                         {"OBJ_PK", node.Id},
                         {"ProtectedGeometryChangeSource", "MapBulkEdit"}
                     };
-                    VxConnector.SendToValvaRiaVX(EntityType.Node, updateData);
+                    VxConnector.SendToWinCanVX(EntityType.Node, updateData);
                     continue;
                 }
                 var inspection = shape.TagPointer as SectionInspection;
                 if (inspection != null)
                 {
                     bulkUpdateData["INS_PK"] = inspection.Id;
-                    VxConnector.SendToValvaRiaVX(EntityType.Inspection, bulkUpdateData);
+                    VxConnector.SendToWinCanVX(EntityType.Inspection, bulkUpdateData);
                     continue;
 
                 }
@@ -268,7 +268,7 @@ namespace PeldeVex.Forms
                 if (observation != null)
                 {
                     bulkUpdateData["OBS_PK"] = observation.Id;
-                    VxConnector.SendToValvaRiaVX(EntityType.Observation, bulkUpdateData);
+                    VxConnector.SendToWinCanVX(EntityType.Observation, bulkUpdateData);
                     continue;
                 }
             }

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using CDLAB.Core;
 using TatukGIS.NDK;
 using WinForms_3x;
-using PeldeVex.Data.Objects;
 
 namespace PeldeVex.Forms
 {

@@ -1,7 +1,6 @@
 using CDLAB.Core;
 using CDLAB.WinCan.CommonBase.DataGridViewButtonCellExtension;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.SDK.GIS.ModelParts;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -14,7 +14,6 @@ using System.Windows.Forms;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 using PeldeVex.FormServices;
-using PeldeVex.Properties;
 
 namespace PeldeVex.Forms
 {
@@ -366,7 +365,7 @@ namespace PeldeVex.Forms
 				// instead of being thrown.
 				m_GISViewer.Add(layer);
 				m_GISViewer.ControlUpdateWholeMap();
-				m_MAPVXGisViewer.AddValvaRiaObjectList(layer);
+				m_MAPVXGisViewer.AddWinCanObjectList(layer);
 				m_GISViewer.FullExtent();
 			}
 			catch (Exception ex)

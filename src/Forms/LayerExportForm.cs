@@ -161,12 +161,12 @@ namespace PeldeVex.Forms
             {
                 mappings.AddRange(m_MAPVXGisViewer.GISViewer.Items.Where(x => {
                     TGIS_Layer layer = x as TGIS_Layer;
-                    if (layer == null || VxLayersHandler.IsValvaRiaLayer(layer))
+                    if (layer == null || VxLayersHandler.IsWinCanLayer(layer))
                     {
                         return false;
                     }
 
-                    return HasMapping(layer, ValvaRiaMappingType.sections);
+                    return HasMapping(layer, WinCanMappingType.sections);
                 }).Select(x =>
                 {
                     return ((TGIS_Layer)x).Name;
@@ -177,12 +177,12 @@ namespace PeldeVex.Forms
                 mappings.AddRange(m_MAPVXGisViewer.GISViewer.Items.Where(x =>
                 {
                     TGIS_Layer layer = x as TGIS_Layer;
-                    if (layer == null || VxLayersHandler.IsValvaRiaLayer(layer))
+                    if (layer == null || VxLayersHandler.IsWinCanLayer(layer))
                     {
                         return false;
                     }
 
-                    return HasMapping(layer, ValvaRiaMappingType.manholes);
+                    return HasMapping(layer, WinCanMappingType.manholes);
                 }).Select(x =>
                 {
                     return ((TGIS_Layer)x).Name;
@@ -207,15 +207,15 @@ namespace PeldeVex.Forms
         /// <summary>
         /// Layers without MapVxLayerData or without a ValvaRia mapping are never offered.
         /// </summary>
-        private bool HasMapping(TGIS_Layer layer, ValvaRiaMappingType mappingType)
+        private bool HasMapping(TGIS_Layer layer, WinCanMappingType mappingType)
         {
             MapVxLayerData data = layer.UserObject as MapVxLayerData;
-            if (data == null || data.ValvaRiaMapping == null)
+            if (data == null || data.WinCanMapping == null)
             {
                 return false;
             }
 
-            return data.ValvaRiaMapping.m_ValvaRiaMappingType == mappingType;
+            return data.WinCanMapping.m_WinCanMappingType == mappingType;
         }
 
         private void OkButton_Click(object sender, EventArgs e)
@@ -246,7 +246,7 @@ namespace PeldeVex.Forms
                 // resolves to null.
                 TGIS_LayerVector mappingLayer = string.IsNullOrEmpty(layername) ? null : m_MAPVXGisViewer.GISViewer.Get(layername) as TGIS_LayerVector;
 
-                m_MAPVXGisViewer.MainForm.ValvaRiaLayer.ExportLayer(first, saveFileDialog.FileName, mycoordsys, m_MAPVXGisViewer.SelectionLayer,
+                m_MAPVXGisViewer.MainForm.WinCanLayer.ExportLayer(first, saveFileDialog.FileName, mycoordsys, m_MAPVXGisViewer.SelectionLayer,
                     (Guid guid) => { return m_MAPVXGisViewer.VxConnector.GetGisObject(guid, EntityType.Project); }
                     , rbFullExtent.Checked, mappingLayer, cbSelectionOnly.Checked, m_MAPVXGisViewer.m_OutputExtent, cbClipExtent.Checked, GetSelectedShapeType() );
 

@@ -251,7 +251,7 @@ public partial class MakeGridForm : Form
             }
         }
 
-        doHeatmap(l_OutputLayerPixel);
+        l_grid.doHeatmap(l_OutputLayerPixel);
 
         // Colour zones come from MinHeight and MaxHeight, so this must run after doHeatmap has
         // filled the grid.

@@ -15,9 +15,7 @@ using System.Drawing.Imaging;
 using System.Linq;
 using PeldeVex.Classes;
 using TatukGIS.NDK;
-using CDLAB.Core.Win;
 using Image = System.Drawing.Image;
-using PeldeVex.Dialogs;
 using Environment = System.Environment;
 using Rectangle = System.Drawing.Rectangle;
 using TileCacheBuilder;
@@ -32,7 +30,7 @@ namespace PeldeVex.Forms
         private const string CLASS_NAME = "PeldeVex.Forms.MapTileControl";
         private HttpProxy _httpProxy;
         private MAPVXGisViewer _viewer;
-        private ValvaRia_Settings _settings;
+        private WinCan_Settings _settings;
         private MapTileExportService _tileExportService;
         private TGIS_CSCoordinateSystem _tilesProjection;
 
@@ -99,7 +97,7 @@ namespace PeldeVex.Forms
         /// <summary>
         /// Инициализация страницы
         /// </summary>
-        public void Initialize(ValvaRia_Settings settings, MAPVXGisViewer viewer, ITileUrlProvider[] tileUrlProvider)
+        public void Initialize(WinCan_Settings settings, MAPVXGisViewer viewer, ITileUrlProvider[] tileUrlProvider)
         {
             _viewer = viewer;
             _settings = settings;
@@ -684,7 +682,7 @@ namespace PeldeVex.Forms
         {
             // The whole panel is enabled only with a MapTiles licence, and the check is repeated
             // each time the panel becomes visible.
-            this.Enabled = ValvaRia_MapLicence.HaveLiceseFor(Modules.MapTiles);
+            this.Enabled = WinCan_MapLicence.HaveLiceseFor(Modules.MapTiles);
         }
 
         private void MapTileControl_VisibleChanged(object sender, EventArgs e)

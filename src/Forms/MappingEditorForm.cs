@@ -14,7 +14,7 @@ namespace PeldeVex.Forms
     {
         const string CLASS_NAME = "TORLATIX.App.ValvaRiaMap.VX.MappingEditorForm";
         private readonly TGIS_Layer _layer;
-        private ValvaRia_Mapping _mapping;
+        private WinCan_Mapping _mapping;
         private readonly MAPVXGisViewer _MAPVXGisViewer;
         /// <summary>
         /// Each catalog key of the current type is either a key of _mapping or listed in
@@ -25,9 +25,9 @@ namespace PeldeVex.Forms
         private readonly BindingList<MappedEditorGridRow> _gridMapping = new BindingList<MappedEditorGridRow>();
         private readonly BindingList<string> _mapFields = new BindingList<string>();
         private readonly BindingList<MappingEditorFieldViewModel> m_vxFields = new BindingList<MappingEditorFieldViewModel>();
-        private ValvaRia_FieldCatalog _valvariaFieldCatalog;
+        private WinCan_FieldCatalog _valvariaFieldCatalog;
 
-        private string[] _gisSpecialFields => ValvaRia_Mapping.m_specialFields;
+        private string[] _gisSpecialFields => WinCan_Mapping.m_specialFields;
 
         public MappingEditorForm(MAPVXGisViewer p_MAPVXGisViewer, TGIS_Layer p_layer)
         {
@@ -48,11 +48,11 @@ namespace PeldeVex.Forms
 
             _MAPVXGisViewer = p_MAPVXGisViewer;
             _layer = p_layer;
-            _valvariaFieldCatalog = new ValvaRia_FieldCatalog();
+            _valvariaFieldCatalog = new WinCan_FieldCatalog();
             _valvariaFieldCatalog.LoadFromObjects(
                 _MAPVXGisViewer.VxConnector
             );
-            ValvaRia_Mapping mapping = ((MapVxLayerData)_layer.UserObject).ValvaRiaMapping;
+            WinCan_Mapping mapping = ((MapVxLayerData)_layer.UserObject).WinCanMapping;
             if (mapping != null)
             {
                 // The dialog edits a copy, so Cancel and RevertMapping leave the layer's stored
@@ -65,12 +65,12 @@ namespace PeldeVex.Forms
             }
             else
             {
-                _mapping = new ValvaRia_Mapping();
-                _mapping.m_ValvaRiaMappingType = ValvaRiaMappingType.sections;
+                _mapping = new WinCan_Mapping();
+                _mapping.m_WinCanMappingType = WinCanMappingType.sections;
             }
 
             cbMappingType.Items.Clear();
-            foreach (ValvaRiaMappingType type in Enum.GetValues(typeof(ValvaRiaMappingType)))
+            foreach (WinCanMappingType type in Enum.GetValues(typeof(WinCanMappingType)))
             {
                 cbMappingType.Items.Add(type.ToString());
             }
@@ -78,7 +78,7 @@ namespace PeldeVex.Forms
             // Setting SelectedIndex fires MappingTypeSelectedIndexChanged, which calls RenderAll.
             // This is the only place the constructor fills the lists and the grid. If the stored
             // type has no matching item, the index stays -1 and nothing is rendered.
-            cbMappingType.SelectedIndex = cbMappingType.FindStringExact(_mapping.m_ValvaRiaMappingType.ToString());
+            cbMappingType.SelectedIndex = cbMappingType.FindStringExact(_mapping.m_WinCanMappingType.ToString());
 
             mappedGridView.AutoGenerateColumns = false;
             mappedGridView.DataSource = _gridMapping;
@@ -106,7 +106,7 @@ namespace PeldeVex.Forms
                 m_vxFields.RaiseListChangedEvents = false;
                 m_vxFields.Clear();
                 foreach (MappingEditorFieldViewModel vxItem in
-                    _valvariaFieldCatalog[_mapping.m_ValvaRiaMappingType.ToString()] // all system fields
+                    _valvariaFieldCatalog[_mapping.m_WinCanMappingType.ToString()] // all system fields
                     .Where(x => !_mapping.ContainsKey(x.Key)) // that are not already mapped :)
                     .Select(mappingFieldDef => new MappingEditorFieldViewModel
                     {
@@ -176,7 +176,7 @@ namespace PeldeVex.Forms
             {
                 _gridMapping.RaiseListChangedEvents = false;
                 _gridMapping.Clear();
-                List<MappingFieldDef> mappingFieldDefs = _valvariaFieldCatalog[_mapping.m_ValvaRiaMappingType.ToString()];
+                List<MappingFieldDef> mappingFieldDefs = _valvariaFieldCatalog[_mapping.m_WinCanMappingType.ToString()];
                 List<MappedEditorGridRow> rowList = new List<MappedEditorGridRow>();
 
                 foreach (KeyValuePair<string, string> kvp in _mapping)
@@ -217,7 +217,7 @@ namespace PeldeVex.Forms
                 // If the loaded type equals the current one, the index does not change and no
                 // SelectedIndexChanged fires, so RenderAll is called explicitly below. When the
                 // index does change, RenderAll runs twice.
-                cbMappingType.SelectedIndex = cbMappingType.SelectedIndex = cbMappingType.Items.IndexOf(_mapping.m_ValvaRiaMappingType.ToString());
+                cbMappingType.SelectedIndex = cbMappingType.SelectedIndex = cbMappingType.Items.IndexOf(_mapping.m_WinCanMappingType.ToString());
                 RenderAll();
             }
         }
@@ -315,10 +315,10 @@ namespace PeldeVex.Forms
             MappingEditorFieldViewModel vxField = row.VXField;
             // Keys outside the current type's catalog, for example from a file for another type,
             // are not offered again once unmapped.
-            if (_valvariaFieldCatalog[_mapping.m_ValvaRiaMappingType.ToString()].Any(x => x.Key == vxField.FieldCode))
+            if (_valvariaFieldCatalog[_mapping.m_WinCanMappingType.ToString()].Any(x => x.Key == vxField.FieldCode))
             {
                 // Refresh required to correctly apply fat to the text
-                vxField.Required = _valvariaFieldCatalog[_mapping.m_ValvaRiaMappingType.ToString()].FirstOrDefault(x => x.Key == vxField.FieldCode).Required;
+                vxField.Required = _valvariaFieldCatalog[_mapping.m_WinCanMappingType.ToString()].FirstOrDefault(x => x.Key == vxField.FieldCode).Required;
                 int i = 0;
                 foreach (MappingEditorFieldViewModel s in m_vxFields)
                 {
@@ -341,7 +341,7 @@ namespace PeldeVex.Forms
         {
             // The layer's mapping is unchanged by edits, so this restores the state the dialog
             // opened with.
-            ValvaRia_Mapping mapping = ((MapVxLayerData)_layer.UserObject).ValvaRiaMapping;
+            WinCan_Mapping mapping = ((MapVxLayerData)_layer.UserObject).WinCanMapping;
             if (mapping != null)
             {
                 _mapping = mapping.Copy();
@@ -349,12 +349,12 @@ namespace PeldeVex.Forms
             }
             else
             {
-                _mapping = new ValvaRia_Mapping();
-                _mapping.m_ValvaRiaMappingType = ValvaRiaMappingType.sections;
+                _mapping = new WinCan_Mapping();
+                _mapping.m_WinCanMappingType = WinCanMappingType.sections;
             }
             // As in LoadMappingFromFile, RenderAll follows because an unchanged index raises no
             // event.
-            cbMappingType.SelectedIndex = cbMappingType.Items.IndexOf(_mapping.m_ValvaRiaMappingType.ToString());
+            cbMappingType.SelectedIndex = cbMappingType.Items.IndexOf(_mapping.m_WinCanMappingType.ToString());
             RenderAll();
         }
 
@@ -367,15 +367,15 @@ namespace PeldeVex.Forms
             }
             // The layer takes the edited instance itself, not a copy. The file is written to the
             // path computed above.
-            layerData.ValvaRiaMapping = _mapping;
+            layerData.WinCanMapping = _mapping;
             _mapping.SaveToXml(_mapping.m_path);
         }
 
         private void ClearMappingClick(object sender, EventArgs e)
         {
-            _mapping = new ValvaRia_Mapping();
-            _mapping.m_ValvaRiaMappingType = ValvaRiaMappingType.sections;
-            cbMappingType.SelectedIndex = cbMappingType.Items.IndexOf(_mapping.m_ValvaRiaMappingType.ToString());
+            _mapping = new WinCan_Mapping();
+            _mapping.m_WinCanMappingType = WinCanMappingType.sections;
+            cbMappingType.SelectedIndex = cbMappingType.Items.IndexOf(_mapping.m_WinCanMappingType.ToString());
             cbMappingType.Enabled = true;
             RenderAll();
         }
@@ -384,7 +384,7 @@ namespace PeldeVex.Forms
         {
             // Items hold enum names, so the parse matches. Changing the type keeps mapped keys and
             // re-renders against the new catalog.
-            _mapping.m_ValvaRiaMappingType = (ValvaRiaMappingType)Enum.Parse(typeof(ValvaRiaMappingType), cbMappingType.SelectedItem.ToString(), true);
+            _mapping.m_WinCanMappingType = (WinCanMappingType)Enum.Parse(typeof(WinCanMappingType), cbMappingType.SelectedItem.ToString(), true);
             RenderAll();
         }
 

@@ -10,6 +10,7 @@ using CDLAB.TatukWrapper.CoordinateSystem;
 using CDLAB.Core.UI;
 using TatukGIS.NDK.WinForms;
 using PeldeVex.Classes;
+using PeldeVex.Classes.CoordinateSystem;
 
 namespace PeldeVex.Forms
 {

@@ -69,11 +69,11 @@ namespace PeldeVex.Forms
 
         private void btnPreview_Click(object sender, EventArgs e)
         {
-            if (m_MAPVXGisViewer.m_GISViewer.IsEmpty) return;
+            if (m_MAPVXGisViewer.GISViewer.IsEmpty) return;
             TGIS_Extent VisExt = new TGIS_Extent();
 
             TGIS_ControlPrintPreviewSimple PrvSimple = new TGIS_ControlPrintPreviewSimple();
-            PrvSimple.GIS_Viewer = m_MAPVXGisViewer.m_GISViewer;
+            PrvSimple.GIS_Viewer = m_MAPVXGisViewer.GISViewer;
 
             if (cbTemplates.Text == "")
             {
@@ -81,7 +81,7 @@ namespace PeldeVex.Forms
                 return;
             }
 
-            TGIS_TemplatePrint template = new TGIS_TemplatePrint(m_MAPVXGisViewer.m_GISViewer);
+            TGIS_TemplatePrint template = new TGIS_TemplatePrint(m_MAPVXGisViewer.GISViewer);
             // For example, "C:\Maps\Templates\" + "A4.tpl" gives "C:\Maps\Templates\A4.tpl".
             // Without the trailing backslash the folder and file name would run together.
             template.TemplatePath = TEMPLATEDIR + cbTemplates.Text;
@@ -93,7 +93,7 @@ namespace PeldeVex.Forms
             }
             else
             {
-                VisExt = m_MAPVXGisViewer.m_GISViewer.VisibleExtent;
+                VisExt = m_MAPVXGisViewer.GISViewer.VisibleExtent;
             }
             
             template.set_GIS_ViewerExtent(1, VisExt);

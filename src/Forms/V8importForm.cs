@@ -6,8 +6,6 @@ using System.Windows.Forms;
 using CDLAB.Core.UI;
 using TatukGIS.NDK;
 using CDLAB.WinCan;
-using WinCanMapVX.Disk.Model;
-using System.Data.SqlClient;
 using static CDLAB.Core.Translation;
 
 namespace PeldeVex.Forms

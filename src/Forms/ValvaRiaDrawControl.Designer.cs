@@ -1,6 +1,6 @@
 namespace PeldeVex.Forms
 {
-    partial class ValvaRiaDrawControl
+    partial class WinCanDrawControl
     {
         private System.ComponentModel.IContainer components = null;
 

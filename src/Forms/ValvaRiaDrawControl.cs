@@ -17,7 +17,7 @@ using TatukGIS.NDK;
 
 namespace PeldeVex.Forms
 {
-    public partial class ValvaRiaDrawControl : UserControl
+    public partial class WinCanDrawControl : UserControl
     {
         #region CONSTANTS
         private const string CLASS_NAME = "PeldeVex.Forms.ValvaRiaDrawControl";
@@ -29,7 +29,7 @@ namespace PeldeVex.Forms
         /// </summary>
         public MAPVXGisViewer Gis;
 
-        public ValvaRiaDrawControl()
+        public WinCanDrawControl()
         {
             InitializeComponent();
             InitializeTranslations();

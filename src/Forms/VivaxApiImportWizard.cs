@@ -16,7 +16,6 @@ using WinCan.Database.Database;
 using WinCan.SharedResources;
 using WinCan.UIExtensions;
 using PeldeVex.Features.GeoTiff;
-using WinCanMapVX.Import;
 
 namespace PeldeVex.Forms
 {

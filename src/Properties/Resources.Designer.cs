@@ -61,6 +61,13 @@ namespace PeldeVex.Properties {
             }
         }
         
+        internal static System.Drawing.Bitmap Open_File_or_Folder_16_n_i32 {
+            get {
+                object obj = ResourceManager.GetObject("Open_File_or_Folder_16_n_i32", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
         internal static System.Drawing.Bitmap general_delete_16x16 {
             get {
                 object obj = ResourceManager.GetObject("general-delete-16x16", resourceCulture);

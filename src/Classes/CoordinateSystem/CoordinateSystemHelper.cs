@@ -160,6 +160,77 @@ namespace PeldeVex.Classes.CoordinateSystem
                 File.WriteAllText(DefaultProjectionPath, coordinateSystem.FullWKT);
         }
 
+        private const string CLASS_NAME = "TORLATIX.App.ValvaRiaMap.VX.Classes.CoordinateSystem.CoordinateSystemHelper";
+
+        /// <summary>
+        /// Shows the coordinate system dialog seeded with the project's system (data.SystemCoordinate,
+        /// "WKT:" followed by the WKT, or an EPSG code), with a choice of where the new system
+        /// applies and whether it becomes the default. Cancel gives a result with DialogResult Cancel.
+        /// This dialog offers no temporary systems, so the two temporary switches change nothing.
+        /// </summary>
+        public static CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.TGisCoordinateSystemDialogWrapperResult ChangeCoordinateSystem(
+            Form owner, CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemData data, bool disableTemporary, bool enableTemporary)
+        {
+            // As elsewhere in the program, a layer that is never added carries the coordinate system.
+            var csCarrier = new TGIS_LayerVector();
+            var systemCoordinate = data?.SystemCoordinate ?? string.Empty;
+            if (systemCoordinate.StartsWith("WKT:"))
+                csCarrier.SetCSByWKT(systemCoordinate.Substring(4));
+            else if (int.TryParse(systemCoordinate, out int epsg))
+                csCarrier.SetCSByEPSG(epsg);
+
+            using (TGIS_ControlCSSystem controlCsSystem = new TGIS_ControlCSSystem())
+            {
+                controlCsSystem.Owner = owner;
+                controlCsSystem.StartPosition = FormStartPosition.CenterParent;
+
+                var dropDownItems = new List<KeyValuePair<CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination, string>>
+                {
+                    new KeyValuePair<CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination, string>(
+                        CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination.Project,
+                        CDLAB.Core.Translation.Txt(CLASS_NAME, "cdApplyToProject", "Apply to project")),
+                    new KeyValuePair<CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination, string>(
+                        CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination.ProjectAndVxLayers,
+                        CDLAB.Core.Translation.Txt(CLASS_NAME, "cdApplyToProjectAndVxLayers", "Apply to project and layers")),
+                    new KeyValuePair<CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination, string>(
+                        CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination.AllLayers,
+                        CDLAB.Core.Translation.Txt(CLASS_NAME, "cdApplyToAllLayers", "Apply to all layers"))
+                };
+                System.Windows.Forms.ComboBox destinationCombo = new System.Windows.Forms.ComboBox
+                {
+                    DataSource = dropDownItems,
+                    DisplayMember = "Value",
+                    ValueMember = "Key",
+                    DropDownStyle = ComboBoxStyle.DropDownList,
+                    Location = new System.Drawing.Point(8, 126),
+                    Size = new System.Drawing.Size(230, 23)
+                };
+                System.Windows.Forms.CheckBox saveAsDefaultProjection = new System.Windows.Forms.CheckBox
+                {
+                    Text = CDLAB.Core.Translation.Txt(CLASS_NAME, "cbSetAsDefaultCS", "Save as default coordiante system"),
+                    Location = new System.Drawing.Point(244, 126),
+                    Size = new System.Drawing.Size(230, 23)
+                };
+                controlCsSystem.Controls.Add(destinationCombo);
+                controlCsSystem.Controls.Add(saveAsDefaultProjection);
+                destinationCombo.BringToFront();
+                saveAsDefaultProjection.BringToFront();
+
+                if (controlCsSystem.Execute(csCarrier.CS, null) != DialogResult.OK)
+                {
+                    return new CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.TGisCoordinateSystemDialogWrapperResult { DialogResult = DialogResult.Cancel };
+                }
+
+                return new CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.TGisCoordinateSystemDialogWrapperResult
+                {
+                    DialogResult = DialogResult.OK,
+                    CoordinateSystem = controlCsSystem.CS,
+                    Destination = (CDLAB.TatukWrapper.CoordinateSystem.CoordinateSystemHandling.Models.CoordinateSystemDialogDestination)destinationCombo.SelectedValue,
+                    SetAsDefaultCoordinateSystem = saveAsDefaultProjection.Checked
+                };
+            }
+        }
+
         private static void DeleteDefaultCoordinateSystem()
         {
             if (File.Exists(DefaultProjectionPath))

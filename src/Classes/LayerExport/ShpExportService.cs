@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CDLAB.Core;
-using CDLAB.WinCan.Database.Model;
 using CDLAB.WinCan.SDK.GIS;
-using CDLAB.WinCan.SDK.GIS.Describers;
 using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 using static CDLAB.WinCan.SDK.GIS.Model.LayerFieldsProvider;

@@ -1,14 +1,7 @@
 using System.Windows.Forms;
 using CDLAB.Core.Logs;
 using PeldeVex.Features.LayerTooltip;
-using PeldeVex.Features.Selection;
-using ConverterTileTextureMap;
-using CDLAB.SDK.GIS.Helpers;
-using CDLAB.SDK.GIS.Layers.Vector;
-using CDLAB.WinCan.SDK.GIS.Helpers;
-using CDLAB.WinCan.SDK.GIS.Layers.Vector;
 using CDLAB.Core.UI;
-using WinCanMapVX.TGIS.Forms;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.DDMSCleanup

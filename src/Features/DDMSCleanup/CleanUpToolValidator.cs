@@ -43,6 +43,30 @@ namespace PeldeVex.Features.DDMSCleanup
 
             return true;
         }
+
+        /// <summary>
+        /// The references of the assets being deleted that are registered in DDMS, where their
+        /// condition data is kept: every shape with a non-empty reference field. A layer without a
+        /// reference field has none.
+        /// </summary>
+        private static List<string> GetAssetsToConfirmDelete(TGIS_LayerVector layer, List<long> shapesIds, TGIS_FieldInfo fieldInfo)
+        {
+            var result = new List<string>();
+            if (fieldInfo == null)
+            {
+                return result;
+            }
+
+            foreach (var id in shapesIds)
+            {
+                var reference = layer.GetShape(id)?.GetField(fieldInfo.NewName)?.ToString();
+                if (!string.IsNullOrWhiteSpace(reference))
+                {
+                    result.Add(reference);
+                }
+            }
+            return result;
+        }
         
     }
 }

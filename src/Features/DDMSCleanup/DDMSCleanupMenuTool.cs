@@ -1,6 +1,5 @@
 using CDLAB.Core.Helpers;
 using CDLAB.GISValidator;
-using CDLAB.GISValidator.Interface;
 using CDLAB.Net.Enums;
 using CDLAB.TatukWrapper;
 using CDLAB.TatukWrapper.Validation;
@@ -15,17 +14,12 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using TatukGIS.NDK;
-using TatukGIS.NDK.WPF;
 using PeldeVex.Classes;
-using WinCanMapVX.DataLayer.Tables;
 using PeldeVex.Extensions;
 using PeldeVex.Features.Helpers;
 using PeldeVex.Features.LayerDataValidator;
-using PeldeVex.Features.Legend.Data;
 using PeldeVex.Features.MenuTools;
 using PeldeVex.Forms.LinkData;
-using WinCanMapVX.WinCanLayer;
-using MapDataStructuresProvider = WinCanMapVX.DataLayer.Providers.MapDataStructuresProvider;
 
 namespace PeldeVex.Features.DDMSCleanup
 {

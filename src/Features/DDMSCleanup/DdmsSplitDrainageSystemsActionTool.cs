@@ -200,6 +200,48 @@ namespace PeldeVex.Features.DDMSCleanup
             DrawSectionLabel(renderer, pipe, points);
         }
 
+        /// <summary>
+        /// The first click picks the node within 5 pixels on a node layer and the pipes on pipe
+        /// layers that meet it. A node with fewer than two pipes cannot be split.
+        /// </summary>
+        private void SelectNode(Point location)
+        {
+            _assetCannotBeSplited = false;
+            _node = this._viewer.GISViewer.FindNearestShape(location, 5, IsPointLayer);
+
+            if (_node != null)
+            {
+                var nodePoint = this._viewer.GISViewer.MapToScreen(_node.Centroid());
+                _connectedPipes = this._viewer.GISViewer.FindNearestShapes(nodePoint, 5, IsPipeLayer);
+
+                if (_connectedPipes.Sum(x => x.Value.Count) < 2)
+                {
+                    _assetCannotBeSplited = true;
+                    _node = null;
+                    _connectedPipes = null;
+                }
+            }
+
+            this._viewer.GISViewer.InvalidateTopmost();
+        }
+
+        /// <summary>
+        /// Writes the pipe's DDMS reference at whichever end lies further left on screen.
+        /// </summary>
+        private static void DrawSectionLabel(TGIS_RendererAbstract renderer, TGIS_Shape pipe, Point[] screenPoints)
+        {
+            if (screenPoints.Length == 0)
+            {
+                return;
+            }
+
+            var keyField = pipe.Layer.FindField("PIPE_REFER") != -1 ? "PIPE_REFER" : "ASSET_REF";
+            var pointA = screenPoints.First();
+            var pointB = screenPoints.Last();
+            var textPoint = pointA.X < pointB.X ? pointA : pointB;
+            renderer.CanvasDrawText(new Rectangle(textPoint.X, textPoint.Y, 200, 32), pipe.GetField(keyField)?.ToString() ?? string.Empty);
+        }
+
         private static void DrawInfo(TGIS_RendererAbstract renderer)
         {
             var rectangle = new Rectangle(5, 5, 400, 200);

@@ -1,9 +1,7 @@
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using TatukGIS.CS;
 using TatukGIS.NDK;
-using WinCan.Interfaces;
 using PeldeVex.Extensions;
 
 namespace PeldeVex.Features.DDMSCleanup
@@ -34,6 +32,45 @@ namespace PeldeVex.Features.DDMSCleanup
 
                 return;
             }
+        }
+
+        /// <summary>
+        /// The first left click picks the asset to transfer from, the next one the asset on the
+        /// same layer to transfer to; the transfer runs only between compatible asset types.
+        /// </summary>
+        public override void OnMouseUp(MouseEventArgs e, TGIS_Point3D position)
+        {
+            if (e.Button != MouseButtons.Left)
+            {
+                return;
+            }
+
+            if (_selectedAssetLinkData == null)
+            {
+                SelectAsset(e.Location);
+                return;
+            }
+
+            var layer = _viewer.Selection.Layer;
+            var destination = this._viewer.GISViewer.FindNearestShape(e.Location, 5, l => l == layer);
+            if (destination == null || destination.Uid == _selectedAssetId)
+            {
+                return;
+            }
+
+            var destinationAssetRef = GetAssetKey(destination.Uid);
+            var destinationLinkData = _dataProvider.GetLinkedData(destinationAssetRef);
+            if (destinationLinkData.ASSET_TYPE != null && !ValidateDestinationAssetType(_selectedAssetLinkData.ASSET_TYPE, destinationLinkData.ASSET_TYPE))
+            {
+                MessageBox.Show($"Data of asset type {_selectedAssetLinkData.ASSET_TYPE} cannot be transferred to asset type {destinationLinkData.ASSET_TYPE}", "Selecting transfer to asset");
+                return;
+            }
+
+            new DdmsTransferToCommand(layer, _selectedAssetId, destination.Uid, _selectedAssetLinkData.ASSET_REF, destinationAssetRef,
+                _viewer.MainForm, _dataProvider, _dataProvider.LinkDataFolder).Execute();
+
+            ClearSelectedData();
+            this._viewer.GISViewer.InvalidateTopmost();
         }
 
         /// <summary>
@@ -168,6 +205,17 @@ namespace PeldeVex.Features.DDMSCleanup
             }
 
             _selectedAssetLinkData = assetLinkData;
+        }
+
+        /// <summary>
+        /// The DDMS reference of a shape on the selection layer: PIPE_REFER where the layer has it,
+        /// otherwise ASSET_REF.
+        /// </summary>
+        private string GetAssetKey(long assetId)
+        {
+            var layer = _viewer.Selection.Layer;
+            var keyField = layer.Fields.Exists(x => x.Name == "PIPE_REFER") ? "PIPE_REFER" : "ASSET_REF";
+            return layer.GetShape(assetId).GetField(keyField)?.ToString();
         }
 
         /// <summary>

@@ -43,6 +43,49 @@ namespace PeldeVex.Features.DDMSCleanup
         }
 
         /// <summary>
+        /// Moves the source asset's link data to the destination: the destination row stays,
+        /// takes the source's priority when it has one and the sum of both document counts, and
+        /// the source row is removed. Afterwards the user may delete the source shape. Undo puts
+        /// both previous rows back.
+        /// </summary>
+        protected override bool ExecuteCommand(bool undo)
+        {
+            if (undo)
+            {
+                _dataProvider.DeleteLinkedData(_transferToAssetRef, _linkDataFolder);
+                if (_oldToAssetLinkData.ASSET_REF != null)
+                {
+                    _dataProvider.AddLinkedData(_oldToAssetLinkData, _linkDataFolder);
+                }
+                if (_oldFromAssetLinkData.ASSET_REF != null)
+                {
+                    _dataProvider.AddLinkedData(_oldFromAssetLinkData, _linkDataFolder);
+                }
+                return true;
+            }
+
+            _oldFromAssetLinkData = _dataProvider.GetLinkedData(_transferFromAssetRef, _linkDataFolder);
+            _oldToAssetLinkData = _dataProvider.GetLinkedData(_transferToAssetRef, _linkDataFolder);
+            _transferedDocuments = _oldFromAssetLinkData.NUM_DOCS ?? "0";
+
+            var destination = new LinkDataRowModel
+            {
+                ASSET_REF = _transferToAssetRef,
+                PRIREGSTAT = _oldFromAssetLinkData.PRIREGSTAT ?? _oldToAssetLinkData.PRIREGSTAT,
+                NUM_DOCS = _oldToAssetLinkData.NUM_DOCS,
+                SUPP_REF = _oldToAssetLinkData.SUPP_REF ?? _oldFromAssetLinkData.SUPP_REF,
+                ASSET_TYPE = _oldToAssetLinkData.ASSET_TYPE ?? _oldFromAssetLinkData.ASSET_TYPE,
+                ITEM_TY_CO = _oldToAssetLinkData.ITEM_TY_CO ?? _oldFromAssetLinkData.ITEM_TY_CO
+            };
+            // The provider keeps the row passed second and deletes the one passed first.
+            _dataProvider.TransferDocuments(_oldFromAssetLinkData, destination, _linkDataFolder);
+
+            MessageBox.Show(_mainForm, $"{_transferedDocuments} document(s) transferred from {_transferFromAssetRef} to {_transferToAssetRef}", "Transfer documents");
+            AskToDeleteFromShape();
+            return true;
+        }
+
+        /// <summary>
         /// The asset key field is ASSET_REF when the layer has it; otherwise PIPE_REFER is assumed.
         /// </summary>
         private string GetAssetFields()

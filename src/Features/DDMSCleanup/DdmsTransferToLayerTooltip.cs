@@ -2,7 +2,6 @@ namespace PeldeVex.Features.DDMSCleanup
 {
     using TatukGIS.NDK;
     using PeldeVex.Features.LayerTooltip;
-    using PeldeVex.Features.ShapeData;
 
     internal class DdmsTransferToLayerTooltip : LayerTooltipAbstract
     {
@@ -28,6 +27,20 @@ namespace PeldeVex.Features.DDMSCleanup
             {
                 throw new System.Exception("This is not valid DDMS layer");
             }
+        }
+
+        /// <summary>
+        /// Shows the asset's DDMS reference with its priority status and document count from the
+        /// link data; no tooltip without link data.
+        /// </summary>
+        protected override string GetTooltipText(TGIS_Shape shape)
+        {
+            var linkData = _dataProvider.GetLinkedData(shape.GetField(_assetKeyField)?.ToString());
+            if (linkData?.ASSET_REF == null)
+            {
+                return null;
+            }
+            return $"DDMS Ref: {linkData.ASSET_REF}  Priority: {linkData.PRIREGSTAT ?? "-"}  No. Docs: {linkData.NUM_DOCS ?? "0"}";
         }
     }
 }

@@ -453,6 +453,60 @@ namespace PeldeVex.Features.ExportDWG
 
 
         /// <summary>
+        /// Copies every field of the layer, by name, with the shape's value as text.
+        /// </summary>
+        private void ExportShapeFields(IShape exportShape, TGIS_LayerVector tgisLayer, TGIS_Shape tgisShape)
+        {
+            for (int i = 0; i < tgisLayer.Fields.Count; i++)
+            {
+                string name = tgisLayer.FieldInfo(i).NewName;
+                exportShape.AddField(name, tgisShape.GetField(name)?.ToString() ?? string.Empty);
+            }
+        }
+
+        /// <summary>
+        /// Reads the number of a size or width text for the shape: "FIELD:OBJ_Size1:1 mm" takes
+        /// the shape's OBJ_Size1 value, "SIZE:10pt" or "10" the number itself. Text without a
+        /// number gives 0.
+        /// </summary>
+        private double GetPropertyValueFromText(string tgisText, TGIS_Shape tgisShape)
+        {
+            var parts = (tgisText ?? string.Empty).Split(':');
+            string number = parts[0] == "FIELD" && parts.Length > 1
+                ? tgisShape.GetField(parts[1])?.ToString() ?? string.Empty
+                : parts[parts.Length - 1];
+            number = System.Text.RegularExpressions.Regex.Match(number, @"^\s*-?\d+(\.\d+)?").Value;
+            return double.TryParse(number, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double value) ? value : 0;
+        }
+
+        /// <summary>
+        /// Replaces each %FIELD% of the pattern with the shape's value, e.g. " - %OBJ_Profile%"
+        /// gives " - Circular". A pattern with a field the layer lacks or an empty value gives an
+        /// empty text, so its separator disappears with it.
+        /// </summary>
+        private string ParseLabelPattern(TGIS_LayerVector tgisLayer, TGIS_Shape tgisShape, string tgisPattern)
+        {
+            var parts = tgisPattern.Split('%');
+            var sb = new StringBuilder();
+            for (int i = 0; i < parts.Length; i++)
+            {
+                // Odd parts lie between two percent signs and name a field.
+                if (i % 2 == 0)
+                {
+                    sb.Append(parts[i]);
+                    continue;
+                }
+                string value = tgisLayer.FindField(parts[i]) == -1 ? null : tgisShape.GetField(parts[i])?.ToString();
+                if (string.IsNullOrEmpty(value))
+                {
+                    return string.Empty;
+                }
+                sb.Append(value);
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
         /// Holds no unmanaged resources, so there is nothing to release.
         /// </summary>
         public void Dispose()

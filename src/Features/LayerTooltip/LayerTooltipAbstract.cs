@@ -1,5 +1,4 @@
 using System.Drawing;
-using CDLAB.WinCan.SDK.GIS.Infrastructure.DbConnection;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
 

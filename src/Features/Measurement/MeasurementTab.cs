@@ -1,4 +1,3 @@
-using CDLAB.Core.Enums;
 using CDLAB.Net.Enums;
 using Infragistics.Win.UltraWinToolbars;
 using PeldeVex.Classes;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TatukGIS.NDK;
 using System.Drawing;
-using CDLAB.WinCan.SDK.GIS.Features.GEM;
-using CDLAB.WinCan.SDK.GIS.Features.Measurement;
 
 namespace PeldeVex.Features.Measurement
 {

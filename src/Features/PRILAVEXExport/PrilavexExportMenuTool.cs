@@ -1,6 +1,4 @@
 using Infragistics.Win.UltraWinToolbars;
-using PeldeVex;
-using CDLAB.WinCan.SplashScreen;
 namespace PeldeVex.Features.PRILAVEXExport
 {
     public class PrilavexExportMenuTool : PeldeVex.Features.MenuTools.ICustomMenuTool

@@ -2,7 +2,6 @@ using System;
 using TatukGIS.NDK;
 using System.Drawing;
 using System.Windows.Forms;
-using PeldeVex.Features.ShapeManipulation;
 using CDLAB.WinCan.SDK.GIS.GIS;
 
 namespace PeldeVex.Features.PixelLayerHandling

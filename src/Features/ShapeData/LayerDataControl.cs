@@ -9,7 +9,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using TatukGIS.NDK;
-using ValvariaVX.MapAndShared;
 
 namespace PeldeVex.Features.ShapeData
 {

@@ -64,5 +64,15 @@ namespace PeldeVex.Features.ShapeManipulation
             this._manipulationCenterPoint = manipultionCenterPoint;
             this._viewer = viewer;
         }
+
+        /// <summary>
+        /// For manipulators that work on a layer rather than on VX objects, with no centre point
+        /// or base vector.
+        /// </summary>
+        public BaseShapeManipulator(MAPVXGisViewer viewer, VxConnector vxConnector)
+        {
+            this._vxConnector = vxConnector;
+            this._viewer = viewer;
+        }
     }
 }

@@ -65,7 +65,7 @@ namespace PeldeVex.Features.ShapeManipulation
                 SplitExternalLayer(currentLayer, splitShape);
             }
             // Deselecting after the split keeps the replaced shapes from staying selected.
-            _viewer.Selection.DeselectAll(nonStopBreak:false);
+            _viewer.Selection.DeselectAll(quietMode:false);
             _viewer.GISViewer.Update();
             _viewer.GISViewer.Invalidate();
         }

@@ -1,6 +1,5 @@
 using CDLAB.Core;
 using CDLAB.Core.UI;
-using CDLAB.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,7 +9,7 @@ using System.Windows.Forms;
 using TatukGIS.NDK;
 using CDLAB.WinCan.SDK.GIS;
 using PeldeVex.Features.LinkData;
-using CDLAB.Core.Data.Query;
+using Infragistics.Win.Misc;
 
 namespace PeldeVex.Forms.Filter
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using CDLAB.Core;
 using CDLAB.WinCan.Database;
-using CDLAB.WinCan.Database.Storage;
 
 using TatukGIS.NDK;
 

@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using PeldeVex;
 
 namespace PeldeVex.Forms.Themes
 {

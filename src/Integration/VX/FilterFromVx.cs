@@ -7,7 +7,7 @@ using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
-using static PeldeVex.Integration.VX.MAPVXGisViewer;
+using static PeldeVex.MAPVXGisViewer;
 
 namespace PeldeVex.Integration.VX
 {

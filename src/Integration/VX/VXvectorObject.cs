@@ -1,6 +1,5 @@
 using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
-using PeldeVex.Features.Helpers;
 
 namespace PeldeVex.Integration.VX
 {

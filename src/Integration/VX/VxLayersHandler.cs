@@ -21,17 +21,15 @@ using CDLAB.WinCan.SDK.GIS.UI;
 using System.Diagnostics;
 using static CDLAB.Core.clsCore;
 using CDLAB.TatukWrapper.Helpers;
-using WinCan.WPF.Extensions;
 using CDLAB.TatukWrapper.CoordinateSystem;
 using PeldeVex.Forms.Themes;
 using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using CDLAB.Net.Enums;
-using CDLAB.WinCan.SplashScreen;
 using System.Globalization;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Shapes;
-using PeldeVex.Integration.VX;
 using PeldeVex.Classes;
+using PeldeVex.Classes.CoordinateSystem;
 
 namespace PeldeVex.Integration.VX
 {

@@ -1,7 +1,6 @@
 using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using CDLAB.WinCan.SDK.GIS.Model;
-using CDLAB.WinCan.SDK.GIS.Utils;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -9,7 +8,6 @@ using System.Linq;
 using System.Reflection;
 using TatukGIS.NDK;
 using TatukGIS.NDK.WinForms;
-using PeldeVex.Integration.VX;
 
 namespace TatukGIS.NDK
 {

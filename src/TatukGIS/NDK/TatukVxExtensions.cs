@@ -75,7 +75,7 @@ namespace TatukGIS.NDK
             {
                 TGIS_Layer tl = layer as TGIS_Layer;
 
-                if (tl != null && !VxLayersHandler.IsValvaRiaLayer(tl))
+                if (tl != null && !VxLayersHandler.IsWinCanLayer(tl))
                 {
                     return true;
                 }

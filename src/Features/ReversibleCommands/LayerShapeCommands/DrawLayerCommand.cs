@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using PeldeVex.Integration.VX;
 using TatukGIS.NDK;
 
 namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands

@@ -1,5 +1,4 @@
 using TatukGIS.NDK;
-using PeldeVex;
 
 namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands
 {

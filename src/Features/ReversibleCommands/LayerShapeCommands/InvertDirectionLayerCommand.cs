@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using CDLAB.WinCan.SDK.GIS.GIS;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
-using PeldeVex.Features.ShapeManipulation;
 
 namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands
 {

@@ -1,7 +1,6 @@
 using CDLAB.WinCan.SDK.GIS.GIS;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
-using PeldeVex.Features.ShapeManipulation;
 
 namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands
 {

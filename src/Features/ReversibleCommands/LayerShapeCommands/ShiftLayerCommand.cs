@@ -4,7 +4,6 @@ using System.Linq;
 using CDLAB.WinCan.SDK.GIS.GIS;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
-using PeldeVex.Features.ShapeManipulation;
 
 namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands
 {

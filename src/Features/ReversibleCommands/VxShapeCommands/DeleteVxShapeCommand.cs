@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using TatukGIS.NDK;
-using TatukGIS.NDK.WPF;
 using PeldeVex.Integration.VX;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands

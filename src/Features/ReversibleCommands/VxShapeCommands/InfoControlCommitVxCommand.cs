@@ -187,6 +187,20 @@ namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
                 : points.Select(x => x.ToPoint()).ToList().ToWKTString(wktType, (MeasurementType)(int)points.First().M);
         }
 
+        /// <summary>
+        /// DDMS nodes keep the section they connect to as its key (OBJ_Spare10) and number
+        /// (OBJ_Spare9). An edited key brings along the number of that section, or clears it when
+        /// no section has that key.
+        /// </summary>
+        private void UpdateDDMSAssetConn(Dictionary<string, object> fields)
+        {
+            if (!fields.TryGetValue("OBJ_Spare10", out object sectionKey))
+                return;
+
+            var section = _mainForm.VxConnector.GetObjectByKey(sectionKey?.ToString(), EntityType.Section) as Section;
+            fields["OBJ_Spare9"] = section?.Number ?? string.Empty;
+        }
+
         private void TemplateSpecificUpdates(EntityType type, Dictionary<string, object> fields)
         {
             //TemplateSpecificUpdates

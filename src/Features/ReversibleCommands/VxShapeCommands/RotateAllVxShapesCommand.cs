@@ -4,7 +4,6 @@ using CDLAB.WinCan.SDK.GIS.Infrastructure;
 using CDLAB.WinCan.SDK.GIS.Infrastructure.Dimension;
 using TatukGIS.NDK;
 using PeldeVex.Features.ShapeManipulation;
-using PeldeVex.Integration.VX;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
 {

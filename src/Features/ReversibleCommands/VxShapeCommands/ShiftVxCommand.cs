@@ -9,7 +9,6 @@ using CDLAB.WinCan.SDK.GIS.Model;
 using TatukGIS.NDK;
 using CDLAB.Core;
 using CDLAB.Core.Logs;
-using PeldeVex.Extensions;
 using PeldeVex.Integration.VX;
 
 namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
