@@ -13,8 +13,8 @@ namespace PeldeVex.Features.PixelLayerHandling
     class PixelLayerScaleByLine : BaseShapeManipulator
     {
         TGIS_LayerPixel _layer;
-        TGIS_Point _startMapPoint = null;
-        TGIS_Point _lastMapPosition = null;
+        TGIS_Point _startMapPoint;
+        TGIS_Point _lastMapPosition;
         Func<double?> _getLengthFunc;
         readonly ILogger _logger = Logger.Get<PixelLayerScaleByLine>(VXComponent.MAPVX);
 

@@ -384,6 +384,13 @@ namespace TatukGIS.NDK
             return a != null && b != null && a.Crosses(b);
         }
 
+        public bool Intersect(TGIS_Shape _shape)
+        {
+            var a = ToGeometry();
+            var b = _shape?.ToGeometry();
+            return a != null && b != null && a.Intersects(b);
+        }
+
         internal bool Relate(TGIS_Shape _shape, string _de9im)
         {
             var a = ToGeometry();
