@@ -21,7 +21,21 @@ namespace PeldeVex
         private const string CLASS_NAME = "WinCanMapVX.GPSControl";
 
         public MAPVXGisViewer gis;
-        public UltraToolbarsManager m_TlbrManager;
+        private UltraToolbarsManager _tlbrManager;
+
+        /// <summary>
+        /// Set after gis; the loaded profile's show and beep states then reach the viewer and the ribbon buttons.
+        /// </summary>
+        public UltraToolbarsManager m_TlbrManager
+        {
+            get { return _tlbrManager; }
+            set
+            {
+                _tlbrManager = value;
+                cbShowPosition_CheckedChanged(this, EventArgs.Empty);
+                cbBeep_CheckedChanged(this, EventArgs.Empty);
+            }
+        }
         public CheckBox cbShowPosition;
         public CheckBox cbBeep;
 
@@ -35,6 +49,8 @@ namespace PeldeVex
         private TextBox tbZOffset;
         private CheckBox cbFollow;
         private Button btnConnect;
+        private Button btnToLayer;
+        private Button btnToVX;
         private Label lblPosition;
 
         public GPSControl()
@@ -62,6 +78,8 @@ namespace PeldeVex
             cbFollow = new CheckBox { Text = Translation.Txt(CLASS_NAME, "cbFollow", "Follow position"), AutoSize = true };
             btnConnect = new Button { Size = new Size(100, 23) };
             lblPosition = new Label { AutoSize = true };
+            btnToLayer = new Button { Text = Translation.Txt(CLASS_NAME, "btnToLayer", "Point to layer"), AutoSize = true };
+            btnToVX = new Button { Text = Translation.Txt(CLASS_NAME, "btnToVX", "Node to VX"), AutoSize = true };
 
             var table = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true };
             AddRow(table, Translation.Txt(CLASS_NAME, "lblProfile", "Receiver"), cbxProfile);
@@ -75,11 +93,15 @@ namespace PeldeVex
             AddRow(table, null, cbFollow);
             AddRow(table, null, btnConnect);
             AddRow(table, null, lblPosition);
+            AddRow(table, null, btnToLayer);
+            AddRow(table, null, btnToVX);
 
             cbxProfile.SelectedIndexChanged += cbxProfile_SelectedIndexChanged;
             cbShowPosition.CheckedChanged += cbShowPosition_CheckedChanged;
             cbBeep.CheckedChanged += cbBeep_CheckedChanged;
             btnConnect.Click += btnConnect_Click;
+            btnToLayer.Click += (s, e) => gis?.GPStoCurrentlayer();
+            btnToVX.Click += (s, e) => gis?.GPStoValvaRia();
             Controls.Add(table);
             Size = new Size(300, 330);
         }
@@ -233,8 +255,9 @@ namespace PeldeVex
             if (gis == null)
                 return;
 
-            gis.gpsPositionWGS = new TGIS_Point3D(lon, lat, height);
-            TGIS_Point mapPoint = gis.GISViewer.CS.FromWGS(new TGIS_Point(lon, lat));
+            // The engine and the OSTN15 helper take WGS84 in radians.
+            gis.gpsPositionWGS = new TGIS_Point3D(lon * Math.PI / 180, lat * Math.PI / 180, height);
+            TGIS_Point mapPoint = gis.GISViewer.CS.FromWGS(new TGIS_Point(lon * Math.PI / 180, lat * Math.PI / 180));
             gis.gpsPosition = new TGIS_Point3D(mapPoint.X, mapPoint.Y, height);
             if (cbFollow.Checked)
                 gis.GISViewer.Center = mapPoint;

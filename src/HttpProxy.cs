@@ -190,7 +190,7 @@ namespace PeldeVex
             string tileId = "/" + filename.Replace("L", "");
             tileId = tileId.Replace("C", "/");
             tileId = tileId.Replace("R", "/");
-            string tilefile = CacheFolder + "\\" + Layername + "\\" + filename + ".png";
+            string tilefile = Path.Combine(CacheFolder, Layername, filename + ".png");
 
             if (File.Exists(tilefile))
             {

@@ -297,12 +297,12 @@ namespace PeldeVex
             if (Selection.Count == 0)
                 return;
 
-            // On ValvaRia layers only ValvaRia_Sections may be reversed, and other ValvaRia layers
-            // are silently ignored. The two command types are reversible commands for ValvaRia and
+            // On WinCan layers only WinCan_Sections may be reversed, and other WinCan layers
+            // are silently ignored. The two command types are reversible commands for WinCan and
             // plain layers.
             if (VxLayersHandler.IsWinCanLayer(Selection.Layer))
             {
-                if (Selection.Layer.Name != "ValvaRia_Sections")
+                if (Selection.Layer.Name != "WinCan_Sections")
                     return;
                 new Features.ReversibleCommands.VxShapeCommands.InvertDirectionVxCommand(Selection.SelectedShapes, Selection.Layer, MainForm).Execute();
             }
@@ -584,9 +584,9 @@ namespace PeldeVex
                 string templatespath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) + @"\CDLAB\PeldeVex\NodeTemplates\" + nodetypefilename;
                 form.LoadControls(templatespath);
 
-                // The node EPSG comes from the loaded ValvaRia_Manholes layer. Only if that layer
+                // The node EPSG comes from the loaded WinCan_Manholes layer. Only if that layer
                 // is absent is the DefaultEPSG setting used. A result of 0 stops the transfer.
-                if (null != (lvc = (TGIS_LayerVector)GISViewer.Get("ValvaRia_Manholes")))
+                if (null != (lvc = (TGIS_LayerVector)GISViewer.Get("WinCan_Manholes")))
                     nodeepsg = lvc.CS.EPSG;
                 else
                 {

@@ -504,7 +504,7 @@ namespace PeldeVex
             // settings.
             Dictionary<string, string> nodeTemplates = m_Settings.NodeTemplates.ToDictionary(entry => entry.Key, entry => entry.Value);
 
-            var templatesDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "Contoso", "WinCanMapVX", "NodeTemplates");
+            var templatesDir = Path.Combine(WinCan_Settings.SettingsDirectoryPath, "NodeTemplates");
 
             DefaultNodeTemplateForVxStandard(nodeTemplates, templatesDir);
 

@@ -256,6 +256,7 @@ namespace PeldeVex
             /* Change to the first entry in case the snap layer's CS
              * differs from the selection layer's CS
              */
+            if (tlbrManager.Tools.IndexOf(SnapLayerAdvKey) == -1) return;
             var cmbSnapLayer = ((ComboBoxTool)tlbrManager.Tools[SnapLayerAdvKey]);
             var comboSnapLayer = (TGIS_LayerVector)MAPVXGisViewer.GetLayerFromCaption((string)(cmbSnapLayer.Value)?.ToString());
             if (comboSnapLayer?.CS != null && VxLayersHandler.IsWinCanLayer(MAPVXGisViewer.SelectionLayer) && !comboSnapLayer.CS.IsSame(MAPVXGisViewer.SelectionLayer.CS))

@@ -474,7 +474,7 @@ namespace PeldeVex
 
             // The file lives under the shared Common Documents folder, so it applies to every user
             // on the machine. A missing file leaves the list empty.
-            string xmlFileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "TORLATIX\\WinCanMapVX\\" + "mru.xml");
+            string xmlFileName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "TORLATIX", "PeldeVex", "mru.xml");
             if (File.Exists(xmlFileName))
             {
                 using (FileStream fs = new FileStream(xmlFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read))

@@ -1047,9 +1047,9 @@ namespace PeldeVex
 
         private void ExecuteRegenarateCoordinates()
         {
-            // Only the layer named "ValvaRia_Manholes" is sent as a manhole; any other layer is
+            // Only the layer named "WinCan_Manholes" is sent as a manhole; any other layer is
             // sent as a sewer section.
-            EntityType type = m_currentshape.Layer.Name == "ValvaRia_Manholes" ? EntityType.Sewer_Manhole_ShapeWKT : EntityType.Sewer_Section_ShapeWKT;
+            EntityType type = m_currentshape.Layer.Name == "WinCan_Manholes" ? EntityType.Sewer_Manhole_ShapeWKT : EntityType.Sewer_Section_ShapeWKT;
             const string shape_field_name = "OBJ_Shape_WKT";
             const string id_field_name = "OBJ_PK";
 

@@ -549,7 +549,7 @@ namespace PeldeVex {
 
         /// <summary>
         /// The filename "default" is a keyword. It saves the style of a known ValvaRia layer to a
-        /// fixed file under RootFolder\PeldeVex, and does nothing for other layer names. Other
+        /// fixed file under RootFolder\WinCanMapVX, and does nothing for other layer names. Other
         /// values save to the given path. In both cases ConfigName is updated so the layer's style
         /// file follows the save. The file names match the ones read by
         /// LoadPropertiesFromDirectory.
@@ -560,48 +560,48 @@ namespace PeldeVex {
 
                 if ( p_filename == "default" ) {
                     string directory = V9DataStructure.RootFolder;
-                    directory += "\\PeldeVex";
+                    directory += "\\WinCanMapVX";
                     string filename = null;
 
                     switch ( m_Layer.Name ) {
 
-                    case "ValvaRia_Sections":
+                    case "WinCan_Sections":
                         filename = directory + "\\sections.ini";
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
-                    case "ValvaRia_Manholes":
+                    case "WinCan_Manholes":
                         filename = directory + "\\nodes.ini";
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
-                    case "ValvaRia_OriginalManholes":
+                    case "WinCan_OriginalManholes":
                         filename = directory + "\\nodesoriginal.ini";
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
-                    case "ValvaRia_Observations":
+                    case "WinCan_Observations":
                         filename = directory + "\\observations.ini";
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
-                    case "ValvaRia_Inspections":
+                    case "WinCan_Inspections":
                         filename = directory + "\\inspections.ini";
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
-                    case "ValvaRia_Manhole_Inspections":
+                    case "WinCan_Manhole_Inspections":
                         filename = directory + "\\nodeinspections.ini";
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
-                    case "ValvaRia_Manhole_Observations":
+                    case "WinCan_Manhole_Observations":
                         filename = directory + "\\nodeobservations.ini";
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
@@ -681,7 +681,7 @@ namespace PeldeVex {
 
             foreach ( TGIS_Layer layer in m_GISViewer.Items.Cast<TGIS_Layer>() ) {
 
-                if ( layer.Name == "ValvaRia_Remediations" ) {
+                if ( layer.Name == "WinCan_Remediations" ) {
                     LoadRemediationLayers(directory, layer);
                     continue;
                 }
@@ -689,31 +689,31 @@ namespace PeldeVex {
                 string filename = string.Empty;
                 switch ( layer.Name ) {
 
-                case "ValvaRia_Sections":
+                case "WinCan_Sections":
                     filename = Path.Combine(directory, "sections.ini");
                     break;
 
-                case "ValvaRia_Manholes":
+                case "WinCan_Manholes":
                     filename = Path.Combine(directory, "nodes.ini");
                     break;
 
-                case "ValvaRia_OriginalManholes":
+                case "WinCan_OriginalManholes":
                     filename = Path.Combine(directory, "nodesoriginal.ini");
                     break;
 
-                case "ValvaRia_Observations":
+                case "WinCan_Observations":
                     filename = Path.Combine(directory, "observations.ini");
                     break;
 
-                case "ValvaRia_Inspections":
+                case "WinCan_Inspections":
                     filename = Path.Combine(directory, "inspections.ini");
                     break;
 
-                case "ValvaRia_Manhole_Inspections":
+                case "WinCan_Manhole_Inspections":
                     filename = Path.Combine(directory, "nodeinspections.ini");
                     break;
 
-                case "ValvaRia_Manhole_Observations":
+                case "WinCan_Manhole_Observations":
                     filename = Path.Combine(directory, "nodeobservations.ini");
                     break;
                 }
@@ -1070,7 +1070,7 @@ namespace PeldeVex {
         #region Vyvolâni Datovych panelu pro Editovani dat v Layeru
         /// <summary>
         /// Pixel and group layers have no data panel. All VX layers share one grid viewer, and
-        /// remediation sublayers open under "ValvaRia_Remediations". A vector layer without a panel
+        /// remediation sublayers open under "WinCan_Remediations". A vector layer without a panel
         /// gets a new one. An existing panel is shown, brought to the front and refreshed.
         /// </summary>
         public void ShowDataPanel(DataShapeModeType datashapemode) {
@@ -1082,7 +1082,7 @@ namespace PeldeVex {
             if ( VxLayersHandler.IsWinCanLayer(m_Layer) ) {
                 string layername = m_Layer.Name;
                 if ( VxLayersHandler.IsRemediationSubLayer(layername) ) {
-                    layername = "ValvaRia_Remediations";
+                    layername = "WinCan_Remediations";
                 }
                 ShowVxLayerData(layername);
                 return;

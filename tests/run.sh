@@ -7,7 +7,7 @@ packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages:
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=tests/PeldeVex.Tests/bin/Release/net48
 export MONO_IOMAP=all
-xvfb-run -a mono "$runner" "$out/PeldeVex.Tests.dll" -noshadow -parallel none -xml "$out/results.xml" | tee "$out/results.txt"
+timeout 2400 xvfb-run -a mono "$runner" "$out/PeldeVex.Tests.dll" -noshadow -parallel none -xml "$out/results.xml" | tee "$out/results.txt"
 rc=${PIPESTATUS[0]}
 total=$(grep -oE 'total="[0-9]+"' "$out/results.xml" 2>/dev/null | head -1 | grep -oE '[0-9]+')
 failed=$(grep -oE ' failed="[0-9]+"' "$out/results.xml" 2>/dev/null | head -1 | grep -oE '[0-9]+')

@@ -257,11 +257,11 @@ namespace PeldeVex.Forms
 
         /// <summary>
         /// Controls.Count &gt; 1 holds only when AddShapeTypeSelection ran, since that path adds at
-        /// least two buttons. Otherwise Point is returned.
+        /// least two buttons. Otherwise Unknown, every type, is returned.
         /// </summary>
         private TGIS_ShapeType GetSelectedShapeType()
         {
-            TGIS_ShapeType retval = TGIS_ShapeType.Point;
+            TGIS_ShapeType retval = TGIS_ShapeType.Unknown;
             if (gbShapeTypeSelection.Controls.Count > 1)
             {
                 for (int i = 0; i < gbShapeTypeSelection.Controls.Count; i++)

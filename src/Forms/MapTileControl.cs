@@ -192,7 +192,8 @@ namespace PeldeVex.Forms
             //записываем файл с изображением "Пусто", если его нет
             if (!File.Exists(folderPath + @"\Empty.png"))
             {
-                Properties.Resources.Empty.Save(folderPath + @"\Empty.png", ImageFormat.Png);
+                using (var file = File.Create(folderPath + @"\Empty.png"))
+                    Properties.Resources.Empty.Save(file, ImageFormat.Png);
             }
         }
 

@@ -51,7 +51,7 @@ namespace PeldeVex.Forms
             var upperRightTile = new TileData(new TGIS_Point(wgs84Extent.XMax, wgs84Extent.YMax), (int)tileScale);
             // The plan image is written to Module\Map under the project, replacing any earlier
             // plan.png.
-            var exportFolder = Path.Combine(projectPath, @"Module\Map");
+            var exportFolder = Path.Combine(projectPath, "Module", "Map");
             var imagePath = Path.Combine(exportFolder, _exportImageName);
 
             var tilePaths = GetTilePathsForExport(bottomLeftTile, upperRightTile, tileCachePath);

@@ -72,7 +72,7 @@ namespace PeldeVex.Forms
             // needs the template, print manager and label model already in place.
             _templateDir = V9DataStructure.RootFolder + "\\WinCanMapVX\\PlotTemplates\\";
             if (GetTemplates())
-                tsTemplates.Text = tsTemplates.Items[0].ToString();
+                tsTemplates.Text = tsTemplates.ComboBox.Text = tsTemplates.Items[0].ToString();
         }
 
         #endregion

@@ -63,17 +63,22 @@ namespace PeldeVex.Tests
             ToolStripItem item = Run(() => Find(Form.MainMenuStrip.Items, key));
             Assert.True(item != null, key + " is not in the menu");
             Assert.True(Run(() => item.Enabled && item.Available), key + " is not enabled");
-            Form.BeginInvoke(new Action(item.PerformClick));
+            Form.BeginInvoke(new Action(() =>
+            {
+                try { item.PerformClick(); }
+                catch (Exception e) { LastUnhandled = e; }
+            }));
         }
 
         private static ToolStripItem Find(ToolStripItemCollection items, string key)
         {
+            // A popup tool that is also a button shows itself first in its own menu: that entry is the one to click.
             foreach (ToolStripItem item in items)
             {
-                if (item.Tag is Infragistics.Win.UltraWinToolbars.ToolBase tool && tool.Key == key)
-                    return item;
                 if (item is ToolStripDropDownItem dropDown && Find(dropDown.DropDownItems, key) is ToolStripItem found)
                     return found;
+                if (item.Tag is Infragistics.Win.UltraWinToolbars.ToolBase tool && tool.Key == key)
+                    return item;
             }
             return null;
         }

@@ -115,7 +115,7 @@ namespace PeldeVex.Forms.Filter
             // 
             // dateEditor
             // 
-            this.dateEditor.DataBindings.Add(new System.Windows.Forms.Binding("Text", this.queryItemBindingSource, "DateTimeString", true));
+            this.dateEditor.DataBindings.Add(new System.Windows.Forms.Binding("Value", this.queryItemBindingSource, "DateTimeString", true));
             this.dateEditor.Location = new System.Drawing.Point(339, 4);
             this.dateEditor.MaxDate = new System.DateTime(9997, 12, 31, 0, 0, 0, 0);
             this.dateEditor.MinDate = new System.DateTime(1754, 1, 1, 0, 0, 0, 0);

@@ -7,10 +7,20 @@ using System.Linq;
 namespace TatukGIS.NDK
 {
     /// <summary>An ini document kept in memory: ordered sections of ordered key=value pairs.</summary>
-    public class TGIS_ConfigProjectXml
+    public class TGIS_Config
     {
         private const string LAYER_SECTION = "TatukGIS Layer";
         private readonly List<KeyValuePair<string, List<KeyValuePair<string, string>>>> FSections = new List<KeyValuePair<string, List<KeyValuePair<string, string>>>>();
+
+        public TGIS_Config()
+        {
+        }
+
+        public TGIS_Config(string _path)
+        {
+            FileName = _path;
+            if (File.Exists(_path)) LoadFromLines(File.ReadAllLines(_path));
+        }
 
         public string FileName { get; set; } = string.Empty;
 
@@ -156,17 +166,9 @@ namespace TatukGIS.NDK
         }
     }
 
-    public class TGIS_Config : TGIS_ConfigProjectXml
+    /// <summary>A project's config (empty until saved under a name).</summary>
+    public class TGIS_ConfigProjectXml : TGIS_Config
     {
-        public TGIS_Config()
-        {
-        }
-
-        public TGIS_Config(string _path)
-        {
-            FileName = _path;
-            if (File.Exists(_path)) LoadFromLines(File.ReadAllLines(_path));
-        }
     }
 
     public static class TGIS_ConfigFactory

@@ -490,6 +490,7 @@ namespace TatukGIS.NDK
             if (!string.IsNullOrEmpty(Path))
             {
                 FItems.Clear();
+                FLastUid = 0;
                 Fields.Clear();
             }
             base.RevertAll();

@@ -239,10 +239,12 @@ namespace TatukGIS.NDK
         public virtual object GetField(string _name)
         {
             if (FValues.TryGetValue(_name, out object v)) return v;
+            // As in the engine, an unset text field of the layer reads as empty text here (GetFieldEx gives null).
+            if (Layer?.Fields.Any(f => f.FieldType == TGIS_FieldType.String && string.Equals(f.NewName, _name, StringComparison.OrdinalIgnoreCase)) == true) return string.Empty;
             return GetInternalField(_name);
         }
 
-        public object GetFieldEx(string _name) => GetField(_name) ?? DBNull.Value;
+        public object GetFieldEx(string _name) => FValues.TryGetValue(_name, out object v) ? v ?? DBNull.Value : GetInternalField(_name) ?? DBNull.Value;
 
         public void SetField(string _name, object _value)
         {
@@ -345,7 +347,8 @@ namespace TatukGIS.NDK
 
         public double Distance(TGIS_Point _ptg, double _prec)
         {
-            var g = ToGeometry();
+            // A shape with too few points for its type (a two-point polygon) is measured along its points.
+            var g = ToGeometry() ?? (GetNumPoints() > 1 ? TGIS_GeometryFactory.Factory.CreateLineString(FParts.SelectMany(p => p).Select(ToCoordinate).ToArray()) : null);
             return g == null ? double.MaxValue : g.Distance(TGIS_GeometryFactory.Factory.CreatePoint(new Coordinate(_ptg.X, _ptg.Y)));
         }
 
@@ -445,6 +448,12 @@ namespace TatukGIS.NDK
         internal void FromGeometry(Geometry _geometry)
         {
             Reset();
+            // A multipoint keeps all its points in one part, as the program builds node shapes.
+            if (_geometry is MultiPoint)
+            {
+                AddRing(_geometry, TGIS_PartType.Unknown);
+                return;
+            }
             for (int i = 0; i < _geometry.NumGeometries; i++)
             {
                 var g = _geometry.GetGeometryN(i);

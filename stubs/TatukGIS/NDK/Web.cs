@@ -199,6 +199,12 @@ namespace TatukGIS.NDK
 
     public class TGIS_LayerWebTiles : TGIS_Layer
     {
+        /// The path is the engine's layer parameter text ("Name=…", "Url1=…" lines); the layer takes its name from it.
+        protected override void DoOpen()
+        {
+            var name = Path.Split('\r', '\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("Name=", StringComparison.OrdinalIgnoreCase));
+            if (name != null) Name = name.Substring(5);
+        }
     }
 
     public class TGIS_LayerWMTS : TGIS_LayerVector

@@ -117,7 +117,8 @@ namespace CDLAB.WinCan.SDK.GIS
             if (!string.IsNullOrEmpty(_dataFile) && File.Exists(_dataFile))
             {
                 _file = JObject.Parse(File.ReadAllText(_dataFile));
-                ClearVXData(false);
+                // A restart replaces what the map holds from the last start: its layers are cleared and built anew.
+                ClearVXData(_byId.Count > 0);
                 var package = Load(_file);
                 LayerFieldsPovider.ClearCustomFields();
                 IsConnected = true;
@@ -130,6 +131,9 @@ namespace CDLAB.WinCan.SDK.GIS
             if (!IsConnected)
                 return;
 
+            // The host's messages follow the initial data later, as from the network.
+            Deliver(() =>
+            {
             MessageReceivingPhaseStarted?.Invoke(this, EventArgs.Empty);
             foreach (var theme in _file["Themes"] ?? new JArray())
                 ReceivedTheme?.Invoke(this, new ReceivedThemeEventArgs { LayerName = (string)theme["LayerName"], ThemeLines = theme["Lines"].Select(l => (string)l).ToList() });
@@ -147,6 +151,7 @@ namespace CDLAB.WinCan.SDK.GIS
                 _communicationHandler?.Invoke(((string)command["Path"]).Split('/'), message);
             }
             MessageReceivingPhaseCompleted?.Invoke(this, EventArgs.Empty);
+            });
         }
 
         public void StopCommunication()
@@ -501,7 +506,12 @@ namespace CDLAB.WinCan.SDK.GIS
         {
             var package = new DataPackage();
             if (file["Project"] is JObject project)
+            {
+                // The host's project folder (the data file's folder unless PRJ_Path names one) holds the map's files under Module\Map.
+                project["PRJ_Path"] = project["PRJ_Path"] ?? Path.GetDirectoryName(Path.GetFullPath(_dataFile));
+                Directory.CreateDirectory(Path.Combine((string)project["PRJ_Path"], "Module", "Map"));
                 package.Project = (Project)Add(EntityType.Project, ToFields(project), package);
+            }
             foreach (var (name, type) in new[]
             {
                 ("Nodes", EntityType.Node), ("Sections", EntityType.Section), ("Inspections", EntityType.Inspection),

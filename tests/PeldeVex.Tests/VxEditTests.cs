@@ -1,0 +1,330 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using TatukGIS.NDK;
+using Xunit;
+
+namespace PeldeVex.Tests
+{
+    // Editing the network linked to the host VX (jobs 61-73, 80): what the map sends lands in the VX stand-in's <file>.sent.log.
+    [Collection("App")]
+    public class VxEditTests : IDisposable
+    {
+        private readonly App _app;
+        private string _data;
+        private readonly System.Collections.Generic.List<string> _messages = new System.Collections.Generic.List<string>();
+        public VxEditTests(App app) { _app = app; }
+
+        public void Dispose() => _app.Run(() =>
+        {
+            _app.Viewer.m_ExtendedMode = ExtendedViewerMode.gisUserDefined;
+            if (_app.Form.VxConnector.IsConnected)
+                _app.Form.networkControl1.cbReceiveMessages.Checked = false;
+            _app.Form.VxConnector.ClearVXData();
+            _app.Viewer.CloseAllLayers();
+        });
+
+        /// <summary>Copies tests/data/vx-sample.json (changed as the job needs) into a folder of its own, names it in VX_DATA and connects as a user does.</summary>
+        private Integration.VX.VxLayersHandler Connect(Action<JObject> change = null, int messages = 0)
+        {
+            var json = JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../data/vx-sample.json")));
+            change?.Invoke(json);
+            _data = Path.Combine(Path.GetTempPath(), "vxedit-" + Guid.NewGuid().ToString("N"), "vx.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(_data));
+            File.WriteAllText(_data, json.ToString());
+            Environment.SetEnvironmentVariable("VX_DATA", _data);
+            _app.Click("RECEIVE_MESSAGES");
+            // A new host project opens the map wizard (its defaults are taken); the host's commands may show their messages on top of it.
+            bool wizard = false;
+            for (int i = 0; i < 100 && !(wizard && _messages.Count == messages); i++)
+            {
+                var open = _app.Run(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && (f is Integration.VX.VXInitProjectDialog || f.GetType().Name == "MessageBoxForm")));
+                if (open is Integration.VX.VXInitProjectDialog)
+                {
+                    _app.Run(() => open.DialogResult = DialogResult.OK);
+                    wizard = true;
+                }
+                else if (open != null)
+                    _messages.Add(_app.Answer());
+                else
+                    System.Threading.Thread.Sleep(100);
+            }
+            Wait(() => _app.Viewer.VxLayers.SectionLayer != null);
+            return _app.Viewer.VxLayers;
+        }
+
+        private void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 50 && !_app.Run(done); i++)
+                System.Threading.Thread.Sleep(100);
+            Assert.True(_app.Run(done));
+        }
+
+        private string Sent => File.Exists(_data + ".sent.log") ? File.ReadAllText(_data + ".sent.log") : "";
+
+        /// <summary>Sends a mouse event to the map at a map position, as the user's mouse does.</summary>
+        private void Mouse(string name, double x, double y, MouseButtons button) => _app.Run(() =>
+        {
+            Point p = _app.Viewer.GISViewer.MapToScreen(new TGIS_Point(x, y));
+            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_app.Viewer.GISViewer, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
+        });
+
+        private void Drag(double x1, double y1, double x2, double y2)
+        {
+            Mouse("OnMouseMove", x1, y1, MouseButtons.None);
+            Mouse("OnMouseDown", x1, y1, MouseButtons.Left);
+            Mouse("OnMouseMove", (x1 + x2) / 2, (y1 + y2) / 2, MouseButtons.Left);
+            Mouse("OnMouseMove", x2, y2, MouseButtons.Left);
+            Mouse("OnMouseUp", x2, y2, MouseButtons.Left);
+        }
+
+        private TGIS_Shape Shape(TGIS_LayerVector layer, string key) =>
+            _app.Run(() => layer.Loop().First(s => ((CDLAB.WinCan.SDK.GIS.Model.IGisObject)s.TagPointer).Key == key));
+
+        /// <summary>Makes the layer the working layer and selects the shape under a map point, as a click does.</summary>
+        private void Select(TGIS_LayerVector layer, double x, double y) => _app.Run(() =>
+        {
+            _app.Viewer.SelectionLayer = layer;
+            _app.Viewer.Selection.SelectLocalizeLayer(new TGIS_Point(x, y), SelectionType.SelectNew);
+        });
+
+        [Fact]
+        public void ShiftMovesANodeAndSendsItsNewPlaceToVx()
+        {
+            var layers = Connect();
+            _app.Run(() => _app.Viewer.SelectionLayer = layers.ManholeLayer);
+            _app.Click("WINCAN_SHIFT");
+            Drag(2600040, 1200010, 2600045, 1200012);
+            Assert.Contains("\"feature\":\"NodeInfo\"", Sent);
+            Assert.Contains("MULTIPOINT Z (2600044.9", Sent);
+            var moved = _app.Run(() => Shape(layers.ManholeLayer, "MH2").GetFirstPoint());
+            Assert.Equal(2600045, moved.X, 0);
+            Assert.Equal(1200012, moved.Y, 0);
+        }
+
+        [Fact]
+        public void RotateToolsTurnASectionAndSendItWithWhatHangsOnIt()
+        {
+            // The section MH2-MH3 is grabbed near MH3 and turned about MH2; RotateEx takes MH3 along, the others only the section.
+            foreach (var tool in new[] { "WINCAN_ROTATE", "WINCAN_ROTATE_AND_SCALE", "WINCAN_ROTATE_SIMPLE" })
+            {
+                var layers = Connect();
+                _app.Run(() => _app.Viewer.SelectionLayer = layers.SectionLayer);
+                _app.Click(tool);
+                Drag(2600070, 1200027, 2600060, 1200040);
+                var sent = File.ReadAllLines(_data + ".sent.log").Last();
+                Assert.Contains("\"SendBatchToWinCanVX\"", sent);
+                Assert.Contains("{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000201\",\"OBJ_Shape_WKT\":\"LINESTRING", sent);
+                Assert.Contains(" (2600040 1200010 447.3", sent);
+                Assert.Equal(tool == "WINCAN_ROTATE", sent.Contains("000000000102"));
+                Dispose();
+            }
+        }
+
+        [Fact]
+        public void RotateBendTurnsTheSectionAtItsBendObservation()
+        {
+            var layers = Connect(j => ((JArray)j["Observations"]).Add(new JObject { ["OBS_PK"] = "00000000-0000-4000-8000-000000000404", ["OBS_Key"] = "BEND 30.0",
+                ["OBS_Inspection_FK"] = "00000000-0000-4000-8000-000000000300", ["OBS_Distance"] = 30.0, ["OBS_CodeType"] = 1024, ["OBS_Shape_WKT"] = "POINT Z (2600029.10 1200007.28 447.46)" }));
+            Select(layers.SectionLayer, 2600020, 1200005);
+            _app.Click("WINCAN_ROTATE_BEND");
+            Drag(2600038, 1200009.5, 2600036, 1200015);
+            // The part past the bend (30 m along MH1-MH2) turns about the bend; the part before it stays.
+            Assert.Contains("{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000200\",\"OBJ_Shape_WKT\":\"LINESTRING Z (2600000 1200000 447.9, 2600029.1 1200007.28 447.46, 2600036.", Sent);
+        }
+
+        [Fact]
+        public void ResetTransformationAsksVxToRegenerateTheSection()
+        {
+            var layers = Connect();
+            Select(layers.SectionLayer, 2600020, 1200005);
+            _app.Click("WINCAN_RESET_TRANSFORMATION");
+            _app.Run(() => { });
+            Assert.Contains("\"ResetShape\",\"content\":{\"entityType\":\"Section\",\"ids\":[\"00000000-0000-4000-8000-000000000200\"]", Sent);
+        }
+
+        [Fact]
+        public void OriginalNodesShowAndResetNodeCoordinatesSendsThem()
+        {
+            var layers = Connect(j => j["Nodes"][1]["OBJ_Imported_Shape_WKT"] = "MULTIPOINT Z (2600041.00 1200011.00 449.60, 2600041.00 1200011.00 447.30)");
+            _app.Run(() => _app.Form.puLegendResetManholes.PerformClick());
+            Assert.True(_app.Run(() => _app.Viewer.GISViewer.Items.Contains(layers.ManholeOriginalLayer) && layers.ManholeOriginalLayer.Loop().Count() == 1));
+            Select(layers.ManholeLayer, 2600040, 1200010);
+            _app.Click("WINCAN_RESET_MANHOLES");
+            _app.Run(() => { });
+            Assert.Contains("\"OBJ_PK\":\"00000000-0000-4000-8000-000000000101\",\"OBJ_Shape_WKT\":\"MULTIPOINT Z (2600041 1200011 449.6, 2600041 1200011 447.3)\",\"ProtectedGeometryChangeSource\":\"MapResetImportedCoordinates\"", Sent);
+            _app.Run(() => _app.Form.puLegendResetManholes.PerformClick());
+        }
+
+        [Fact]
+        public void DeleteObjectSendsTheSelectedObjectsAfterConfirmation()
+        {
+            var layers = Connect();
+            Select(layers.SectionLayer, 2600057.5, 1200020);
+            // The tool carries a licence tag (off without a key); this is what it runs behind the check.
+            _app.Form.BeginInvoke(new Action(_app.Viewer.DeleteObject));
+            Assert.Equal("Are you sure you want to delete these objects?", _app.Answer(DialogResult.OK));
+            Wait(() => Sent.Contains("\"SendDeletedEntities\",\"content\":[{\"id\":\"00000000-0000-4000-8000-000000000201\",\"entityType\":\"Section\"}]"));
+            Wait(() => !layers.SectionLayer.Loop().Any(s => ((CDLAB.WinCan.SDK.GIS.Model.IGisObject)s.TagPointer).Key == "MH2-MH3"));
+        }
+
+        [Fact]
+        public void SendLengthSendsTheChosenLengthOfTheSelectedSections()
+        {
+            var layers = Connect();
+            Select(layers.SectionLayer, 2600057.5, 1200020);
+            _app.Click("LENGTH_TO_WINCAN");
+            _app.Dialog<PeldeVex.Forms.SendLengthForm>(f => ((Button)f.Controls.Find("btn2D", true).Single()).PerformClick());
+            Assert.Contains("{\"entityType\":\"Section\",\"fields\":{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000201\",\"OBJ_Length\":40.31}}", Sent);
+        }
+
+        [Fact]
+        public void InspectParcelRequestsAnInspectionOfTheSelectedGeoArea()
+        {
+            var layers = Connect(j => j["GeoAreas"] = new JArray(new JObject { ["GEA_PK"] = "00000000-0000-4000-8000-000000000500", ["GEA_Key"] = "P1",
+                ["GEA_Shape_WKT"] = "POLYGON ((2600000 1200020, 2600020 1200020, 2600020 1200040, 2600000 1200040, 2600000 1200020))" }));
+            Select(layers.WorkOrdersLayer, 2600010, 1200030);
+            _app.Click("INSPECT_PARCEL_IN_WINCAN");
+            _app.Run(() => { });
+            Assert.Contains("{\"entityType\":\"Geoarea\",\"fields\":{\"GEA_PK\":\"00000000-0000-4000-8000-000000000500\",\"GEA_InspectionRequired\":2}}", Sent);
+        }
+
+        [Fact]
+        public void SendMapPositionSwitchesTheMapIntoThePositionMode()
+        {
+            Connect();
+            _app.Click("WINCAN_SENDMAPPOSITION");
+            Assert.Equal(ExtendedViewerMode.gisDrawPointMessage, _app.Run(() => _app.Viewer.m_ExtendedMode));
+            Mouse("OnMouseMove", 2600010, 1200030, MouseButtons.None);
+            Mouse("OnMouseDown", 2600010, 1200030, MouseButtons.Left);
+            Mouse("OnMouseUp", 2600010, 1200030, MouseButtons.Left);
+            // The program has no code that sends the clicked position (jobs.md row 73: "none in src"); nothing goes to VX.
+            Assert.DoesNotContain("\"message\":\"Send", Sent);
+            _app.Click("WINCAN_SENDMAPPOSITION");
+        }
+    
+        [Fact]
+        public void ShiftAllMovesTheWholeNetwork()
+        {
+            var layers = Connect();
+            _app.Run(() => _app.Viewer.SelectionLayer = layers.ManholeLayer);
+            // The context menu offers "Shift All" only with the WincanAddinManage_Extend module; its handler sets this mode.
+            _app.Run(() => _app.Viewer.m_ExtendedMode = ExtendedViewerMode.gisMoveAll);
+            Drag(2600040, 1200010, 2600043, 1200014);
+            Assert.Contains("\"feature\":\"ShiftAllGdmsWithNodes\"", Sent);
+            Wait(() => Math.Abs(Shape(layers.ManholeLayer, "MH3").GetFirstPoint().X - 2600078) < 0.5);
+            Assert.Equal(1200004, _app.Run(() => Shape(layers.SectionLayer, "MH1-MH2").GetFirstPoint().Y), 0);
+        }
+
+        private static JObject Command(string path, string xml = null) => new JObject { ["Path"] = path, ["Frames"] = new JArray("", xml ?? "") };
+
+        [Fact]
+        public void HostCommandsShowTheDirectionArrowAndRunCalibration()
+        {
+            Connect(j => j["Commands"] = new JArray(
+                Command("map/SelectDirection", "<D><NodeId>00000000-0000-4000-8000-000000000100</NodeId><Angle>45</Angle><Position>POINT Z (2600000 1200000 450)</Position></D>"),
+                Command("map/CalibrationStart")));
+            Wait(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.rauschCalibration);
+            var arrowNode = typeof(MAPVXGisViewer).GetField("_startDirectionNode", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Equal("MH1", _app.Run(() => ((CDLAB.WinCan.SDK.GIS.Model.Node)arrowNode.GetValue(_app.Viewer))?.Key));
+            // Calibration: the user clicks a start and an end point; the map sends the bearing back.
+            Mouse("OnMouseMove", 2600000, 1200000, MouseButtons.None);
+            Mouse("OnMouseDown", 2600000, 1200000, MouseButtons.Left);
+            Mouse("OnMouseUp", 2600000, 1200000, MouseButtons.Left);
+            Mouse("OnMouseMove", 2600010, 1200000, MouseButtons.None);
+            Mouse("OnMouseDown", 2600010, 1200000, MouseButtons.Left);
+            Mouse("OnMouseUp", 2600010, 1200000, MouseButtons.Left);
+            Assert.Contains("\"name\":\"CalibrationEnd\",\"target\":null,\"content\":\" CalibrationAngle=\\\"90\\\"\"", Sent);
+            Assert.Equal(ExtendedViewerMode.gisUserDefined, _app.Run(() => _app.Viewer.m_ExtendedMode));
+        }
+
+        [Fact]
+        public void HostCommandShiftNodeSelectsTheNodeForShifting()
+        {
+            var layers = Connect(j => j["Commands"] = new JArray(Command("map/ShiftNode", "<N><NodeId>00000000-0000-4000-8000-000000000102</NodeId></N>")), 1);
+            Assert.Equal("Shift the selected node", _messages.Single());
+            Assert.True(_app.Run(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisMoveNodeEx && _app.Viewer.Selection.SelectedShapes.Single() == Shape(layers.ManholeLayer, "MH3")));
+        }
+    
+        private void MenuClick(string item)
+        {
+            var menuItem = (ToolStripMenuItem)typeof(MainForm_Ribbon).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_app.Form);
+            _app.Form.BeginInvoke(new Action(menuItem.PerformClick));
+            _app.Run(() => Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.GetType().Name == "MessageBoxForm" && f.Visible));
+        }
+
+        [Fact]
+        public void ContextMenuExplodesAndJoinsSections()
+        {
+            var layers = Connect();
+            _app.LastUnhandled = null;
+            Select(layers.SectionLayer, 2600020, 1200005);
+            // Ctrl+click adds the second section.
+            _app.Run(() => _app.Viewer.Selection.SelectLocalizeLayer(new TGIS_Point(2600057.5, 1200020), SelectionType.SelectToggle));
+            Assert.Equal(2, _app.Run(() => _app.Viewer.Selection.Count));
+            // Explode draws the selected sections apart over the map until the next click.
+            MenuClick("puMenuMainExplodeSections");
+            var manipulator = typeof(MAPVXGisViewer).GetProperty("ShapeManipulator", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Equal("ExpoldeSections", _app.Run(() => manipulator.GetValue(_app.Viewer)?.GetType().Name));
+            _app.Run(() => _app.Viewer.GISViewer.Refresh());
+            Assert.Null(_app.LastUnhandled);
+            MenuClick("puMenuMainJoinSections");
+            Assert.Contains("\"fields\":{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000200\",\"OBJ_ToNode_REF\":\"00000000-0000-4000-8000-000000000102\",\"OBJ_Shape_WKT\":\"LINESTRING Z", Sent);
+            Assert.Contains("(2600000 1200000 447.9, 2600040 1200010 447.3, 2600075 1200030 447.2)", Sent);
+            Assert.Contains("\"SendDeleteEntityMessage\",\"content\":{\"id\":\"00000000-0000-4000-8000-000000000201\"", Sent);
+            Wait(() => layers.SectionLayer.Loop().Count() == 1);
+        }
+    
+        [Fact]
+        public void ZProfileShowsTheHeightsOfTheSelectedSection()
+        {
+            var layers = Connect();
+            Select(layers.SectionLayer, 2600020, 1200005);
+            _app.Click("SHOW_ZPROFILE");
+            _app.Run(() =>
+            {
+                var plot = (Control)typeof(MainForm_Ribbon).GetField("inclinationPlot", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_app.Form);
+                var profile = (System.Collections.Generic.List<PointF>)plot.GetType().GetField("profile", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(plot);
+                Assert.Equal(new[] { new PointF(0, 447.9f), new PointF(41.231f, 447.3f) }, profile.Select(p => new PointF((float)Math.Round(p.X, 3), p.Y)));
+                Assert.True(plot.Visible);
+            });
+            _app.Click("SHOW_ZPROFILE");
+        }
+
+        [Fact]
+        public void InspectionDirectionApprovalSendsTheApproval()
+        {
+            // A lateral (child of MH1-MH2) longer than 80 % of its main section asks for the inspection direction to be approved.
+            // Every section gets an unapproved inspection (a section without one makes the filter throw, see the report).
+            var layers = Connect(j =>
+            {
+                ((JArray)j["Sections"]).Add(new JObject { ["OBJ_PK"] = "00000000-0000-4000-8000-000000000202", ["OBJ_Key"] = "L1", ["OBJ_Type"] = "LAT",
+                    ["OBJ_Section_REF"] = "00000000-0000-4000-8000-000000000200", ["OBJ_Shape_WKT"] = "LINESTRING Z (2600010.00 1200002.50 447.70, 2600010.00 1200040.00 448.00)" });
+                foreach (var section in new[] { "201", "202" })
+                    ((JArray)j["Inspections"]).Add(new JObject { ["INS_PK"] = "00000000-0000-4000-8000-000000000" + (int.Parse(section) + 100), ["INS_Section_FK"] = "00000000-0000-4000-8000-000000000" + section,
+                        ["INS_InspectionDir"] = 1, ["INS_Approved"] = "False" });
+            });
+            var handler = typeof(MainForm_Ribbon).GetField("_inspectionDirectionApproveHandler", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_app.Form);
+            // This is what an update from VX runs behind the MapInspectionDirectionChange licence check (and a GDMS catalogue).
+            _app.Form.BeginInvoke(new Action(() => handler.GetType().GetMethod("InitDataAndShowDialog", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(handler, new object[] { layers.SectionLayer.Items })));
+            // The user views the section, reviews the opposite direction (Invert), then approves; the list is then empty and the window closes.
+            _app.Dialog<PeldeVex.Forms.InspectionDirectionApproveForm>(f =>
+            {
+                var grid = f.Controls.Find("dgvSectionsToCheck", true).OfType<DataGridView>().Single();
+                Assert.Equal("MH1-MH2", grid[1, 0].Value);
+                var click = f.GetType().GetMethod("dgvSectionsToCheck_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                foreach (int column in new[] { 2, 3 })
+                    click.Invoke(f, new object[] { grid, new DataGridViewCellEventArgs(column, 0) });
+                click.Invoke(f, new object[] { grid, new DataGridViewCellEventArgs(4, 0) });
+                Assert.Equal(0, grid.Rows.Count);
+            });
+            Assert.Contains("\"name\":\"setInspectionDirection\"", Sent);
+            Assert.Contains("{\"entityType\":\"Inspection\",\"fields\":{\"V_INS_InspDir_Approved\":true,\"INS_PK\":\"00000000-0000-4000-8000-000000000300\"}}", Sent);
+            Wait(() => _app.Form.Enabled && !Application.OpenForms.OfType<PeldeVex.Forms.InspectionDirectionApproveForm>().Any());
+        }
+    }
+}
