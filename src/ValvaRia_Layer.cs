@@ -560,49 +560,49 @@ namespace PeldeVex {
 
                 if ( p_filename == "default" ) {
                     string directory = V9DataStructure.RootFolder;
-                    directory += "\\WinCanMapVX";
+                    directory = Path.Combine(directory, "WinCanMapVX");
                     string filename = null;
 
                     switch ( m_Layer.Name ) {
 
                     case "WinCan_Sections":
-                        filename = directory + "\\sections.ini";
+                        filename = Path.Combine(directory, "sections.ini");
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
                     case "WinCan_Manholes":
-                        filename = directory + "\\nodes.ini";
+                        filename = Path.Combine(directory, "nodes.ini");
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
                     case "WinCan_OriginalManholes":
-                        filename = directory + "\\nodesoriginal.ini";
+                        filename = Path.Combine(directory, "nodesoriginal.ini");
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
                     case "WinCan_Observations":
-                        filename = directory + "\\observations.ini";
+                        filename = Path.Combine(directory, "observations.ini");
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
                     case "WinCan_Inspections":
-                        filename = directory + "\\inspections.ini";
+                        filename = Path.Combine(directory, "inspections.ini");
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
                     case "WinCan_Manhole_Inspections":
-                        filename = directory + "\\nodeinspections.ini";
+                        filename = Path.Combine(directory, "nodeinspections.ini");
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;
 
                     case "WinCan_Manhole_Observations":
-                        filename = directory + "\\nodeobservations.ini";
+                        filename = Path.Combine(directory, "nodeobservations.ini");
                         m_Layer.ParamsList.SaveToFile(filename);
                         m_Layer.ConfigName = filename;
                         break;

@@ -7,6 +7,7 @@ packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages:
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
 out=tests/PeldeVex.Tests/bin/Release/net48
 export MONO_IOMAP=all
+rm -f "$out/results.xml"
 timeout 2400 xvfb-run -a mono "$runner" "$out/PeldeVex.Tests.dll" -noshadow -parallel none -xml "$out/results.xml" | tee "$out/results.txt"
 rc=${PIPESTATUS[0]}
 total=$(grep -oE 'total="[0-9]+"' "$out/results.xml" 2>/dev/null | head -1 | grep -oE '[0-9]+')
@@ -14,6 +15,8 @@ failed=$(grep -oE ' failed="[0-9]+"' "$out/results.xml" 2>/dev/null | head -1 | 
 skipped=$(grep -oE 'skipped="[0-9]+"' "$out/results.xml" 2>/dev/null | head -1 | grep -oE '[0-9]+')
 errors=$(grep -oE 'errors="[0-9]+"' "$out/results.xml" 2>/dev/null | head -1 | grep -oE '[0-9]+')
 total=${total:-0}; failed=$(( ${failed:-0} + ${errors:-0} )); skipped=${skipped:-0}
-[ "$rc" -ne 0 ] && [ "$failed" -eq 0 ] && failed=1
+# The result file decides; Mono may still abort while it tears down the program's UI thread after the run.
+grep -q '<assemblies' "$out/results.xml" 2>/dev/null || { total=0; failed=1; }
+[ "$total" -eq 0 ] && failed=1
 echo "$((total - failed - skipped)) passed, $failed failed"
-exit $rc
+[ "$failed" -eq 0 ]

@@ -70,7 +70,7 @@ namespace PeldeVex.Forms
 
             // This stays last in the constructor. Setting the combo text raises TextChanged, which
             // needs the template, print manager and label model already in place.
-            _templateDir = V9DataStructure.RootFolder + "\\WinCanMapVX\\PlotTemplates\\";
+            _templateDir = Path.Combine(V9DataStructure.RootFolder, "WinCanMapVX", "PlotTemplates") + Path.DirectorySeparatorChar;
             if (GetTemplates())
                 tsTemplates.Text = tsTemplates.ComboBox.Text = tsTemplates.Items[0].ToString();
         }

@@ -331,11 +331,15 @@ namespace PeldeVex.Tests
                 Field<ToolStripMenuItem>(_app.Form, "puMenuMainScaleImage").PerformClick();
             });
             Drag(20, 40, 40, 40, queued: true);
+            PeldeVex.Forms.ImageScaleLengthDialog scale = null;
             _app.Dialog<PeldeVex.Forms.ImageScaleLengthDialog>(f =>
             {
+                scale = f;
                 Field<TextBox>(f, "txtBoxDistance").Text = "40";
                 Field<Button>(f, "btnOk").PerformClick();
             });
+            // The scaling runs after the dialog's ShowDialog returns and it is disposed.
+            for (int i = 0; i < 100 && !_app.Run(() => scale.IsDisposed); i++) System.Threading.Thread.Sleep(50);
             extent = _app.Run(() => _image.Extent);
             _app.Run(() => _app.Viewer.GISViewer.CS = cs);
             Assert.InRange(extent.XMax - extent.XMin, 118, 122);

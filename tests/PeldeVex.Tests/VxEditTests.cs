@@ -19,14 +19,22 @@ namespace PeldeVex.Tests
         private readonly System.Collections.Generic.List<string> _messages = new System.Collections.Generic.List<string>();
         public VxEditTests(App app) { _app = app; }
 
-        public void Dispose() => _app.Run(() =>
+        public void Dispose()
         {
-            _app.Viewer.m_ExtendedMode = ExtendedViewerMode.gisUserDefined;
-            if (_app.Form.VxConnector.IsConnected)
+            // A box or wizard left open (a failed step) is answered first, so nothing waits on it.
+            for (int i = 0; i < 10 && _app.Run(() => Open()) is Form open; i++)
+                _app.Run(() => open.DialogResult = DialogResult.Cancel);
+            _app.Run(() =>
+            {
+                _app.Viewer.m_ExtendedMode = ExtendedViewerMode.gisUserDefined;
+                // Unchecked even when not connected (a lost link leaves the box checked), so the next click connects.
                 _app.Form.networkControl1.cbReceiveMessages.Checked = false;
-            _app.Form.VxConnector.ClearVXData();
-            _app.Viewer.CloseAllLayers();
-        });
+                _app.Form.VxConnector.ClearVXData();
+                _app.Viewer.CloseAllLayers();
+            });
+        }
+
+        private static Form Open() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && (f is Integration.VX.VXInitProjectDialog || f.GetType().Name == "MessageBoxForm"));
 
         /// <summary>Copies tests/data/vx-sample.json (changed as the job needs) into a folder of its own, names it in VX_DATA and connects as a user does.</summary>
         private Integration.VX.VxLayersHandler Connect(Action<JObject> change = null, int messages = 0)
@@ -37,23 +45,22 @@ namespace PeldeVex.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(_data));
             File.WriteAllText(_data, json.ToString());
             Environment.SetEnvironmentVariable("VX_DATA", _data);
+            // Starts from a closed link and an empty map (what earlier tests left is closed as after a test).
+            Dispose();
             _app.Click("RECEIVE_MESSAGES");
-            // A new host project opens the map wizard (its defaults are taken); the host's commands may show their messages on top of it.
-            bool wizard = false;
-            for (int i = 0; i < 100 && !(wizard && _messages.Count == messages); i++)
+            // A new host project opened into an empty map shows the map wizard (its defaults are taken); the host's commands may show their messages on top of it.
+            for (int i = 0; i < 300 && !(_messages.Count == messages && _app.Run(() => _app.Viewer.VxLayers.SectionLayer != null && Open() == null)); i++)
             {
-                var open = _app.Run(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && (f is Integration.VX.VXInitProjectDialog || f.GetType().Name == "MessageBoxForm")));
+                var open = _app.Run(() => Open());
                 if (open is Integration.VX.VXInitProjectDialog)
-                {
                     _app.Run(() => open.DialogResult = DialogResult.OK);
-                    wizard = true;
-                }
                 else if (open != null)
                     _messages.Add(_app.Answer());
                 else
                     System.Threading.Thread.Sleep(100);
             }
-            Wait(() => _app.Viewer.VxLayers.SectionLayer != null);
+            Assert.Equal(messages, _messages.Count);
+            Assert.True(_app.Run(() => _app.Viewer.VxLayers.SectionLayer != null), "no VX layers; " + _app.LastUnhandled);
             return _app.Viewer.VxLayers;
         }
 

@@ -40,8 +40,7 @@ namespace PeldeVex.Tests
         {
             app.Run(() =>
             {
-                if (app.Form.VxConnector.IsConnected)
-                    app.Form.networkControl1.cbReceiveMessages.Checked = false;
+                app.Form.networkControl1.cbReceiveMessages.Checked = false;
                 app.Form.VxConnector.ClearVXData();
                 app.Viewer.CloseAllLayers();
             });

@@ -81,19 +81,19 @@ namespace PeldeVex.Forms.Themes
                 switch (layer.Name)
                 {
                     case "WinCan_Sections":
-                        layer.ParamsList.SaveToFile(path + "\\sections.ini");
+                        layer.ParamsList.SaveToFile(Path.Combine(path, "sections.ini"));
                         break;
                     case "WinCan_Manholes":
-                        layer.ParamsList.SaveToFile(path + "\\nodes.ini");
+                        layer.ParamsList.SaveToFile(Path.Combine(path, "nodes.ini"));
                         break;
                     case "WinCan_OriginalManholes":
-                        layer.ParamsList.SaveToFile(path + "\\nodesoriginal.ini");
+                        layer.ParamsList.SaveToFile(Path.Combine(path, "nodesoriginal.ini"));
                         break;
                     case "WinCan_Observations":
-                        layer.ParamsList.SaveToFile(path + "\\observations.ini");
+                        layer.ParamsList.SaveToFile(Path.Combine(path, "observations.ini"));
                         break;
                     case "WinCan_Inspections":
-                        layer.ParamsList.SaveToFile(path + "\\inspections.ini");
+                        layer.ParamsList.SaveToFile(Path.Combine(path, "inspections.ini"));
                         break;
                     case "WinCan_Remediations":
                         ExportRemediationLayers(path, layer);
