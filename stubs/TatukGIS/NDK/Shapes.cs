@@ -387,12 +387,7 @@ namespace TatukGIS.NDK
             return a != null && b != null && a.Crosses(b);
         }
 
-        public bool Intersect(TGIS_Shape _shape)
-        {
-            var a = ToGeometry();
-            var b = _shape?.ToGeometry();
-            return a != null && b != null && a.Intersects(b);
-        }
+        public bool Intersect(TGIS_Shape _shape) => Relate(_shape, TGIS_Utils.GIS_RELATE_INTERSECT());
 
         internal bool Relate(TGIS_Shape _shape, string _de9im)
         {
