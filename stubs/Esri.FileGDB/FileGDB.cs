@@ -13,6 +13,9 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 
+// The engine stand-in reads tables of this format for its FILEGDB layers.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("TatukGIS")]
+
 namespace Esri.FileGDB
 {
     public enum FieldType
@@ -153,6 +156,8 @@ namespace Esri.FileGDB
             this.fields = fields;
             this.encoding = encoding;
         }
+
+        internal FieldDef[] Fields => fields;
 
         internal static Table Create(string path, FieldDef[] fields, Encoding encoding)
         {

@@ -44,11 +44,14 @@ namespace PeldeVex.Tests
 
         public MAPVXGisViewer Viewer => Form.MAPVXGisViewer;
 
-        /// <summary>Runs a step on the UI thread, then lets the window handle what the step queued.</summary>
+        /// <summary>
+        /// Runs a step on the UI thread, then lets the window handle what the step queued. A message box that opens
+        /// meanwhile holds the pump, so the wait for it is bounded and the box can be answered.
+        /// </summary>
         public T Run<T>(Func<T> step)
         {
             T result = (T)Form.Invoke(step);
-            Form.Invoke(new Action(Application.DoEvents));
+            Form.BeginInvoke(new Action(Application.DoEvents)).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(5));
             return result;
         }
 

@@ -87,6 +87,9 @@ namespace PeldeVex.Tests
                 name.Text = path;
                 ((Button)box.AcceptButton).PerformClick();
             });
+            // Until it has closed, the window beneath it takes no clicks.
+            for (int i = 0; i < 100 && _app.Run(() => !box.IsDisposed && box.Visible); i++)
+                System.Threading.Thread.Sleep(100);
         }
 
         // Waits until no window of type T is shown, so the code after its ShowDialog has run.
@@ -244,11 +247,12 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void GeodatabaseExportWritesEveryLayerAsATable()
+        public void GeodatabaseExportWritesEveryLayerAsATableAndImportReadsItBack()
         {
             string dir = NewDir();
             var layer = Open(MakePoints(dir, "a", "b"));
             string target = Path.Combine(dir, "out.gdb");
+            TGIS_LayerVector imported = null;
             try
             {
                 _app.Click("EXPORT_TO_GEODATABASE");
@@ -257,8 +261,24 @@ namespace PeldeVex.Tests
                 Closed<PeldeVex.Integration.GeoDatabase.ExportToGeoDatabaseDialog>();
                 using (var db = Esri.FileGDB.Geodatabase.Open(target))
                     Assert.Equal(new[] { "a", "b" }, db.ExecuteSQL("SELECT * FROM pts").Select(r => r.GetString("NAME")).ToArray());
+
+                Close(layer);
+                _app.Click("IMPORT_GEODATABASE_LAYER");
+                _app.Dialog<PeldeVex.Integration.GeoDatabase.GeoDatabaseImportDialog>(f => f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick)));
+                // Mono's folder browser (its tree does not reach the temp folder): the folder is given to it and accepted.
+                Form browser = Until(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
+                _app.Run(() =>
+                {
+                    var tree = All(browser).OfType<TreeView>().Single();
+                    ((FolderBrowserDialog)Field<object>(tree, "parentDialog")).SelectedPath = target;
+                    ((Button)browser.AcceptButton).PerformClick();
+                });
+                _app.Dialog<PeldeVex.Integration.GeoDatabase.GeoDatabaseImportTablesDialog>(f => Field<Button>(f, "buttonOk").PerformClick());
+                imported = Until(() => _app.Viewer.GISViewer.Items.OfType<TGIS_LayerVector>().FirstOrDefault(l => l.Path != null && l.Path.EndsWith("pts.ttkls")));
+                Assert.Equal(new[] { "a", "b" }, _app.Run(() => imported.Loop().Select(s => s.GetField("NAME")).ToArray()));
+                Assert.Equal(15, _app.Run(() => imported.Loop().Last().GetPoint(0, 0).X));
             }
-            finally { Close(layer); }
+            finally { Close(imported ?? layer); }
         }
 
         [Fact]

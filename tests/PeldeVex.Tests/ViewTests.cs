@@ -239,10 +239,11 @@ namespace PeldeVex.Tests
                         f.tbTown.Text = "Bern";
                         f.DialogResult = DialogResult.OK;
                     });
-                    for (int i = 0; i < 50 && _app.Run(() => Application.OpenForms.OfType<AddressForm>().Any()); i++)
+                    var centre = _app.Run(() => Gis.CS.FromWGS(new TGIS_Point(7.435 * Math.PI / 180, 46.955 * Math.PI / 180)));
+                    // The request and the zoom follow the form's closing.
+                    for (int i = 0; i < 100 && (asked == null || Math.Abs(_app.Run(() => Gis.Center.X) - centre.X) > 1); i++)
                         System.Threading.Thread.Sleep(100);
                     Assert.Equal("/geocode?q=Bahnhofplatz%20Bern", asked);
-                    var centre = _app.Run(() => Gis.CS.FromWGS(new TGIS_Point(7.435 * Math.PI / 180, 46.955 * Math.PI / 180)));
                     Assert.InRange(_app.Run(() => Gis.Center.X), centre.X - 1, centre.X + 1);
                     Assert.InRange(_app.Run(() => Gis.Center.Y), centre.Y - 1, centre.Y + 1);
                 }

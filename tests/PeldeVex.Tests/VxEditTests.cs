@@ -249,7 +249,7 @@ namespace PeldeVex.Tests
             Assert.Equal(ExtendedViewerMode.gisUserDefined, _app.Run(() => _app.Viewer.m_ExtendedMode));
         }
 
-        [Fact(Skip = "Its host command opens a message box while the harness pumps messages inside Run, and the run hangs")]
+        [Fact]
         public void HostCommandShiftNodeSelectsTheNodeForShifting()
         {
             var layers = Connect(j => j["Commands"] = new JArray(Command("map/ShiftNode", "<N><NodeId>00000000-0000-4000-8000-000000000102</NodeId></N>")), 1);

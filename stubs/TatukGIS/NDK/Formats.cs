@@ -1,4 +1,4 @@
-// Stand-in for the TatukGIS GIS engine: file-backed layers (shapefile via NetTopologySuite.IO.Esri.Shapefile, GeoJSON, images by world file, grids, projects, user-defined layers); DXF, TAB, KML and MrSID files raise EGIS_Exception.
+// Stand-in for the TatukGIS GIS engine: file-backed layers (shapefile via NetTopologySuite.IO.Esri.Shapefile, GeoJSON, images by world file, grids, projects, user-defined layers, .ttkls layer files of the FILEGDB dialect through the Esri.FileGDB stand-in); DXF, TAB, KML and MrSID files raise EGIS_Exception.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -217,6 +217,49 @@ namespace TatukGIS.NDK
                 fc.Add(new Feature(s.ToGeometry(), at));
             }
             File.WriteAllText(Path, new GeoJsonWriter().Write(fc));
+        }
+    }
+
+    /// <summary>
+    /// A .ttkls layer file: "Key = value" lines. The FILEGDB dialect names a geodatabase by Path, relative to the file,
+    /// and its table by Layer; the table's rows become the shapes, its geometry WKT, its other fields the attributes.
+    /// </summary>
+    public class TGIS_LayerTTKLS : TGIS_LayerVector
+    {
+        protected override void DoOpen()
+        {
+            if (!File.Exists(Path)) return;
+            var keys = File.ReadAllLines(Path).Select(l => l.Split(new[] { '=' }, 2)).Where(p => p.Length == 2)
+                .ToDictionary(p => p[0].Trim(), p => p[1].Trim(), StringComparer.OrdinalIgnoreCase);
+            if (!keys.TryGetValue("Dialect", out string dialect) || !dialect.Equals("FILEGDB", StringComparison.OrdinalIgnoreCase))
+                throw new EGIS_Exception(0, "Unsupported file format", Path, 0);
+            Items.Clear();
+            Fields.Clear();
+            string gdb = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path)), keys["Path"]);
+            using (var table = Esri.FileGDB.Geodatabase.Open(gdb).OpenTable(keys["Layer"].TrimStart('\\', '/')))
+            {
+                var fields = table.Fields.Where(f => !Equals(f.Type, Esri.FileGDB.FieldType.Geometry)).ToList();
+                foreach (var f in fields)
+                    AddField(f.Name, Equals(f.Type, Esri.FileGDB.FieldType.Integer) ? TGIS_FieldType.Number
+                        : Equals(f.Type, Esri.FileGDB.FieldType.Double) ? TGIS_FieldType.Float
+                        : Equals(f.Type, Esri.FileGDB.FieldType.Date) ? TGIS_FieldType.Date : TGIS_FieldType.String, f.Length, 0);
+                string geometry = table.Fields.FirstOrDefault(f => Equals(f.Type, Esri.FileGDB.FieldType.Geometry))?.Name;
+                foreach (var row in table.ReadRows())
+                {
+                    if (geometry == null || row.IsNull(geometry)) continue;
+                    var s = TGIS_Utils.GisCreateShapeFromWKT(row.GetString(geometry));
+                    if (s == null) continue;
+                    s = AddShape(s);
+                    foreach (var f in fields.Where(f => !row.IsNull(f.Name)))
+                    {
+                        string v = row.GetString(f.Name);
+                        s.SetField(f.Name, Equals(f.Type, Esri.FileGDB.FieldType.Integer) ? int.Parse(v, CultureInfo.InvariantCulture)
+                            : Equals(f.Type, Esri.FileGDB.FieldType.Double) ? double.Parse(v, CultureInfo.InvariantCulture)
+                            : Equals(f.Type, Esri.FileGDB.FieldType.Date) ? DateTime.Parse(v, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind) : (object)v);
+                    }
+                }
+            }
+            IsModified = false;
         }
     }
 

@@ -167,6 +167,7 @@ namespace TatukGIS.NDK
                     case ".gif": layer = new TGIS_LayerPixel(); break;
                     case ".ttkproject":
                     case ".ttkgp": layer = new TGIS_LayerProject(); break;
+                    case ".ttkls": layer = new TGIS_LayerTTKLS(); break;
                     case ".dxf": layer = new TGIS_LayerDXF(); break;
                     case ".tab": layer = new TGIS_LayerTAB(); break;
                     case ".kml": layer = new TGIS_LayerKML(); break;
