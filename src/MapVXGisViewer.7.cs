@@ -540,6 +540,8 @@ namespace PeldeVex
                         break;
                     case ExtendedViewerMode.gisRotateAll:
                         m_extendedMode = value;
+                        // A centre left by the rotate tools would be taken for this one.
+                        _shapeManipulationPoint3D = default(TGIS_Point3D);
                         GISViewer.Mode = TGIS_ViewerMode.Select;
                         setGUIfeedbackText(m_StatusMode, txtFeedbackRotateAllShapes);
                         GISViewer.ContextMenuStrip = null;

@@ -97,12 +97,14 @@ namespace PeldeVex.Tests
         public string Answer(DialogResult answer = DialogResult.OK)
         {
             Form box = WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible));
-            return Run(() =>
+            string text = Run(() =>
             {
-                string text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) as string;
                 box.DialogResult = answer;
-                return text;
+                return box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box) as string;
             });
+            // Until the box has closed, the program's code after it has not run.
+            WaitFor(() => box.IsDisposed || !box.Visible ? box : null);
+            return text;
         }
 
         private T WaitFor<T>(Func<T> find) where T : class

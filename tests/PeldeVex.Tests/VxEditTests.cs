@@ -73,12 +73,19 @@ namespace PeldeVex.Tests
 
         private string Sent => File.Exists(_data + ".sent.log") ? File.ReadAllText(_data + ".sent.log") : "";
 
-        /// <summary>Sends a mouse event to the map at a map position, as the user's mouse does.</summary>
-        private void Mouse(string name, double x, double y, MouseButtons button) => _app.Run(() =>
+        /// <summary>Sends a mouse event to the map at a map position, as the user's mouse does; queued, it may open a box to answer.</summary>
+        private void Mouse(string name, double x, double y, MouseButtons button, bool queued = false)
         {
-            Point p = _app.Viewer.GISViewer.MapToScreen(new TGIS_Point(x, y));
-            typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_app.Viewer.GISViewer, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
-        });
+            Action mouse = () =>
+            {
+                Point p = _app.Viewer.GISViewer.MapToScreen(new TGIS_Point(x, y));
+                typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_app.Viewer.GISViewer, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
+            };
+            if (queued)
+                _app.Form.BeginInvoke(mouse);
+            else
+                _app.Run(mouse);
+        }
 
         private void Drag(double x1, double y1, double x2, double y2)
         {
@@ -227,6 +234,25 @@ namespace PeldeVex.Tests
             Assert.Equal(1200004, _app.Run(() => Shape(layers.SectionLayer, "MH1-MH2").GetFirstPoint().Y), 0);
         }
 
+        [Fact]
+        public void RotateAllTurnsTheWholeNetworkAboutTheChosenNode()
+        {
+            var layers = Connect();
+            _app.Run(() => _app.Viewer.SelectionLayer = layers.ManholeLayer);
+            // The context menu offers "Rotate All" only with the WincanAddinManage_Extend module; its handler sets this mode, which asks for the centre.
+            _app.Form.BeginInvoke(new Action(() => _app.Viewer.m_ExtendedMode = ExtendedViewerMode.gisRotateAll));
+            Assert.Equal("Select node to rotate around", _app.Answer());
+            // The first click picks MH1 as the centre; its release goes to the prompt that follows.
+            Mouse("OnMouseMove", 2600000, 1200000, MouseButtons.None);
+            Mouse("OnMouseDown", 2600000, 1200000, MouseButtons.Left, queued: true);
+            Assert.Equal("Select and drag rotate end node", _app.Answer());
+            // MH2 (40 E, 10 N of MH1) is dragged to 10 W, 40 N: a quarter turn to the left.
+            Drag(2600040, 1200010, 2599990, 1200040);
+            Assert.Contains("\"feature\":\"RotateAllGdmsWithNodes\"", Sent);
+            Wait(() => Math.Abs(Shape(layers.ManholeLayer, "MH3").GetFirstPoint().X - 2599970) < 0.5);
+            Assert.Equal(1200075, _app.Run(() => Shape(layers.ManholeLayer, "MH3").GetFirstPoint().Y), 0);
+        }
+
         private static JObject Command(string path, string xml = null) => new JObject { ["Path"] = path, ["Frames"] = new JArray("", xml ?? "") };
 
         [Fact]
@@ -256,12 +282,25 @@ namespace PeldeVex.Tests
             Assert.Equal("Shift the selected node", _messages.Single());
             Assert.True(_app.Run(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisMoveNodeEx && _app.Viewer.Selection.SelectedShapes.Single() == Shape(layers.ManholeLayer, "MH3")));
         }
+
+        [Fact]
+        public void HostCommandPlotNodeWaitsForThePointOfTheNode()
+        {
+            Connect(j => j["Commands"] = new JArray(Command("map/PlotNode", "<N><NodeId>00000000-0000-4000-8000-000000000101</NodeId></N>")), 1);
+            Assert.Equal("Click to plot the node", _messages.Single());
+            Assert.Equal(ExtendedViewerMode.gisDrawPointDirect, _app.Run(() => _app.Viewer.m_ExtendedMode));
+            Assert.Equal("MH2", _app.Run(() => _app.Viewer.SelectedItemWithMissingShape?.Key));
+        }
     
-        private void MenuClick(string item)
+        /// <summary>Clicks an item of the map's context menu; where it asks, the box is answered and its text returned.</summary>
+        private string MenuClick(string item, bool asks = false)
         {
             var menuItem = (ToolStripMenuItem)typeof(MainForm_Ribbon).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_app.Form);
             _app.Form.BeginInvoke(new Action(menuItem.PerformClick));
+            if (asks)
+                return _app.Answer();
             _app.Run(() => Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f.GetType().Name == "MessageBoxForm" && f.Visible));
+            return null;
         }
 
         [Fact]
@@ -273,9 +312,16 @@ namespace PeldeVex.Tests
             // Ctrl+click adds the second section.
             _app.Run(() => _app.Viewer.Selection.SelectLocalizeLayer(new TGIS_Point(2600057.5, 1200020), SelectionType.SelectToggle));
             Assert.Equal(2, _app.Run(() => _app.Viewer.Selection.Count));
-            // Explode draws the selected sections apart over the map until the next click.
-            MenuClick("puMenuMainExplodeSections");
             var manipulator = typeof(MAPVXGisViewer).GetProperty("ShapeManipulator", BindingFlags.NonPublic | BindingFlags.Instance);
+            // Explode draws the selected sections (or the inspections of one section) apart over the map until the next click.
+            Assert.Contains("Please select single section", MenuClick("puMenuMainExplodeInspections", asks: true));
+            Select(layers.SectionLayer, 2600020, 1200005);
+            MenuClick("puMenuMainExplodeInspections");
+            Assert.Equal("ExpoldeInspections", _app.Run(() => manipulator.GetValue(_app.Viewer)?.GetType().Name));
+            _app.Run(() => _app.Viewer.GISViewer.Refresh());
+            _app.Run(() => _app.Viewer.SelectionLayer = layers.SectionLayer);
+            _app.Run(() => _app.Viewer.Selection.SelectLocalizeLayer(new TGIS_Point(2600057.5, 1200020), SelectionType.SelectToggle));
+            MenuClick("puMenuMainExplodeSections");
             Assert.Equal("ExpoldeSections", _app.Run(() => manipulator.GetValue(_app.Viewer)?.GetType().Name));
             _app.Run(() => _app.Viewer.GISViewer.Refresh());
             Assert.Null(_app.LastUnhandled);
@@ -286,6 +332,35 @@ namespace PeldeVex.Tests
             Wait(() => layers.SectionLayer.Loop().Count() == 1);
         }
     
+        [Fact]
+        public void MoveToConnectionWarnsWhenNoObservationOfTheMainPipeGivesTheLateralsPlace()
+        {
+            var layers = Connect(j => ((JArray)j["Sections"]).Add(new JObject { ["OBJ_PK"] = "00000000-0000-4000-8000-000000000202", ["OBJ_Key"] = "L1", ["OBJ_Type"] = "LAT",
+                ["OBJ_Section_REF"] = "00000000-0000-4000-8000-000000000200", ["OBJ_Shape_WKT"] = "LINESTRING Z (2600010.00 1200002.50 447.70, 2600010.00 1200040.00 448.00)" }));
+            Select(layers.SectionLayer, 2600010, 1200030);
+            Assert.Equal("L1", _app.Run(() => ((CDLAB.WinCan.SDK.GIS.Model.IGisObject)_app.Viewer.Selection.GetFirstSelected().TagPointer).Key));
+            Assert.Contains("Connection point to main pipe is missing.", MenuClick("translateLatToObsToolStripMenuItem", asks: true));
+        }
+
+        [Fact]
+        public void SectionMeasurementsListTheSectionsMeasurementAndApplyItAsItsShape()
+        {
+            var layers = Connect(j => j["SectionMeasurements"] = new JArray(new JObject { ["MES_PK"] = "00000000-0000-4000-8000-000000000500",
+                ["MES_Inspection_FK"] = "00000000-0000-4000-8000-000000000300", ["MES_Type"] = "3DGS", ["MES_Method"] = "forward", ["MES_Date"] = "2026-11-21T10:00:00",
+                ["MES_TxtValues"] = "LINESTRING Z (2600000 1200000 447.9, 2600020 1200007 447.5, 2600040 1200010 447.3)" }));
+            Select(layers.SectionLayer, 2600020, 1200005);
+            MenuClick("puMenuMainShowSectionMeasurements");
+            _app.Run(() =>
+            {
+                var panel = CDLAB.WinCan.SectionMeasurementsDialog.Instance;
+                var grid = panel.Controls.OfType<DataGridView>().Single();
+                Assert.Equal(3, grid[1, 0].Value);
+                // "Use as shape" on the measurement's row.
+                panel.GetType().GetMethod("Grid_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { grid, new DataGridViewCellEventArgs(2, 0) });
+            });
+            Assert.Contains("{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000200\",\"OBJ_Shape_WKT\":\"LINESTRING Z (2600000 1200000 447.9, 2600020 1200007 447.5", Sent);
+        }
+
         [Fact]
         public void ZProfileShowsTheHeightsOfTheSelectedSection()
         {
