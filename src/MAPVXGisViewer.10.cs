@@ -581,7 +581,7 @@ namespace PeldeVex
             // shown or sent.
             if (nodetypefilename != "")
             {
-                string templatespath = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) + @"\CDLAB\PeldeVex\NodeTemplates\" + nodetypefilename;
+                string templatespath = Path.Combine(WinCan_Settings.SettingsDirectoryPath, "NodeTemplates", nodetypefilename);
                 form.LoadControls(templatespath);
 
                 // The node EPSG comes from the loaded WinCan_Manholes layer. Only if that layer

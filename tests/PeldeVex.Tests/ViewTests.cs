@@ -252,7 +252,7 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void OverviewMapShowsTheLayerAndPansTheMap()
+        public void OverviewMapShowsTheLayerAndPansTheMapAndYToggles3D()
         {
             var layer = AddSquares();
             try
@@ -269,6 +269,12 @@ namespace PeldeVex.Tests
                 Assert.Equal(2600045, _app.Run(() => Gis.Center.X), 0);
                 if (!shown)
                     ClickFace("HOME_VIEW");
+                // An upper-case Y typed on the map turns the 3D view on and off.
+                foreach (bool view3D in new[] { true, false })
+                {
+                    _app.Run(() => typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Gis, new object[] { new KeyPressEventArgs('Y') }));
+                    Assert.Equal(view3D, _app.Run(() => Gis.View3D));
+                }
             }
             finally { Remove(layer); }
         }

@@ -333,6 +333,43 @@ namespace PeldeVex.Tests
         }
     
         [Fact]
+        public void PlaceStartNodeWaitsForTheStartNodeOfTheSelectedSectionToBeDrawn()
+        {
+            var layers = Connect();
+            Select(layers.SectionLayer, 2600020, 1200005);
+            MenuClick("puMenuMainPlaceStartNode");
+            // The drawing tool is chosen in the program's dialog (point by default).
+            _app.Dialog<DrawToolSelectionForm>(f => ((Button)f.AcceptButton).PerformClick());
+            Wait(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisDrawPoint);
+            Assert.Equal("MH1", _app.Run(() => _app.Viewer.SelectedItemWithMissingShape?.Key));
+            Assert.Equal(layers.ManholeLayer, _app.Run(() => _app.Viewer.SelectionLayer));
+        }
+
+        [Fact]
+        public void GpsPositionIsSentToVxAsANewNodeWithTheDefaultTemplate()
+        {
+            var layers = Connect();
+            var gps = _app.Form.gpsControl1;
+            _app.Run(() =>
+            {
+                _app.Viewer.SelectionLayer = layers.ManholeLayer;
+                // What the serial port hands on: a fix in Bern.
+                gps.GetType().GetMethod("HandleSentence", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gps, new object[] { "$GPGGA,123519,4657.000,N,00726.400,E,1,08,0.9,545.4,M,46.9,M,,*47" });
+            });
+            var toVx = (Button)gps.GetType().GetField("btnToVX", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gps);
+            _app.Form.BeginInvoke(new Action(toVx.PerformClick));
+            // The one node template of the settings (default.xml) fills the node form, with the position in the VX system.
+            _app.Dialog<NodeForm>(f =>
+            {
+                Assert.InRange((double)f.tbX.Value, 2599000, 2602000);
+                f.tbName.Text = "GPS1";
+                f.AcceptButton.PerformClick();
+            });
+            Wait(() => Sent.Contains("\"GpsConfirmed\""));
+            Assert.Contains("\"OBJ_Key\":\"GPS1\"", File.ReadAllLines(_data + ".sent.log").Single(l => l.Contains("GpsConfirmed")));
+        }
+
+        [Fact]
         public void MoveToConnectionWarnsWhenNoObservationOfTheMainPipeGivesTheLateralsPlace()
         {
             var layers = Connect(j => ((JArray)j["Sections"]).Add(new JObject { ["OBJ_PK"] = "00000000-0000-4000-8000-000000000202", ["OBJ_Key"] = "L1", ["OBJ_Type"] = "LAT",
