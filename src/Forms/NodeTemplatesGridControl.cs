@@ -34,11 +34,11 @@ namespace PeldeVex.Forms
 			if(DesignMode || System.ComponentModel.LicenseManager.CurrentContext.UsageMode == LicenseUsageMode.Designtime)
 				return;
 
-			string directory = Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) + "\\MapVendor\\WinCanMapVX\\NodeTemplates";
+			string directory = Path.Combine(WinCan_Settings.SettingsDirectoryPath, "NodeTemplates");
 			if(!Directory.Exists(directory))
 				Directory.CreateDirectory(directory);
 
-			List<string> files = Directory.GetFiles(directory, "*.XML").Select(Path.GetFileName).ToList();
+			List<string> files = Directory.GetFiles(directory, "*.xml").Select(Path.GetFileName).ToList();
 			// The empty first entry lets the combo box show a blank template, which RowValidating
 			// then flags as "Value is required."
 			files.Insert(0, string.Empty);

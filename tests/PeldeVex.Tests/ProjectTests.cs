@@ -184,12 +184,15 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void SettingsOkStoresTheManholeRadius()
+        public void SettingsOfferTheNodeTemplatesAndOkStoresTheManholeRadius()
         {
             string old = _app.Run(() => _app.Viewer.m_Settings["ManholeRadius", "0"]);
             _app.Click("FILE_SETTINGS");
             _app.Dialog<PeldeVex.Forms.OptionsForm>(f =>
             {
+                // The template files of the settings' folder, where the settings create default.xml.
+                var templates = (DataGridViewComboBoxColumn)Get(Get(f, "NodeTemplatesGrid"), "TemplateColumn");
+                Assert.Contains("default.xml", (System.Collections.Generic.IEnumerable<string>)templates.DataSource);
                 ((TextBox)Get(f, "tbManholeRadius")).Text = "0,5";
                 ((Button)Get(f, "btnOk")).PerformClick();
             });
