@@ -186,12 +186,14 @@ namespace PeldeVex
         }
 
         /// <summary>
-        /// The node's key (OBJ_Key) and the value of every template control, by field name.
+        /// The node's key (OBJ_Key), its place from the coordinate boxes (OBJ_Shape_WKT) and the value of every
+        /// template control, by field name.
         /// </summary>
         public Dictionary<string, object> GetNodeFields()
         {
             var fields = new Dictionary<string, object>();
             fields["OBJ_Key"] = tbName.Text;
+            fields["OBJ_Shape_WKT"] = string.Format(System.Globalization.CultureInfo.InvariantCulture, "POINT Z ({0} {1} {2})", tbX.Value, tbY.Value, tbZ.Value);
             foreach (Control control in gbControls.Controls)
             {
                 if (!(control is Label) && control.Name != string.Empty)

@@ -366,7 +366,9 @@ namespace PeldeVex.Tests
                 f.AcceptButton.PerformClick();
             });
             Wait(() => Sent.Contains("\"GpsConfirmed\""));
-            Assert.Contains("\"OBJ_Key\":\"GPS1\"", File.ReadAllLines(_data + ".sent.log").Single(l => l.Contains("GpsConfirmed")));
+            string sent = File.ReadAllLines(_data + ".sent.log").Single(l => l.Contains("GpsConfirmed"));
+            Assert.Contains("\"OBJ_Key\":\"GPS1\"", sent);
+            Assert.Contains("\"OBJ_Shape_WKT\":\"POINT Z (2600", sent);
         }
 
         [Fact]
