@@ -171,7 +171,7 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void PrintPreviewAndMapToClipboard()
+        public void PrintPreviewPrintAndMapToClipboard()
         {
             var layer = AddSquares();
             string dir = Path.Combine(CDLAB.Core.VXRootPathsProvider.DocumentsRootPath, "WinCanMapVX", "PlotTemplates");
@@ -181,14 +181,26 @@ namespace PeldeVex.Tests
             try
             {
                 _app.Click("FILE_PRINT");
+                PrintForm form = null;
                 _app.Dialog<PrintForm>(f =>
                 {
-                    // The template's date label is filled in and the page is drawn in the preview. Printing itself needs
-                    // a printer, which Mono here does not have (InvalidPrinterException).
+                    // The template's date label is filled in and the page is drawn in the preview.
                     Assert.Equal("Date: " + DateTime.Today.Year, Field<TGIS_TemplatePrint>(f, "_Template").get_Text(4));
                     Assert.NotNull(Field<Bitmap>(Field<TGIS_ControlPrintPreview>(f, "PrintPreview"), "FPage"));
-                    f.Close();
+                    form = f;
+                    f.BeginInvoke(new Action(Field<ToolStripButton>(f, "tsPrint").PerformClick));
                 });
+                // The page goes to the default printer (here CUPS' PDF printer, set up by .ci/run, which writes to ~/PDF).
+                string pdfs = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+                int printed = Directory.Exists(pdfs) ? Directory.GetFiles(pdfs).Length : 0;
+                Form printDialog = null;
+                for (int i = 0; i < 100 && printDialog == null; i++, System.Threading.Thread.Sleep(100))
+                    printDialog = _app.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
+                _app.Run(() => ((Button)printDialog.AcceptButton).PerformClick());
+                for (int i = 0; i < 300 && !(Directory.Exists(pdfs) && Directory.GetFiles(pdfs).Length > printed); i++)
+                    System.Threading.Thread.Sleep(100);
+                Assert.True(Directory.GetFiles(pdfs).Length > printed, "nothing printed");
+                _app.Run(() => form.Close());
                 Clipboard.Clear();
                 _app.Click("OUTPUT_SCREENSHOT");
                 Assert.True(_app.Run(() => Clipboard.ContainsImage()));
