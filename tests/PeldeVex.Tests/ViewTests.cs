@@ -192,14 +192,15 @@ namespace PeldeVex.Tests
                 });
                 // The page goes to the default printer (here CUPS' PDF printer, set up by .ci/run, which writes to ~/PDF).
                 string pdfs = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
-                int printed = Directory.Exists(pdfs) ? Directory.GetFiles(pdfs).Length : 0;
+                DateTime start = DateTime.Now.AddSeconds(-1);
+                Func<bool> printed = () => Directory.Exists(pdfs) && Directory.GetFiles(pdfs).Any(p => File.GetLastWriteTime(p) >= start);
                 Form printDialog = null;
                 for (int i = 0; i < 100 && printDialog == null; i++, System.Threading.Thread.Sleep(100))
                     printDialog = _app.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
                 _app.Run(() => ((Button)printDialog.AcceptButton).PerformClick());
-                for (int i = 0; i < 300 && !(Directory.Exists(pdfs) && Directory.GetFiles(pdfs).Length > printed); i++)
+                for (int i = 0; i < 300 && !printed(); i++)
                     System.Threading.Thread.Sleep(100);
-                Assert.True(Directory.GetFiles(pdfs).Length > printed, "nothing printed");
+                Assert.True(printed(), "nothing printed");
                 _app.Run(() => form.Close());
                 Clipboard.Clear();
                 _app.Click("OUTPUT_SCREENSHOT");
