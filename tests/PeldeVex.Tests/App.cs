@@ -107,6 +107,9 @@ namespace PeldeVex.Tests
             return text;
         }
 
+        /// <summary>Waits for a dialog of Mono's own (file, folder or print dialog) to open.</summary>
+        internal Form MonoDialog() => WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
+
         private T WaitFor<T>(Func<T> find) where T : class
         {
             for (int i = 0; i < 300; i++)

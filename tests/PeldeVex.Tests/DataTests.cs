@@ -69,13 +69,7 @@ namespace PeldeVex.Tests
         // Fills the file dialog the program shows (Mono's own form) with the path and accepts it; null cancels it.
         private void FileDialog(string path)
         {
-            Form box = null;
-            for (int i = 0; i < 300 && box == null; i++)
-            {
-                box = _app.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
-                if (box == null) System.Threading.Thread.Sleep(100);
-            }
-            Assert.NotNull(box);
+            Form box = _app.MonoDialog();
             _app.Run(() =>
             {
                 if (path == null)
@@ -266,7 +260,7 @@ namespace PeldeVex.Tests
                 _app.Click("IMPORT_GEODATABASE_LAYER");
                 _app.Dialog<PeldeVex.Integration.GeoDatabase.GeoDatabaseImportDialog>(f => f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick)));
                 // Mono's folder browser (its tree does not reach the temp folder): the folder is given to it and accepted.
-                Form browser = Until(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
+                Form browser = _app.MonoDialog();
                 _app.Run(() =>
                 {
                     var tree = All(browser).OfType<TreeView>().Single();

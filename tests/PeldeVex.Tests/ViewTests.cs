@@ -194,9 +194,7 @@ namespace PeldeVex.Tests
                 string pdfs = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
                 DateTime start = DateTime.Now.AddSeconds(-1);
                 Func<bool> printed = () => Directory.Exists(pdfs) && Directory.GetFiles(pdfs).Any(p => File.GetLastWriteTime(p) >= start);
-                Form printDialog = null;
-                for (int i = 0; i < 100 && printDialog == null; i++, System.Threading.Thread.Sleep(100))
-                    printDialog = _app.Run(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
+                Form printDialog = _app.MonoDialog();
                 _app.Run(() => ((Button)printDialog.AcceptButton).PerformClick());
                 for (int i = 0; i < 300 && !printed(); i++)
                     System.Threading.Thread.Sleep(100);

@@ -250,13 +250,9 @@ namespace TatukGIS.NDK
                     var s = TGIS_Utils.GisCreateShapeFromWKT(row.GetString(geometry));
                     if (s == null) continue;
                     s = AddShape(s);
+                    // The layer's fields turn the stored invariant text into numbers and dates.
                     foreach (var f in fields.Where(f => !row.IsNull(f.Name)))
-                    {
-                        string v = row.GetString(f.Name);
-                        s.SetField(f.Name, Equals(f.Type, Esri.FileGDB.FieldType.Integer) ? int.Parse(v, CultureInfo.InvariantCulture)
-                            : Equals(f.Type, Esri.FileGDB.FieldType.Double) ? double.Parse(v, CultureInfo.InvariantCulture)
-                            : Equals(f.Type, Esri.FileGDB.FieldType.Date) ? DateTime.Parse(v, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind) : (object)v);
-                    }
+                        s.SetField(f.Name, row.GetString(f.Name));
                 }
             }
             IsModified = false;
