@@ -29,6 +29,8 @@ namespace PeldeVex.Tests
                     if (Form == null || !Form.Visible) return;
                     Application.Idle -= Ready;
                     // The program's handler shows a dialog; the tests take the exception instead.
+                    var programHandler = typeof(MainForm_Ribbon).Assembly.GetType("PeldeVex.Program").GetMethod("Application_ThreadException", BindingFlags.NonPublic | BindingFlags.Static);
+                    Application.ThreadException -= (System.Threading.ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(System.Threading.ThreadExceptionEventHandler), programHandler);
                     Application.ThreadException += (_, a) => LastUnhandled = a.Exception;
                     ready.Set();
                 }
@@ -46,12 +48,17 @@ namespace PeldeVex.Tests
 
         /// <summary>
         /// Runs a step on the UI thread, then lets the window handle what the step queued. A message box that opens
-        /// meanwhile holds the pump, so the wait for it is bounded and the box can be answered.
+        /// meanwhile holds the pump, so the wait for it is bounded and the box can be answered. What a handler threw
+        /// meanwhile fails the step, with that exception.
         /// </summary>
         public T Run<T>(Func<T> step)
         {
             T result = (T)Form.Invoke(step);
             Form.BeginInvoke(new Action(Application.DoEvents)).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(5));
+            Exception thrown = LastUnhandled;
+            LastUnhandled = null;
+            if (thrown != null)
+                throw new Exception("A handler threw: " + thrown.Message, thrown);
             return result;
         }
 
