@@ -25,8 +25,5 @@ namespace PeldeVex
         /// Past bit 30 write 1L&lt;&lt;n; int shifts wrap or sign-extend.
         /// </summary>
         LateralType = 1<<13,
-        JunctionStart = 1<<14,
-        JunctionEnd = 1<<15,
-        EndNodeType = 1<<16,
     }
 }

@@ -90,6 +90,13 @@ namespace PeldeVex
                }
                break;
 
+            case ExtendedViewerMode.gisDrawPointMessage:
+               if (e.Button == MouseButtons.Left)
+               {
+                  SendMapPosition();
+               }
+               break;
+
             case ExtendedViewerMode.gisDrawCircleCenter:
                if (e.Button == MouseButtons.Left)
                {
@@ -337,6 +344,20 @@ namespace PeldeVex
          _calibrationStartPoint = _calibrationEndPoint = null;
          VxConnector.SendCustomMessage("CalibrationEnd", null, resultTag);
          GISViewer.InvalidateWholeMap();
+      }
+
+      /// <summary>
+      /// Sends the clicked map position (the snapped one where snapping found a point) to VX, in
+      /// the VX project's coordinate system.
+      /// </summary>
+      private void SendMapPosition()
+      {
+         var position = GISViewer.CS.ToCS(VxLayers.VxCoordinateSystem, new TGIS_Point(_lastMapPosition.X, _lastMapPosition.Y));
+         VxConnector.SendCustomMessage("MapPosition", null, XMLMessage.ForTagAttributes(
+            "",
+            "",
+            null,
+            XMLMessage.ForAttribute().WriteAttribute("X", position.X).WriteAttribute("Y", position.Y)).ToString());
       }
 
       /// <summary>

@@ -25,7 +25,6 @@ namespace PeldeVex.Classes
         {
             if (licenseSlots!=null)
                 AddLicenseSlots(licenseSlots.Select(x=>(int)x));
-            LicenseSlotRequired = licenseSlots?.Length > 0;
         }
 
         public ButtonToolTag(bool customHandling, params Modules[] licenseSlots) : this(licenseSlots)
@@ -35,7 +34,6 @@ namespace PeldeVex.Classes
 
         public ButtonToolTag(VxComplexButtonTag[] tags, bool enableOnlyWithProject, LogicalJoin logicalJoin) : base(tags, enableOnlyWithProject, logicalJoin)
         {
-            LicenseSlotRequired = tags.Length > 0;
         }
 
         public static ButtonToolTag GetSubscriptionTag(Modules minimumSubscriptionRequired)
@@ -56,14 +54,6 @@ namespace PeldeVex.Classes
         }
 
         public LayerType MatchingLayers { get; set; }
-        /// <summary>
-        /// Set for tools whose enabled state their own code decides.
-        /// </summary>
-        public bool CustomHandling { get; set; }
-        /// <summary>
-        /// True when the tag names licence modules, so the licence decides the enabled state.
-        /// </summary>
-        public bool LicenseSlotRequired { get; private set; }
         /// <summary>
         /// Evaluated on each read, so it follows licence changes without rebuilding the tag.
         /// </summary>

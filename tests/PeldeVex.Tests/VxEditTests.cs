@@ -208,17 +208,18 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void SendMapPositionSwitchesTheMapIntoThePositionMode()
+        public void SendMapPositionSendsTheClickedPositionToVx()
         {
             Connect();
             _app.Click("WINCAN_SENDMAPPOSITION");
-            Assert.Equal(ExtendedViewerMode.gisDrawPointMessage, _app.Run(() => _app.Viewer.m_ExtendedMode));
             Mouse("OnMouseMove", 2600010, 1200030, MouseButtons.None);
             Mouse("OnMouseDown", 2600010, 1200030, MouseButtons.Left);
             Mouse("OnMouseUp", 2600010, 1200030, MouseButtons.Left);
-            // The program has no code that sends the clicked position (jobs.md row 73: "none in src"); nothing goes to VX.
-            Assert.DoesNotContain("\"message\":\"Send", Sent);
             _app.Click("WINCAN_SENDMAPPOSITION");
+            // The position within a pixel of the click, in the project's CH1903+ coordinates.
+            var sent = System.Text.RegularExpressions.Regex.Match(Sent, "\"name\":\"MapPosition\".* X=\\\\\"([0-9.]+)\\\\\" Y=\\\\\"([0-9.]+)\\\\\"");
+            Assert.InRange(double.Parse(sent.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 2600009.5, 2600010.5);
+            Assert.InRange(double.Parse(sent.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), 1200029.5, 1200030.5);
         }
     
         [Fact]
@@ -394,9 +395,13 @@ namespace PeldeVex.Tests
                 var panel = CDLAB.WinCan.SectionMeasurementsDialog.Instance;
                 var grid = panel.Controls.OfType<DataGridView>().Single();
                 Assert.Equal(3, grid[1, 0].Value);
-                // "Use as shape" on the measurement's row.
+                // "Use as shape" on the measurement's row needs the 3D map module: with no key it does nothing.
                 panel.GetType().GetMethod("Grid_CellContentClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, new object[] { grid, new DataGridViewCellEventArgs(2, 0) });
             });
+            Assert.DoesNotContain("OBJ_Shape_WKT", Sent);
+            // Right behind that check, the button hands the row's measurement to the program.
+            _app.Run(() => ((WinCan.Measurement3D.Interfaces.ISelectMeasurementAsSectionShape)typeof(CDLAB.WinCan.SectionMeasurementsDialog).GetField("shapeSelector", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(CDLAB.WinCan.SectionMeasurementsDialog.Instance)).SelectMeasurementAsSectionShape(new Guid("00000000-0000-4000-8000-000000000500")));
             Assert.Contains("{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000200\",\"OBJ_Shape_WKT\":\"LINESTRING Z (2600000 1200000 447.9, 2600020 1200007 447.5", Sent);
         }
 

@@ -15,6 +15,7 @@ namespace CDLAB.WinCan
         private IMeasurementRepository measurements;
         private ISelectMeasurementAsSectionShape shapeSelector;
         private IMeasurementCrudExecuted crudNotifier;
+        private ILicenseProvider licenses;
         private global::WinCan.Measurement3D.Models.Section section;
 
         private SectionMeasurementsDialog()
@@ -38,7 +39,8 @@ namespace CDLAB.WinCan
                 sectionNotifier = sectionNotifier,
                 measurements = measurements,
                 shapeSelector = shapeSelector,
-                crudNotifier = crudNotifier
+                crudNotifier = crudNotifier,
+                licenses = licenses
             };
             sectionNotifier.SectionChanged += Instance.OnSectionChanged;
             crudNotifier.MeasurementAdded += Instance.OnMeasurementsChanged;
@@ -84,7 +86,8 @@ namespace CDLAB.WinCan
 
         private void Grid_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (e.RowIndex < 0 || !(grid.Rows[e.RowIndex].Tag is Guid measurementPk))
+            // Both actions need the 3D map module.
+            if (e.RowIndex < 0 || !(grid.Rows[e.RowIndex].Tag is Guid measurementPk) || !licenses.HasLicenseFor((int)CDLAB.Net.Enums.Modules.S3DMap))
             {
                 return;
             }
