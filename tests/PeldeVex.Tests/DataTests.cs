@@ -200,15 +200,7 @@ namespace PeldeVex.Tests
             var layer = Open(MakeShapes(dir, 5, 5, TGIS_ShapeType.Arc, "a", "b"));
             try
             {
-                foreach (string ext in new[] { ".shp", ".csv" })
-                {
-                    string target = Path.Combine(dir, "out" + ext);
-                    _app.Click("EXPORT_LAYER");
-                    _app.Dialog<LayerExportForm>(f => f.BeginInvoke(new Action(Field<Button>(f, "btnOk").PerformClick)));
-                    FileDialog(target);
-                    Closed<LayerExportForm>();
-                    Assert.True(File.Exists(target), target);
-                }
+                Export(dir);
                 var back = new TGIS_LayerSHP { Path = Path.Combine(dir, "out.shp") };
                 back.Open();
                 Assert.Equal("b", back.GetShape(2).GetField("NAME"));
@@ -216,6 +208,37 @@ namespace PeldeVex.Tests
                 Assert.Equal(3, File.ReadAllLines(Path.Combine(dir, "out.csv")).Length);
             }
             finally { Close(layer); }
+        }
+
+        // Home > Export of the current layer, OK in the export dialog, to out.shp and then to out.csv in the folder.
+        private void Export(string dir)
+        {
+            foreach (string ext in new[] { ".shp", ".csv" })
+            {
+                string target = Path.Combine(dir, "out" + ext);
+                _app.Click("EXPORT_LAYER");
+                _app.Dialog<LayerExportForm>(f => f.BeginInvoke(new Action(Field<Button>(f, "btnOk").PerformClick)));
+                FileDialog(target);
+                Closed<LayerExportForm>();
+                Assert.True(File.Exists(target), target);
+            }
+        }
+
+        [Fact]
+        public void ExportOfTheVxSectionsWritesTheirValues()
+        {
+            string dir = NewDir();
+            VxTests.Connect(_app);
+            try
+            {
+                _app.Run(() => _app.Form.GISLegend.GIS_Layer = _app.Viewer.VxLayers.SectionLayer);
+                Export(dir);
+                var back = new TGIS_LayerSHP { Path = Path.Combine(dir, "out.shp") };
+                back.Open();
+                Assert.Equal(new[] { "MH1-MH2 300", "MH2-MH3 300" }, back.Loop().Select(s => s.GetField("Key") + " " + s.GetField("Size1")).OrderBy(k => k).ToArray());
+                Assert.Contains(File.ReadAllLines(Path.Combine(dir, "out.csv")), l => l.Contains("\"MH1-MH2\"") && l.Contains(",300,"));
+            }
+            finally { VxTests.Disconnect(_app); }
         }
 
         [Fact]
