@@ -161,7 +161,7 @@ namespace TatukGIS.NDK
                     writer.Geometry = g;
                     foreach (var fi in Fields)
                     {
-                        var v = s.GetFieldEx(fi.NewName);
+                        var v = s.GetField(fi.NewName);
                         if (v is DBNull) v = null;
                         if (v != null)
                             switch (fi.FieldType)

@@ -283,7 +283,14 @@ namespace TatukGIS.NDK
         internal TGIS_Shape Bind(TGIS_Shape _shape)
         {
             if (_shape.Layer != null && _shape.Layer != this)
-                _shape = _shape.CreateCopy();
+            {
+                // A shape of another layer comes in as one of the engine's own, with its geometry and values: a program's
+                // shape class (a VX shape reads its fields from the host object) stays with its layer.
+                var copy = _shape.CreateCopy();
+                _shape = TGIS_Utils.CreateShapeOfType(copy.ShapeType, copy.Dimension);
+                _shape.CopyGeometry(copy);
+                _shape.FValues = copy.FValues;
+            }
             _shape.Layer = this;
             if (_shape.Uid <= 0 || FItems.Any(s => s.Uid == _shape.Uid))
                 _shape.Uid = ++FLastUid;
