@@ -117,6 +117,32 @@ namespace PeldeVex.Tests
         /// <summary>Waits for a dialog of Mono's own (file, folder or print dialog) to open.</summary>
         internal Form MonoDialog() => WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.GetType().Namespace == "System.Windows.Forms"));
 
+        /// <summary>
+        /// Answers Mono's file dialog as a user does: types the path into its name box and accepts it (null cancels it),
+        /// then waits until it has closed.
+        /// </summary>
+        public void FileDialog(string path)
+        {
+            Form box = MonoDialog();
+            Run(() =>
+            {
+                if (path == null)
+                {
+                    ((Button)box.CancelButton).PerformClick();
+                    return;
+                }
+                var name = All(box).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                name.Text = path;
+                ((Button)box.AcceptButton).PerformClick();
+            });
+            // Until it has closed, the window beneath it takes no clicks.
+            for (int i = 0; i < 100 && Run(() => !box.IsDisposed && box.Visible); i++)
+                Thread.Sleep(100);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
+            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
         private T WaitFor<T>(Func<T> find) where T : class
         {
             for (int i = 0; i < 300; i++)

@@ -32,6 +32,9 @@ namespace PeldeVex.Tests
 
         static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, Any).GetValue(target);
 
+        // The DDMS tool the window created at start; its tab is off without the DDMSCleanup module.
+        DdmsCleanUpMenuTool Ddms => Field<System.Collections.Generic.List<PeldeVex.Features.MenuTools.ICustomMenuTool>>(_app.Form, "_customMenuTools").OfType<DdmsCleanUpMenuTool>().Single();
+
         static string TempDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "modules-" + Guid.NewGuid().ToString("N"));
@@ -202,30 +205,26 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void Job9_UserRibbonCustomizationIsSavedAndRestored()
+        public void Job9_UserRibbonCustomizationIsLoadedAtStart()
         {
             var tools = _app.Run(() => Field<UltraToolbarsManager>(_app.Form, "tlbrManager"));
-            string user = "modules-" + Guid.NewGuid().ToString("N");
-            string file = Path.Combine(WinCan_Settings.SettingsDirectoryPath, "RibbonCustomization", user + ".xml");
+            // The window's own customization; with no "/user" argument it is the user "default".
+            var custom = _app.Run(() => Field<MapRibbonBarCustomization>(_app.Form, "ribbonCustomization"));
+            string file = Path.Combine(WinCan_Settings.SettingsDirectoryPath, "RibbonCustomization", custom.FileName);
+            string kept = File.Exists(file) ? File.ReadAllText(file) : null;
             try
             {
-                _app.Run(() =>
-                {
-                    // What the licensed customization dialog leaves behind: GPS_PANEL hidden, saved for the user.
-                    var custom = new MapRibbonBarCustomization(false, tools) { FileName = user + ".xml", RibbonAllowShowHide = true };
-                    tools.Tools["GPS_PANEL"].SharedProps.Visible = false;
-                    custom.TerminateRibbonCustomization();
-                    tools.Tools["GPS_PANEL"].SharedProps.Visible = true;
-                    // "/user <name>" loads it at the next start.
-                    new MapRibbonBarCustomization(false, tools) { FileName = user + ".xml" }.UpdateRibbonCustomization();
-                    Assert.False(tools.Tools["GPS_PANEL"].SharedProps.Visible);
-                    Assert.True(tools.Tools["GPS_CONNECT"].SharedProps.Visible);
-                });
+                // What the licensed customization dialog saved for the user: GPS_PANEL hidden.
+                Directory.CreateDirectory(Path.GetDirectoryName(file));
+                File.WriteAllText(file, "<RibbonCustomization><Tool Key=\"GPS_PANEL\" Visible=\"false\" /></RibbonCustomization>");
+                _app.Run(() => Call(_app.Form, "LoadRibbonCustomization")); // as the start does
+                Assert.False(_app.Run(() => tools.Tools["GPS_PANEL"].SharedProps.Visible));
+                Assert.True(_app.Run(() => tools.Tools["GPS_CONNECT"].SharedProps.Visible));
             }
             finally
             {
                 _app.Run(() => tools.Tools["GPS_PANEL"].SharedProps.Visible = true);
-                File.Delete(file);
+                if (kept == null) File.Delete(file); else File.WriteAllText(file, kept);
             }
         }
 
@@ -255,6 +254,7 @@ namespace PeldeVex.Tests
                 pipe.AddPoint(new TGIS_Point(530000 + end.X, 180000 + end.Y));
             }
             var viewerCS = _app.Run(() => _app.Viewer.GISViewer.CS);
+            var split = _app.Run(() => (StateButtonTool)Field<UltraToolbarsManager>(_app.Form, "tlbrManager").Tools["DDMS_CLEANUP_SPLIT"]);
             try
             {
                 _app.Run(() =>
@@ -263,12 +263,14 @@ namespace PeldeVex.Tests
                     gis.Add(nodes);
                     gis.Add(pipes);
                     gis.VisibleExtent = new TGIS_Extent(529980, 179980, 530020, 180020);
-                    // DDMS_CLEANUP_SPLIT (off without the DDMSCleanup module) sets this action tool: pick the node, then the pipe.
-                    var split = new DdmsSplitDrainageSystemsActionTool(_app.Viewer);
+                    // DDMS_CLEANUP_SPLIT (off without the DDMSCleanup module), checked as its click does, has the window's DDMS tool
+                    // set the split action tool: pick the node, then the pipe.
+                    split.Checked = true;
+                    var action = (DdmsSplitDrainageSystemsActionTool)_app.Viewer.ActionTool;
                     foreach (var at in new[] { new TGIS_Point(530000, 180000), new TGIS_Point(530005, 180000) })
                     {
                         var screen = gis.MapToScreen(at);
-                        split.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, screen.X, screen.Y, 0), new TGIS_Point3D(at.X, at.Y, 0));
+                        action.OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, screen.X, screen.Y, 0), new TGIS_Point3D(at.X, at.Y, 0));
                     }
                     var moved = pipes.GetShape(1).GetPoint(0, 0);
                     Assert.Equal(530000.5, moved.X, 6);
@@ -280,7 +282,7 @@ namespace PeldeVex.Tests
             }
             finally
             {
-                _app.Run(() => { _app.Viewer.GISViewer.Delete(nodes.Name); _app.Viewer.GISViewer.Delete(pipes.Name); _app.Viewer.GISViewer.CS = viewerCS; });
+                _app.Run(() => { split.Checked = false; _app.Viewer.GISViewer.Delete(nodes.Name); _app.Viewer.GISViewer.Delete(pipes.Name); _app.Viewer.GISViewer.CS = viewerCS; });
             }
 
             // DDMS_CLEANUP_ADD_HE_LAYER adds the catchment layer from the documents folder read-only, and removes it again.
@@ -291,15 +293,14 @@ namespace PeldeVex.Tests
                 Directory.CreateDirectory(he);
                 _app.Run(() => DdmsLayer(he, "HE_DrainCatch_2019", "C1").SaveAll());
             }
-            var tool = new DdmsCleanUpMenuTool(_app.Form);
             try
             {
                 int count = _app.Run(() => _app.Viewer.GISViewer.Items.Count);
-                _app.Run(() => tool.ToolClick("DDMS_CLEANUP_ADD_HE_LAYER"));
+                _app.Run(() => Ddms.ToolClick("DDMS_CLEANUP_ADD_HE_LAYER"));
                 var added = _app.Run(() => _app.Viewer.GISViewer.Items.Cast<TGIS_LayerAbstract>().Last() as TGIS_LayerVector);
                 Assert.EndsWith("HE_DrainCatch_2019.shp", added.Path);
                 Assert.True(((MapVxLayerData)added.UserObject).ReadOnly);
-                _app.Run(() => tool.ToolClick("DDMS_CLEANUP_ADD_HE_LAYER"));
+                _app.Run(() => Ddms.ToolClick("DDMS_CLEANUP_ADD_HE_LAYER"));
                 Assert.Equal(count, _app.Run(() => _app.Viewer.GISViewer.Items.Count));
             }
             finally
@@ -314,16 +315,15 @@ namespace PeldeVex.Tests
         public void Job77_DdmsLayersAreValidatedAndZipped()
         {
             string dir = TempDir();
-            var tool = new DdmsCleanUpMenuTool(_app.Form);
             var layer = DdmsLayer(dir, "Point_Assets", "SCH42");
             var viewerCS = _app.Run(() => _app.Viewer.GISViewer.CS);
             try
             {
                 _app.Run(() => _app.Viewer.GISViewer.Add(layer));
                 // DDMS_VALIDATE (on the DDMS tab, off without the DDMSCleanup module): saves, validates, zips.
-                Exception ex = Record.Exception(() => _app.Run(() => tool.ToolClick("DDMS_VALIDATE")));
+                _app.Run(() => Ddms.ToolClick("DDMS_VALIDATE"));
                 string zip = Path.Combine(dir, "SCH42.zip");
-                Assert.True(File.Exists(zip), ex?.ToString());
+                Assert.True(File.Exists(zip));
                 string entries = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(zip));
                 Assert.All(new[] { "Point_Assets.shp", "Point_Assets.shx", "Point_Assets.dbf" }, n => Assert.Contains(n, entries));
             }

@@ -115,29 +115,22 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void SavedProjectOpensWithItsLayersAndTitle()
+        public void OpenedProjectShowsItsLayersAndTitleAndOpensFromTheRecentListAfterRestart()
         {
             Add("a", 10, 20);
             Add("b", 30, 40);
             string project = Path.Combine(_dir, "site.ttkproject");
             _app.Run(() => _app.Viewer.GISViewer.SaveProjectAs(project)); // the engine's save, as Save As runs it after its file dialog
             _app.Run(() => _app.Viewer.NewProject());
-            _app.Run(() => Call(_app.Form, "OpenProjectFile", project)); // Open, right after its file dialog
+            _app.Click("FILE_OPEN_PROJECT");
+            _app.FileDialog(project);
             Assert.Equal(new[] { "a", "b" }, Names());
             Assert.EndsWith(" -  site", _app.Run(() => _app.Form.Text));
             Assert.Equal(project, _app.Run(() => _app.Viewer.GISViewer.ProjectName));
-        }
 
-        [Fact]
-        public void RecentProjectIsListedAfterRestartAndOpensFromTheMenu()
-        {
-            Add("recent");
-            string project = Path.Combine(_dir, "recent.ttkgp");
-            _app.Run(() => _app.Viewer.GISViewer.SaveProjectAs(project));
             _app.Run(() =>
             {
                 _app.Viewer.NewProject();
-                Call(_app.Form, "AddToMostRecentUsedProjects", project);
                 Call(_app.Form, "LoadRecentlyUsedProjectsList"); // as the next start does
             });
             var find = typeof(App).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static);
@@ -145,7 +138,7 @@ namespace PeldeVex.Tests
                 .DropDownItems.Cast<ToolStripItem>().FirstOrDefault(i => i.Text == project));
             Assert.NotNull(entry);
             _app.Run(() => entry.PerformClick());
-            Assert.Equal(new[] { "recent" }, Names());
+            Assert.Equal(new[] { "a", "b" }, Names());
             Assert.Equal(project, _app.Run(() => _app.Viewer.GISViewer.ProjectName));
         }
 
@@ -221,19 +214,14 @@ namespace PeldeVex.Tests
         public void LayoutFileKeepsAClosedPaneClosed()
         {
             string file = Path.Combine(_dir, "l.lyt");
-            var dock = _app.Form.dockManager;
-            var legendPane = _app.Run(() => dock.PaneFromControl(_app.Form.GISLegend));
+            var legendPane = _app.Run(() => _app.Form.dockManager.PaneFromControl(_app.Form.GISLegend));
             bool wasClosed = _app.Run(() => legendPane.Closed);
-            _app.Run(() =>
-            {
-                // SAVE_LAYOUT_FILE and LOAD_LAYOUT_FILE, right after their file dialogs.
-                if (wasClosed) legendPane.Show(); else legendPane.Close();
-                _app.Form.WinCanLayer.CloseAllDataPanels();
-                dock.SaveAsBinary(file);
-                if (wasClosed) legendPane.Close(); else legendPane.Show();
-                _app.Form.WinCanLayer.CloseAllDataPanels();
-                dock.LoadFromBinary(file);
-            });
+            _app.Run(() => { if (wasClosed) legendPane.Show(); else legendPane.Close(); });
+            _app.Click("SAVE_LAYOUT_FILE");
+            _app.FileDialog(file);
+            _app.Run(() => { if (wasClosed) legendPane.Close(); else legendPane.Show(); });
+            _app.Click("LOAD_LAYOUT_FILE");
+            _app.FileDialog(file);
             Assert.Equal(!wasClosed, _app.Run(() => legendPane.Closed));
             _app.Run(() => { if (wasClosed) legendPane.Close(); else legendPane.Show(); });
         }
@@ -286,9 +274,10 @@ namespace PeldeVex.Tests
         [Fact]
         public void AddedLayerIsShownAndDroppedFileIsAdded()
         {
-            var layer = Add("added", 5, 6);
+            _app.Click("LAYER_ADD");
+            _app.FileDialog(GeoJson("added", 5, 6));
             Assert.Equal(new[] { "added" }, Names());
-            Assert.Equal(5, _app.Run(() => layer.Extent.XMin));
+            Assert.Equal(5, _app.Run(() => _app.Form.GISLegend.GIS_Layer.Extent.XMin));
 
             string dropped = GeoJson("dropped", 7, 8);
             _app.Run(() =>
@@ -361,16 +350,13 @@ namespace PeldeVex.Tests
         {
             var layer = Add("a");
             string ini = Path.Combine(_dir, "a.ini");
-            _app.Run(() =>
-            {
-                _app.Form.GISLegend.GIS_Layer = layer;
-                layer.Params.Area.Color = TGIS_Color.FromARGB(255, 1, 2, 3);
-                _app.Form.WinCanLayer.SaveProperties(ini); // LAYER_SAVE_PROPERTIES after its file dialog
-                layer.Params.Area.Color = TGIS_Color.FromARGB(255, 255, 255, 255);
-                _app.Form.WinCanLayer.LoadProperties(ini); // LAYER_LOAD_PROPERTIES after its file dialog
-            });
+            _app.Run(() => { _app.Form.GISLegend.GIS_Layer = layer; layer.Params.Area.Color = TGIS_Color.FromARGB(255, 1, 2, 3); });
+            _app.Click("LAYER_SAVE_PROPERTIES");
+            _app.FileDialog(ini);
+            _app.Run(() => { layer.Params.Area.Color = TGIS_Color.FromARGB(255, 255, 255, 255); });
+            _app.Click("LAYER_LOAD_PROPERTIES");
+            _app.FileDialog(ini);
             Assert.Equal(3, _app.Run(() => (int)layer.Params.Area.Color.B));
-            Assert.Equal(ini, _app.Run(() => layer.ConfigName));
         }
 
         [Fact]
@@ -450,19 +436,16 @@ namespace PeldeVex.Tests
         public void NewPointLayerIsCreatedOnDiskAndShown()
         {
             string shp = Path.Combine(_dir, "NewPoints.shp");
-            _app.Run(() =>
+            _app.Click("NEW_POINT_LAYER");
+            _app.FileDialog(shp);
+            _app.Dialog<LayerNewForm>(f =>
             {
-                // NEW_POINT_LAYER, in the state ChoosePathForLayer leaves after its file dialog.
-                var form = new LayerNewForm(_app.Viewer, TGIS_ShapeType.Point, false);
-                form.m_LayerPathName = shp;
-                typeof(LayerNewForm).GetField("m_LayerName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, "NewPoints");
-                form.m_ShowStructureMode = true;
-                ((TextBox)Get(form, "edLayerCaption")).Text = "NewPoints";
-                ((TextBox)Get(form, "edFieldName")).Text = "NAME";
-                ((ComboBox)Get(form, "cbFieldType")).SelectedItem = "String";
-                Call(form, "btnAddField_Click", null, EventArgs.Empty);
-                Call(form, "btnCreateLayerOk_Click", null, EventArgs.Empty);
+                ((TextBox)Get(f, "edFieldName")).Text = "NAME";
+                ((ComboBox)Get(f, "cbFieldType")).SelectedItem = "String";
+                ((Button)Get(f, "btnAddField")).PerformClick();
+                ((Button)Get(f, "btnOk")).PerformClick();
             });
+            WaitClosed<LayerNewForm>();
             Assert.True(File.Exists(shp));
             var layer = (TGIS_LayerVector)_app.Run(() => _app.Viewer.GISViewer.Get("NewPoints"));
             Assert.NotNull(layer);

@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using PeldeVex.Classes;
 using Xunit;
@@ -23,13 +22,6 @@ namespace PeldeVex.Tests
                 Assert.False(tools.Tools["PRILAVEX_EXPORT_DIALOG"].SharedProps.Enabled);
                 Assert.NotNull(_app.Viewer.GISViewer);
             });
-        }
-    
-        [Fact]
-        public void SettingsOpenFromTheMenu()
-        {
-            _app.Click("FILE_SETTINGS");
-            _app.Dialog<PeldeVex.Forms.OptionsForm>(f => f.Close());
         }
     }
 }

@@ -376,8 +376,10 @@ namespace PeldeVex.Features.DDMSCleanup
                 });
             }
 
-            // Opens the folder that holds the archive once it has been written.
-            Process.Start("explorer.exe", exportFile.DirectoryName);
+            // Opens the folder that holds the archive in Explorer once it has been written; a
+            // system without Explorer (Mono outside Windows) leaves it closed.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                Process.Start("explorer.exe", exportFile.DirectoryName);
         }
 
         private List<TGIS_LayerVector> GetLayersForExport()
