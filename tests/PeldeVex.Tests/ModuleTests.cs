@@ -82,10 +82,6 @@ namespace PeldeVex.Tests
         public void Job22_TilesComeFromTheSourceThroughTheLocalProxyIntoCacheAndExport()
         {
             string baseAddress = WebIntegrationConfigProvider.GetConfig(null).TileServerUrl.TrimEnd('/');
-            string paramsFile = Path.Combine(CDLAB.Core.VXRootPathsProvider.DocumentsRootPath, "PeldeVex", "WebTiles.ttkwp");
-            bool ownParams = !File.Exists(paramsFile);
-            if (ownParams)
-                File.WriteAllText(paramsFile, "[TatukGIS Layer]\r\nStorage=WebTiles\r\nName=VXWebTiles\r\n");
             MapTileControl tiles = _app.Form.mapTileControl;
             var viewerCS = _app.Run(() => _app.Viewer.GISViewer.CS);
             string project = TempDir(), aerial = null;
@@ -140,8 +136,6 @@ namespace PeldeVex.Tests
                     _app.Viewer.RemoveVXWebTiles();
                     _app.Viewer.GISViewer.CS = viewerCS;
                 });
-                if (ownParams)
-                    File.Delete(paramsFile);
                 if (aerial != null)
                     foreach (var tile in Directory.GetFiles(aerial).Except(before))
                         File.Delete(tile);

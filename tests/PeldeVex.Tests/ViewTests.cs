@@ -174,18 +174,14 @@ namespace PeldeVex.Tests
         public void PrintPreviewPrintAndMapToClipboard()
         {
             var layer = AddSquares();
-            string dir = Path.Combine(CDLAB.Core.VXRootPathsProvider.DocumentsRootPath, "WinCanMapVX", "PlotTemplates");
-            string template = Path.Combine(dir, "viewtest.tpl");
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(template, "TEXT1=|||@date{Date: ;yyyy}\n");
             try
             {
                 _app.Click("FILE_PRINT");
                 PrintForm form = null;
                 _app.Dialog<PrintForm>(f =>
                 {
-                    // The template's date label is filled in and the page is drawn in the preview.
-                    Assert.Equal("Date: " + DateTime.Today.Year, Field<TGIS_TemplatePrint>(f, "_Template").get_Text(4));
+                    // The shipped template's date label is filled in and the page is drawn in the preview.
+                    Assert.Equal("Date: " + DateTime.Today.ToString("yyyy-MM-dd"), Field<TGIS_TemplatePrint>(f, "_Template").get_Text(4));
                     Assert.NotNull(Field<Bitmap>(Field<TGIS_ControlPrintPreview>(f, "PrintPreview"), "FPage"));
                     form = f;
                     f.BeginInvoke(new Action(Field<ToolStripButton>(f, "tsPrint").PerformClick));
@@ -204,7 +200,7 @@ namespace PeldeVex.Tests
                 _app.Click("OUTPUT_SCREENSHOT");
                 Assert.True(_app.Run(() => Clipboard.ContainsImage()));
             }
-            finally { File.Delete(template); Remove(layer); }
+            finally { Remove(layer); }
         }
 
         [Fact]

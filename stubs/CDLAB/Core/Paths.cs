@@ -1,4 +1,4 @@
-// Stand-in for the maker's SDK (CDLAB): root paths (all under the user's home), settings and template-catalog providers, assembly resolver.
+// Stand-in for the maker's SDK (CDLAB): root paths (all under the user's home, where the files shipped beside the program are installed), settings and template-catalog providers, assembly resolver.
 using System;
 using System.IO;
 using System.Reflection;
@@ -7,6 +7,22 @@ namespace CDLAB.Core
 {
     public static class VXRootPathsProvider
     {
+        // As the installer does: the files shipped beside the program under Documents go to the same place under the
+        // documents root, none replacing a file already there.
+        static VXRootPathsProvider()
+        {
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Documents");
+            if (!Directory.Exists(shipped))
+                return;
+            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(DocumentsRootPath, file.Substring(shipped.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                if (!File.Exists(target))
+                    File.Copy(file, target);
+            }
+        }
+
         public static string DocumentsRootPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "CDLAB");
 
         public static string ApplicationRootPath => Path.Combine(DocumentsRootPath, "Application");

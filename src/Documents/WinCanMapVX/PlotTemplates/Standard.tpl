@@ -1,0 +1,1 @@
+TEXT1=|||@date{Date: ;yyyy-MM-dd}
