@@ -869,7 +869,7 @@ namespace PeldeVex
 
                 case "DRAW_POINT":
                 case DrawPointAdvKey:
-                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawPoint : ExtendedViewerMode.gisUserDefined;
+                    this.MAPVXGisViewer.m_ExtendedMode = (tool.Checked) ? ExtendedViewerMode.gisDrawPointDirect : ExtendedViewerMode.gisUserDefined;
                     break;
 
                 case "DRAW_LINE":

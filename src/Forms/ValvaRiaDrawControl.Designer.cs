@@ -90,7 +90,6 @@ namespace PeldeVex.Forms
             this.StyleOptionsGroupBox.TabIndex = 3;
             this.StyleOptionsGroupBox.TabStop = false;
             this.StyleOptionsGroupBox.Text = "Style Options";
-            this.StyleOptionsGroupBox.Visible = false;
             // 
             // label1
             // 

@@ -97,7 +97,7 @@ namespace PeldeVex.Tests
             Assert.Null(_app.LastUnhandled);
         }
 
-        // Line, point and polygon through the editor, rectangle by a drag, circle by a click and its radius.
+        // Line and polygon through the editor, a point by a click, rectangle by a drag, circle by a click and its radius.
         [Fact]
         public void DrawLinePointPolygonRectangleAndCircle()
         {
@@ -107,8 +107,7 @@ namespace PeldeVex.Tests
             Press(50, 40);
             _app.Click("SHAPE_END_EDIT");
             _app.Click("DRAW_POINT");
-            Press(70, 20);
-            _app.Click("SHAPE_END_EDIT");
+            Drag(70, 20, 70, 20);
             _app.Click("DRAW_POLYGON");
             Press(10, 60);
             Press(30, 60);
@@ -274,12 +273,10 @@ namespace PeldeVex.Tests
             Layer("LINESTRING(10 10, 90 10)");
             _app.Run(() => ((ComboBoxTool)Tools.Tools["SNAP_LAYER"]).Value = _layer.Caption);
             _app.Click("DRAW_POINT");
-            Press(89.7, 10.3);
-            _app.Click("SHAPE_END_EDIT");
+            Drag(90.3, 10.3, 90.3, 10.3);
             KeyS();
             _app.Click("DRAW_POINT");
-            Press(50.3, 10.3);
-            _app.Click("SHAPE_END_EDIT");
+            Drag(50.3, 10.3, 50.3, 10.3);
             KeyS();
             Assert.False(_app.Run(() => ((StateButtonTool)Tools.Tools["SNAP_NODE"]).Checked || ((StateButtonTool)Tools.Tools["SNAP_LINE"]).Checked));
             _app.Run(() => ((ComboBoxTool)Tools.Tools["SNAP_LAYER"]).Value = null);
@@ -343,6 +340,73 @@ namespace PeldeVex.Tests
             extent = _app.Run(() => _image.Extent);
             _app.Run(() => _app.Viewer.GISViewer.CS = cs);
             Assert.InRange(extent.XMax - extent.XMin, 118, 122);
+        }
+
+        // Fills the file dialog the program shows (Mono's own form) with the path and accepts it, as DataTests.FileDialog does.
+        private void FileDialog(string path)
+        {
+            Form box = _app.MonoDialog();
+            _app.Run(() =>
+            {
+                All(box).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)box.AcceptButton).PerformClick();
+            });
+            for (int i = 0; i < 100 && _app.Run(() => !box.IsDisposed && box.Visible); i++)
+                System.Threading.Thread.Sleep(100);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        // The file's layer in the map (other than the one given), once the program has added it.
+        private TGIS_LayerVector LayerOf(string path, TGIS_Layer other = null)
+        {
+            TGIS_LayerVector layer = null;
+            for (int i = 0; i < 100 && layer == null; i++, System.Threading.Thread.Sleep(100))
+                layer = _app.Run(() => _app.Viewer.GISViewer.Items.OfType<TGIS_LayerVector>().FirstOrDefault(l => l.Path == path && l != other));
+            return layer;
+        }
+
+        // Job 50: the draw pane's new draw layer shows in the legend, Draw Point gives its point the symbol picked in the
+        // pane, and the layer saved, removed and added again keeps the point and its fields.
+        [Fact]
+        public void DrawLayerFromThePaneKeepsPointsWithThePickedSymbol()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "draw" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".tab");
+            var pane = _app.Form.winCanDrawControl1;
+            // The DRAW tool's own entry at the top of its submenu opens the pane (App.Click finds the submenu itself).
+            var draw = _app.Run(() => _app.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
+                .First(m => (m.Tag as ToolBase)?.Key == "DRAW").DropDownItems[0]);
+            _app.Run(() => draw.PerformClick());
+            try
+            {
+                _app.Form.BeginInvoke(new Action(Field<Button>(pane, "addDrawLayerFileBtn").PerformClick));
+                FileDialog(path);
+                _layer = LayerOf(path);
+                Assert.Contains(Path.GetFileNameWithoutExtension(path), _app.Run(() => All(_app.Form.GISLegend).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+                _app.Run(() =>
+                {
+                    pane.pointStylesListView.Items.Cast<ListViewItem>().Single(i => i.Text == "Blank").Selected = true;
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pane.pointStylesListView, new object[] { EventArgs.Empty });
+                    _app.Viewer.GISViewer.VisibleExtent = new TGIS_Extent(0, 0, 100, 100);
+                    _app.Form.GISLegend.GIS_Layer = _layer;
+                });
+                _app.Click("DRAW_POINT");
+                Drag(40, 30, 40, 30);
+                Assert.Equal("Blank", Shapes().Single().GetField("ItemStyle"));
+                _app.Click("SAVE_LAYER");
+                _app.Click("LAYER_REMOVE");
+                _app.Click("LAYER_ADD");
+                FileDialog(path);
+                _layer = LayerOf(path, _layer);
+                var point = Shapes().Single();
+                _app.Run(() =>
+                {
+                    Assert.Equal(new[] { "ItemName", "ItemStyle", "ItemAngle", "LabelText" }, _layer.Fields.Select(f => f.NewName));
+                    Assert.Equal("Blank", point.GetField("ItemStyle"));
+                    Assert.Equal(40, point.GetPoint(0, 0).X, 0);
+                });
+            }
+            finally { _app.Run(() => draw.PerformClick()); }
         }
 
         // The DRAW tool (its own entry at the top of its submenu) opens the drawing pane and closes it again.

@@ -340,7 +340,7 @@ namespace PeldeVex.Tests
             MenuClick("puMenuMainPlaceStartNode");
             // The drawing tool is chosen in the program's dialog (point by default).
             _app.Dialog<DrawToolSelectionForm>(f => ((Button)f.AcceptButton).PerformClick());
-            Wait(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisDrawPoint);
+            Wait(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisDrawPointDirect);
             Assert.Equal("MH1", _app.Run(() => _app.Viewer.SelectedItemWithMissingShape?.Key));
             Assert.Equal(layers.ManholeLayer, _app.Run(() => _app.Viewer.SelectionLayer));
         }

@@ -270,8 +270,11 @@ namespace PeldeVex.Tests
                     _app.Viewer.SelectionLayer = _app.Viewer.VxLayers.ManholeLayer;
                 });
                 _app.Click("DRAW_POINT");
+                // The mouse comes to the point, then clicks it.
+                var at = _app.Run(() => _app.Viewer.GISViewer.MapToScreen(new TatukGIS.NDK.TGIS_Point(2600050, 1200050)));
+                _app.Run(() => typeof(System.Windows.Forms.Control).GetMethod("OnMouseMove", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(_app.Viewer.GISViewer, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, at.X, at.Y, 0) }));
                 ClickMap(_app, 2600050, 1200050);
-                _app.Click("SHAPE_END_EDIT");
                 _app.Dialog<NodeForm>(f =>
                 {
                     Assert.Equal("MH5", f.tbName.Text);

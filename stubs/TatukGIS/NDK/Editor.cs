@@ -19,16 +19,17 @@ namespace TatukGIS.NDK
         MovePoints
     }
 
-    // Point, PointToPoint and Explicit snap to the vertices of the snap layer; the others to its lines.
+    // Two kinds of snapping under the names the program uses: Point, PointToPoint and Explicit snap to the vertices of
+    // the snap layer, the others to its lines (the viewer's own snapping asks for PointToPoint and PointToLine).
     public enum TGIS_EditorSnapType
     {
         Point,
         Line,
-        Arc,
-        Vertex,
-        Explicit,
-        PointToPoint,
-        PointToLine
+        Arc = Line,
+        Vertex = Line,
+        Explicit = Point,
+        PointToPoint = Point,
+        PointToLine = Line
     }
 
     public delegate void TGIS_EditorPointChangeEvent(object _sender, TGIS_EditorPointChangeEventArgs _e);
@@ -283,7 +284,7 @@ namespace TatukGIS.NDK
             double margin = FViewer.ToLayerDistance(layer, new TGIS_Point(_ptg.X, _ptg.Y), FViewer.TwipsToPixels(SnapMargin) / FViewer.Zoom);
             var ptg = FViewer.ToLayerCS(layer, _ptg);
             var extent = new TGIS_Extent(ptg.X - margin, ptg.Y - margin, ptg.X + margin, ptg.Y + margin);
-            bool toVertex = SnapType == TGIS_EditorSnapType.Point || SnapType == TGIS_EditorSnapType.PointToPoint || SnapType == TGIS_EditorSnapType.Explicit;
+            bool toVertex = SnapType == TGIS_EditorSnapType.Point;
             double bestDist = margin;
             TGIS_Point3D? best = null;
             foreach (TGIS_Shape shape in layer.Loop(extent))

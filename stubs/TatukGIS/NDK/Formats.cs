@@ -1,4 +1,4 @@
-// Stand-in for the TatukGIS GIS engine: file-backed layers (shapefile via NetTopologySuite.IO.Esri.Shapefile, GeoJSON, images by world file, grids, projects, user-defined layers, .ttkls layer files of the FILEGDB dialect through the Esri.FileGDB stand-in); DXF, TAB, KML and MrSID files raise EGIS_Exception.
+// Stand-in for the TatukGIS GIS engine: file-backed layers (shapefile via NetTopologySuite.IO.Esri.Shapefile, GeoJSON, images by world file, grids, projects, user-defined layers, .ttkls layer files of the FILEGDB dialect through the Esri.FileGDB stand-in, TAB layers the stand-in wrote in that form); DXF, KML, MrSID and other TAB files raise EGIS_Exception.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -222,7 +222,8 @@ namespace TatukGIS.NDK
 
     /// <summary>
     /// A .ttkls layer file: "Key = value" lines. The FILEGDB dialect names a geodatabase by Path, relative to the file,
-    /// and its table by Layer; the table's rows become the shapes, its geometry WKT, its other fields the attributes.
+    /// and its table by Layer (CS, where given, is the layer's coordinate system as WKT); the table's rows become the
+    /// shapes, its geometry WKT, its other fields the attributes.
     /// </summary>
     public class TGIS_LayerTTKLS : TGIS_LayerVector
     {
@@ -235,6 +236,8 @@ namespace TatukGIS.NDK
                 throw new EGIS_Exception(0, "Unsupported file format", Path, 0);
             Items.Clear();
             Fields.Clear();
+            if (keys.TryGetValue("CS", out string wkt) && wkt != "")
+                CS = TGIS_CSFactory.ByWKT(wkt);
             string gdb = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(Path)), keys["Path"]);
             using (var table = Esri.FileGDB.Geodatabase.Open(gdb).OpenTable(keys["Layer"].TrimStart('\\', '/')))
             {
@@ -280,8 +283,40 @@ namespace TatukGIS.NDK
     {
     }
 
-    public class TGIS_LayerTAB : TGIS_LayerUnsupported
+    /// <summary>
+    /// A MapInfo table. The stand-in reads only the tables it wrote itself: a layer file of the FILEGDB dialect naming
+    /// the geodatabase beside it (the file's name with .gdb), whose table holds the fields and each shape as WKT with
+    /// its values; any other file raises the engine's exception, as the .ttkls layer does.
+    /// </summary>
+    public class TGIS_LayerTAB : TGIS_LayerTTKLS
     {
+        public override void SaveAll()
+        {
+            var live = Items.Where(s => !s.IsDeleted && s.GetNumPoints() > 0).ToList();
+            base.SaveAll();
+            string name = System.IO.Path.GetFileNameWithoutExtension(Path), gdb = System.IO.Path.ChangeExtension(Path, ".gdb");
+            var fields = Fields.Select(fi => new Esri.FileGDB.FieldDef
+            {
+                Name = fi.NewName, IsNullable = true, Length = fi.Width,
+                Type = fi.FieldType == TGIS_FieldType.Number && fi.Decimal == 0 ? Esri.FileGDB.FieldType.Integer
+                    : fi.FieldType == TGIS_FieldType.Number || fi.FieldType == TGIS_FieldType.Float ? Esri.FileGDB.FieldType.Double
+                    : fi.FieldType == TGIS_FieldType.Date ? Esri.FileGDB.FieldType.Date : Esri.FileGDB.FieldType.String
+            }).Concat(new[] { new Esri.FileGDB.FieldDef { Name = "GIS_WKT", Type = Esri.FileGDB.FieldType.Geometry } }).ToArray();
+            if (Directory.Exists(gdb)) Directory.Delete(gdb, true);
+            using (var table = Esri.FileGDB.Geodatabase.Create(gdb).CreateTable(name, fields, null))
+                foreach (var s in live)
+                {
+                    var row = table.CreateRowObject();
+                    foreach (var fi in Fields)
+                    {
+                        var v = s.GetField(fi.NewName);
+                        row.SetString(fi.NewName, v == null || v is DBNull ? null : Convert.ToString(v, CultureInfo.InvariantCulture));
+                    }
+                    row.SetString("GIS_WKT", s.ExportToWKT());
+                    table.Insert(row);
+                }
+            File.WriteAllLines(Path, new[] { "[TatukGIS Layer]", "Dialect = FILEGDB", "Layer = " + name, "Path = " + name + ".gdb", "CS = " + CS.WKT });
+        }
     }
 
     public class TGIS_LayerKML : TGIS_LayerUnsupported
