@@ -273,7 +273,7 @@ namespace PeldeVex.Tests
             Layer("LINESTRING(10 10, 90 10)");
             _app.Run(() => ((ComboBoxTool)Tools.Tools["SNAP_LAYER"]).Value = _layer.Caption);
             _app.Click("DRAW_POINT");
-            Drag(90.3, 10.3, 90.3, 10.3);
+            Drag(89.7, 10.3, 89.7, 10.3);
             KeyS();
             _app.Click("DRAW_POINT");
             Drag(50.3, 10.3, 50.3, 10.3);

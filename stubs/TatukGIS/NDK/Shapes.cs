@@ -361,21 +361,16 @@ namespace TatukGIS.NDK
             return g.Distance(pt);
         }
 
+        // The shape's vertex nearest to the point (snapping to a point snaps to a vertex; LocateEx gives points on lines).
         public TGIS_Point3D GetSnapPoint3D(TGIS_Point3D _ptg, double _prec, ref double _dist)
         {
             TGIS_Point3D best = _ptg;
             double bestDist = double.MaxValue;
-            foreach (var part in FParts)
-                for (int k = 0; k < part.Count; k++)
-                {
-                    var a = part[k];
-                    var b = k + 1 < part.Count ? part[k + 1] : a;
-                    double dx = b.X - a.X, dy = b.Y - a.Y, len = dx * dx + dy * dy;
-                    double t = len == 0 ? 0 : Math.Max(0, Math.Min(1, ((_ptg.X - a.X) * dx + (_ptg.Y - a.Y) * dy) / len));
-                    var q = new TGIS_Point3D(a.X + t * dx, a.Y + t * dy, a.Z + t * (b.Z - a.Z), a.M + t * (b.M - a.M));
-                    double d = Math.Sqrt((q.X - _ptg.X) * (q.X - _ptg.X) + (q.Y - _ptg.Y) * (q.Y - _ptg.Y));
-                    if (d < bestDist) { bestDist = d; best = q; }
-                }
+            foreach (var a in FParts.SelectMany(p => p))
+            {
+                double d = Math.Sqrt((a.X - _ptg.X) * (a.X - _ptg.X) + (a.Y - _ptg.Y) * (a.Y - _ptg.Y));
+                if (d < bestDist) { bestDist = d; best = a; }
+            }
             _dist = bestDist;
             return best;
         }
