@@ -72,7 +72,7 @@ namespace PeldeVex.Tests
         {
             ToolStripItem item = Run(() => Find(Form.MainMenuStrip.Items, key));
             Assert.True(item != null, key + " is not in the menu");
-            Assert.True(Run(() => item.Enabled && item.Available), key + " is not enabled");
+            Assert.True(Run(() => item.Enabled && item.Available && item.OwnerItem.Enabled), key + " is not enabled");
             Form.BeginInvoke(new Action(() =>
             {
                 try { item.PerformClick(); }
@@ -88,7 +88,8 @@ namespace PeldeVex.Tests
                 if (item is ToolStripDropDownItem dropDown && Find(dropDown.DropDownItems, key) is ToolStripItem found)
                     return found;
                 if (item.Tag is Infragistics.Win.UltraWinToolbars.ToolBase tool && tool.Key == key)
-                    return item;
+                    return tool is Infragistics.Win.UltraWinToolbars.PopupMenuTool && item is ToolStripDropDownItem popup && popup.DropDownItems.Count > 0 && popup.DropDownItems[0].Tag == null
+                        ? popup.DropDownItems[0] : item;
             }
             return null;
         }

@@ -79,16 +79,6 @@ namespace PeldeVex.Tests
             return false;
         }
 
-        // Clicks a ribbon tool as a user does; a segmented drop-down tool (HOME_LAYER, WINCANMAP, ...) on its own first entry.
-        private void ClickTool(string key)
-        {
-            var find = typeof(App).GetMethod("Find", BindingFlags.NonPublic | BindingFlags.Static);
-            var item = (ToolStripMenuItem)_app.Run(() => find.Invoke(null, new object[] { _app.Form.MainMenuStrip.Items, key }));
-            Assert.True(_app.Run(() => item.Enabled && item.Available), key + " is not enabled");
-            _app.Form.BeginInvoke(new Action(item.HasDropDownItems ? item.DropDownItems[0].PerformClick : (Action)item.PerformClick));
-            _app.Run(() => { });
-        }
-
         // The layers the test added, bottom first.
         private string[] Names() => _app.Run(() => _app.Viewer.GISViewer.Items.Where(l => !_before.Contains(l)).Select(l => l.Name).ToArray());
 
@@ -251,12 +241,12 @@ namespace PeldeVex.Tests
             {
                 var pane = _app.Run(() => _app.Form.dockManager.PaneFromControl((Control)Get(_app.Form, control)));
                 bool closed = _app.Run(() => pane.Closed);
-                ClickTool(key);
+                _app.Click(key);
                 Assert.True(closed != _app.Run(() => pane.Closed), key);
-                ClickTool(key);
+                _app.Click(key);
                 Assert.True(closed == _app.Run(() => pane.Closed), key);
             }
-            ClickTool("WINCANMAP");
+            _app.Click("WINCANMAP");
             _app.Dialog<PeldeVex.Forms.AboutForm>(f => f.Close());
         }
 
