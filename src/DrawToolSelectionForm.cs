@@ -17,7 +17,7 @@ namespace PeldeVex
         {
             _options = new[]
             {
-                CreateOption("DRAW_POINT", ExtendedViewerMode.gisDrawPoint, Translation.Txt(CLASS_NAME, "rbPoint", "Point"), 0),
+                CreateOption("DRAW_POINT", ExtendedViewerMode.gisDrawPointDirect, Translation.Txt(CLASS_NAME, "rbPoint", "Point"), 0),
                 CreateOption("DRAW_CIRCLE", ExtendedViewerMode.gisDrawCircleCenter, Translation.Txt(CLASS_NAME, "rbCircle", "Circle"), 1),
                 CreateOption("DRAW_RECTANGLE", ExtendedViewerMode.gisDrawRectangle, Translation.Txt(CLASS_NAME, "rbRectangle", "Rectangle"), 2),
                 CreateOption("DRAW_POLYGON", ExtendedViewerMode.gisDrawPolygon, Translation.Txt(CLASS_NAME, "rbPolygon", "Polygon"), 3)

@@ -172,10 +172,17 @@ namespace PeldeVex.Tests
         [Fact]
         public void JoinsAreSetFromTheLegendMenu()
         {
+            var other = Open(MakePoints(NewDir(), "b", "a"));
+            _app.Run(() => other.Name = "other");
             var layer = Open(MakePoints(NewDir(), "a"));
             try
             {
-                _app.Run(() => _app.Form.BeginInvoke(new Action(_app.Viewer.SetJoins)));
+                _app.Run(() =>
+                {
+                    _app.Form.puLegend.Show(_app.Form.GISLegend, System.Drawing.Point.Empty);
+                    _app.Form.BeginInvoke(new Action(_app.Form.puLegend.Items["setJoinsToolStripMenuItem"].PerformClick));
+                    _app.Form.puLegend.Close();
+                });
                 _app.Dialog<SetJoinsForm>(f =>
                 {
                     f.textBox1.Text = "pts.NAME";
@@ -183,14 +190,19 @@ namespace PeldeVex.Tests
                     ((Button)f.AcceptButton).PerformClick();
                 });
                 Closed<SetJoinsForm>();
-                Until(() => layer.JoinPrimary != "");
-                _app.Run(() =>
-                {
-                    Assert.Equal("pts.NAME", layer.JoinPrimary);
-                    Assert.Equal("other.NAME", layer.JoinForeign);
-                });
+                // The point, selected and shown in the shape info pane (SELECT_INFO's own entry), lists the row of the other layer with its name.
+                var info = _app.Run(() => _app.Form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
+                    .First(i => (i.Tag as Infragistics.Win.UltraWinToolbars.ToolBase)?.Key == "SELECT_INFO").DropDownItems[0]);
+                _app.Run(() => layer.GetShape(1).IsSelected = true);
+                _app.Run(info.PerformClick);
+                Assert.Equal("2", _app.Run(() => Field<DataGridView>(_app.Viewer.InfoControl, "gisDataGridView").Rows[0].Cells["NO"].Value));
+                _app.Run(info.PerformClick);
             }
-            finally { Close(layer); }
+            finally
+            {
+                Close(layer);
+                Close(other);
+            }
         }
 
         [Fact]
@@ -358,10 +370,14 @@ namespace PeldeVex.Tests
             FileDialog(shp);
             press("Import...");
             FileDialog(project);
-            Assert.Contains("open the project", _app.Answer(DialogResult.No));
-            var layer = new TGIS_LayerProject { Path = project };
-            layer.Open();
-            Assert.Equal("pts", Assert.IsAssignableFrom<TGIS_Layer>(layer.Items.Cast<object>().Single()).Name);
+            Assert.Contains("open the project", _app.Answer(DialogResult.Yes));
+            try
+            {
+                Assert.Equal(new[] { "pts" }, _app.Run(() => _app.Viewer.GISViewer.Items.Cast<TGIS_Layer>().Select(l => l.Name).ToArray()));
+                Assert.Equal("a", _app.Run(() => ((TGIS_LayerVector)_app.Viewer.GISViewer.Items[0]).GetShape(1).GetField("NAME")));
+                Assert.EndsWith(" -  imported", _app.Run(() => _app.Form.Text));
+            }
+            finally { _app.Click("FILE_NEW_PROJECT"); }
         }
 
         [Fact]

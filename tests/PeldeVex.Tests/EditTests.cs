@@ -169,7 +169,7 @@ namespace PeldeVex.Tests
             Assert.Equal(10, Shapes().Single().GetPoint(0, 0).X, 0);
         }
 
-        // Ending an edit puts a command on the program's undo stack (UNDO/REDO are licence-tagged: behind the check).
+        // Ending an edit puts a command on the program's undo stack; UNDO takes the edit back and REDO makes it again.
         [Fact]
         public void UndoAndRedoAnEndedEdit()
         {
@@ -179,9 +179,9 @@ namespace PeldeVex.Tests
             Drag(20, 20, 60, 70);
             _app.Click("SHAPE_END_EDIT");
             Assert.Equal(60, Shapes().Single().GetPoint(0, 0).X, 0);
-            _app.Run(() => _app.Form.UndoManager.Undo());
+            _app.Click("UNDO");
             Assert.Equal(20, Shapes().Single().GetPoint(0, 0).X, 0);
-            _app.Run(() => _app.Form.UndoManager.Redo());
+            _app.Click("REDO");
             Assert.Equal(70, Shapes().Single().GetPoint(0, 0).Y, 0);
         }
 
@@ -262,7 +262,15 @@ namespace PeldeVex.Tests
             });
             _app.Run(() =>
             {
-                Assert.True(grid.MaxHeight > grid.MinHeight);
+                // The cell of a map point: its row read from the grid.
+                Func<double, double, float> cell = (x, y) =>
+                {
+                    var e = grid.Extent;
+                    float[] line = null;
+                    grid.ReadGridLine(ref line, (int)((e.YMax - y) / (e.YMax - e.YMin) * grid.BitHeight), 0, grid.BitWidth);
+                    return line[(int)((x - e.XMin) / (e.XMax - e.XMin) * grid.BitWidth)];
+                };
+                Assert.True(cell(21, 20) > cell(80, 20));
                 _app.Viewer.GISViewer.Delete(grid.Name);
             });
         }

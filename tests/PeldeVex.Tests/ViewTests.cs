@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using PeldeVex.Forms;
@@ -97,10 +98,40 @@ namespace PeldeVex.Tests
         private static T Invoke<T>(object owner, string name, params object[] args) =>
             (T)owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).Invoke(owner, args);
 
+        // Shift and Ctrl pressed or released: their key events sent through the X server to the main window.
+        private void ShiftCtrl(bool down)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero), window = _app.Run(() => _app.Form.Handle);
+            foreach (int keysym in new[] { 0xffe1, 0xffe3 }) // Shift_L, Control_L
+            {
+                var key = new XKeyEvent { type = down ? 2 : 3, display = display, window = window, same_screen = 1, keycode = XKeysymToKeycode(display, (IntPtr)keysym) };
+                XSendEvent(display, window, false, IntPtr.Zero, ref key);
+            }
+            XCloseDisplay(display);
+            _app.Run(() => { });
+        }
+
+        [StructLayout(LayoutKind.Sequential, Size = 192)]
+        private struct XKeyEvent
+        {
+            public int type;
+            public IntPtr serial;
+            public int send_event;
+            public IntPtr display, window, root, subwindow, time;
+            public int x, y, x_root, y_root;
+            public uint state, keycode;
+            public int same_screen;
+        }
+
+        [DllImport("libX11.so.6")] private static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] private static extern uint XKeysymToKeycode(IntPtr display, IntPtr keysym);
+        [DllImport("libX11.so.6")] private static extern int XSendEvent(IntPtr display, IntPtr window, bool propagate, IntPtr mask, ref XKeyEvent e);
+        [DllImport("libX11.so.6")] private static extern int XCloseDisplay(IntPtr display);
+
         private static Control Named(Control root, string name) =>
             root.Name == name ? root : root.Controls.Cast<Control>().Select(c => Named(c, name)).FirstOrDefault(c => c != null);
 
-        // A segmented popup tool (SELECT_INFO) shows its own face as the first item of its menu.
+        // A segmented popup tool (SELECT_INFO) shows its own face as the first item of its menu; the click is queued.
         private void ClickFace(string key)
         {
             _app.Run(() =>
@@ -108,7 +139,7 @@ namespace PeldeVex.Tests
                 var menu = _app.Form.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
                     .First(i => i.Tag is ToolBase tool && tool.Key == key);
                 Assert.True(menu.Enabled);
-                menu.DropDownItems[0].PerformClick();
+                _app.Form.BeginInvoke(new Action(menu.DropDownItems[0].PerformClick));
             });
         }
 
@@ -379,18 +410,22 @@ namespace PeldeVex.Tests
             var layer = AddSquares();
             try
             {
-                // SELECT_INFO with Shift+Ctrl opens the service tools; the test starts behind the key check.
                 _app.Run(() => layer.Loop().First().IsSelected = true);
                 string log = CDLAB.Core.Logs.Logger.LogFilePath;
                 long before = File.Exists(log) ? new FileInfo(log).Length : 0;
-                _app.Run(() =>
+                // SELECT_INFO clicked with Shift+Ctrl held opens the service tools.
+                ShiftCtrl(true);
+                try
                 {
-                    using (var form = new ServiceTools(_app.Viewer))
+                    ClickFace("SELECT_INFO");
+                    _app.Dialog<ServiceTools>(f =>
                     {
-                        Invoke<object>(form, "btnLogSelectedShapes_Click", null, EventArgs.Empty);
-                        Invoke<object>(form, "btnProjectLayers_Click", null, EventArgs.Empty);
-                    }
-                });
+                        Field<Button>(f, "btnLogSelectedShapes").PerformClick();
+                        Field<Button>(f, "btnProjectLayers").PerformClick();
+                        f.Close();
+                    });
+                }
+                finally { ShiftCtrl(false); }
                 string added = File.ReadAllText(log).Substring((int)before);
                 Assert.Contains("selected shapes: 1", added);
                 Assert.Contains(layer.Name, added);

@@ -179,8 +179,7 @@ namespace PeldeVex.Tests
         {
             var layers = Connect();
             Select(layers.SectionLayer, 2600057.5, 1200020);
-            // The tool carries a licence tag (off without a key); this is what it runs behind the check.
-            _app.Form.BeginInvoke(new Action(_app.Viewer.DeleteObject));
+            _app.Click("DELETE_OBJECT");
             Assert.Equal("Are you sure you want to delete these objects?", _app.Answer(DialogResult.OK));
             Wait(() => Sent.Contains("\"SendDeletedEntities\",\"content\":[{\"id\":\"00000000-0000-4000-8000-000000000201\",\"entityType\":\"Section\"}]"));
             Wait(() => !layers.SectionLayer.Loop().Any(s => ((CDLAB.WinCan.SDK.GIS.Model.IGisObject)s.TagPointer).Key == "MH2-MH3"));
@@ -276,20 +275,31 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void HostCommandShiftNodeSelectsTheNodeForShifting()
+        public void HostCommandShiftNodeSendsTheNodeDraggedToItsPlace()
         {
-            var layers = Connect(j => j["Commands"] = new JArray(Command("map/ShiftNode", "<N><NodeId>00000000-0000-4000-8000-000000000102</NodeId></N>")), 1);
+            Connect(j => j["Commands"] = new JArray(Command("map/ShiftNode", "<N><NodeId>00000000-0000-4000-8000-000000000102</NodeId></N>")), 1);
             Assert.Equal("Shift the selected node", _messages.Single());
-            Assert.True(_app.Run(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisMoveNodeEx && _app.Viewer.Selection.SelectedShapes.Single() == Shape(layers.ManholeLayer, "MH3")));
+            Drag(2600075, 1200030, 2600080, 1200032);
+            Assert.Contains("\"NodeInfo\",\"args\":[{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000102\",\"OBJ_Shape_WKT\":\"MULTIPOINT Z (2600080.0", Sent);
         }
 
         [Fact]
-        public void HostCommandPlotNodeWaitsForThePointOfTheNode()
+        public void HostCommandPlotNodeSendsTheNodeAtTheClickedPoint()
         {
             Connect(j => j["Commands"] = new JArray(Command("map/PlotNode", "<N><NodeId>00000000-0000-4000-8000-000000000101</NodeId></N>")), 1);
             Assert.Equal("Click to plot the node", _messages.Single());
-            Assert.Equal(ExtendedViewerMode.gisDrawPointDirect, _app.Run(() => _app.Viewer.m_ExtendedMode));
-            Assert.Equal("MH2", _app.Run(() => _app.Viewer.SelectedItemWithMissingShape?.Key));
+            Assert.Contains("\"OBJ_Key\":\"MH2\",\"OBJ_Shape_WKT\":\"MULTIPOINT Z((2600049.9", ClickNode("MH2"));
+        }
+
+        /// <summary>Clicks the map where the node goes and confirms the node form; returns what is then sent.</summary>
+        private string ClickNode(string key)
+        {
+            Mouse("OnMouseMove", 2600050, 1200050, MouseButtons.None);
+            Mouse("OnMouseDown", 2600050, 1200050, MouseButtons.Left, queued: true);
+            _app.Dialog<NodeForm>(f => f.AcceptButton.PerformClick());
+            Mouse("OnMouseUp", 2600050, 1200050, MouseButtons.Left);
+            Wait(() => Sent.Contains("\"OBJ_Key\":\"" + key + "\""));
+            return Sent;
         }
     
         /// <summary>Clicks an item of the map's context menu; where it asks, the box is answered and its text returned.</summary>
@@ -303,6 +313,19 @@ namespace PeldeVex.Tests
             return null;
         }
 
+        /// <summary>True when the map, painted as the viewer paints it, shows the colour within a pixel of a map point moved by dx, dy pixels.</summary>
+        private bool Painted(Color color, double x, double y, int dx, int dy) => _app.Run(() =>
+        {
+            var viewer = _app.Viewer.GISViewer;
+            using (var map = new Bitmap(viewer.Width, viewer.Height))
+            {
+                viewer.DrawToBitmap(map, new Rectangle(Point.Empty, viewer.Size));
+                Point p = viewer.MapToScreen(new TGIS_Point(x, y));
+                return Enumerable.Range(0, 9).Select(i => map.GetPixel(p.X + dx + i % 3 - 1, p.Y + dy + i / 3 - 1))
+                    .Any(c => Math.Abs(c.R - color.R) + Math.Abs(c.G - color.G) + Math.Abs(c.B - color.B) < 100);
+            }
+        });
+
         [Fact]
         public void ContextMenuExplodesAndJoinsSections()
         {
@@ -312,18 +335,17 @@ namespace PeldeVex.Tests
             // Ctrl+click adds the second section.
             _app.Run(() => _app.Viewer.Selection.SelectLocalizeLayer(new TGIS_Point(2600057.5, 1200020), SelectionType.SelectToggle));
             Assert.Equal(2, _app.Run(() => _app.Viewer.Selection.Count));
-            var manipulator = typeof(MAPVXGisViewer).GetProperty("ShapeManipulator", BindingFlags.NonPublic | BindingFlags.Instance);
-            // Explode draws the selected sections (or the inspections of one section) apart over the map until the next click.
+            // Explode draws the selected sections (or the inspections of one section) apart over the map until the next click:
+            // aside from the section by 12 pixels per inspection, or 30 per section, across its direction as the program takes it (x and y swapped).
             Assert.Contains("Please select single section", MenuClick("puMenuMainExplodeInspections", asks: true));
             Select(layers.SectionLayer, 2600020, 1200005);
             MenuClick("puMenuMainExplodeInspections");
-            Assert.Equal("ExpoldeInspections", _app.Run(() => manipulator.GetValue(_app.Viewer)?.GetType().Name));
-            _app.Run(() => _app.Viewer.GISViewer.Refresh());
+            Assert.True(Painted(Color.Red, 2600020, 1200005, 2, 11), "the inspection in red beside its section");
             _app.Run(() => _app.Viewer.SelectionLayer = layers.SectionLayer);
             _app.Run(() => _app.Viewer.Selection.SelectLocalizeLayer(new TGIS_Point(2600057.5, 1200020), SelectionType.SelectToggle));
             MenuClick("puMenuMainExplodeSections");
-            Assert.Equal("ExpoldeSections", _app.Run(() => manipulator.GetValue(_app.Viewer)?.GetType().Name));
-            _app.Run(() => _app.Viewer.GISViewer.Refresh());
+            Assert.True(Painted(Color.Blue, 2600020, 1200005, 7, 29), "the first section in blue");
+            Assert.True(Painted(Color.Purple, 2600057.5, 1200020, 14, 58), "the second section in purple, further aside");
             Assert.Null(_app.LastUnhandled);
             MenuClick("puMenuMainJoinSections");
             Assert.Contains("\"fields\":{\"OBJ_PK\":\"00000000-0000-4000-8000-000000000200\",\"OBJ_ToNode_REF\":\"00000000-0000-4000-8000-000000000102\",\"OBJ_Shape_WKT\":\"LINESTRING Z", Sent);
@@ -333,16 +355,15 @@ namespace PeldeVex.Tests
         }
     
         [Fact]
-        public void PlaceStartNodeWaitsForTheStartNodeOfTheSelectedSectionToBeDrawn()
+        public void PlaceStartNodeSendsTheStartNodeOfTheSelectedSectionDrawnOnTheMap()
         {
             var layers = Connect();
             Select(layers.SectionLayer, 2600020, 1200005);
             MenuClick("puMenuMainPlaceStartNode");
             // The drawing tool is chosen in the program's dialog (point by default).
             _app.Dialog<DrawToolSelectionForm>(f => ((Button)f.AcceptButton).PerformClick());
-            Wait(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisDrawPoint);
-            Assert.Equal("MH1", _app.Run(() => _app.Viewer.SelectedItemWithMissingShape?.Key));
-            Assert.Equal(layers.ManholeLayer, _app.Run(() => _app.Viewer.SelectionLayer));
+            Wait(() => _app.Viewer.m_ExtendedMode == ExtendedViewerMode.gisDrawPointDirect);
+            Assert.Contains("\"OBJ_Key\":\"MH1\",\"OBJ_Shape_WKT\":\"MULTIPOINT Z((2600049.9", ClickNode("MH1"));
         }
 
         [Fact]
