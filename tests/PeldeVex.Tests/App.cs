@@ -141,7 +141,7 @@ namespace PeldeVex.Tests
                 Thread.Sleep(100);
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
+        internal static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
             c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 
         private T WaitFor<T>(Func<T> find) where T : class

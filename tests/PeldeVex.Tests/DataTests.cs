@@ -66,26 +66,6 @@ namespace PeldeVex.Tests
             _app.Viewer.SelectionLayer = null;
         });
 
-        // Fills the file dialog the program shows (Mono's own form) with the path and accepts it; null cancels it.
-        private void FileDialog(string path)
-        {
-            Form box = _app.MonoDialog();
-            _app.Run(() =>
-            {
-                if (path == null)
-                {
-                    ((Button)box.CancelButton).PerformClick();
-                    return;
-                }
-                var name = All(box).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
-                name.Text = path;
-                ((Button)box.AcceptButton).PerformClick();
-            });
-            // Until it has closed, the window beneath it takes no clicks.
-            for (int i = 0; i < 100 && _app.Run(() => !box.IsDisposed && box.Visible); i++)
-                System.Threading.Thread.Sleep(100);
-        }
-
         // Waits until no window of type T is shown, so the code after its ShowDialog has run.
         private void Closed<T>() where T : Form
         {
@@ -105,9 +85,6 @@ namespace PeldeVex.Tests
         private static T Field<T>(object o, string name) =>
             (T)o.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
-        private static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
-            c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
-
         [Fact]
         public void AttributeTableShowsEveryShapeOfTheLayer()
         {
@@ -118,7 +95,7 @@ namespace PeldeVex.Tests
                 _app.Run(() =>
                 {
                     var panel = Assert.IsType<LayerDataControl>(layer.TagPointer);
-                    var grid = All(panel).OfType<DataGridView>().Single();
+                    var grid = App.All(panel).OfType<DataGridView>().Single();
                     Assert.Equal(3, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
                     Assert.Equal("b", grid.Rows[1].Cells["NAME"].Value);
                 });
@@ -172,10 +149,17 @@ namespace PeldeVex.Tests
         [Fact]
         public void JoinsAreSetFromTheLegendMenu()
         {
+            var other = Open(MakePoints(NewDir(), "b", "a"));
+            _app.Run(() => other.Name = "other");
             var layer = Open(MakePoints(NewDir(), "a"));
             try
             {
-                _app.Run(() => _app.Form.BeginInvoke(new Action(_app.Viewer.SetJoins)));
+                _app.Run(() =>
+                {
+                    _app.Form.puLegend.Show(_app.Form.GISLegend, System.Drawing.Point.Empty);
+                    _app.Form.BeginInvoke(new Action(_app.Form.puLegend.Items["setJoinsToolStripMenuItem"].PerformClick));
+                    _app.Form.puLegend.Close();
+                });
                 _app.Dialog<SetJoinsForm>(f =>
                 {
                     f.textBox1.Text = "pts.NAME";
@@ -183,14 +167,17 @@ namespace PeldeVex.Tests
                     ((Button)f.AcceptButton).PerformClick();
                 });
                 Closed<SetJoinsForm>();
-                Until(() => layer.JoinPrimary != "");
-                _app.Run(() =>
-                {
-                    Assert.Equal("pts.NAME", layer.JoinPrimary);
-                    Assert.Equal("other.NAME", layer.JoinForeign);
-                });
+                // The point, selected and shown in the shape info pane (SELECT_INFO's own entry), lists the row of the other layer with its name.
+                _app.Run(() => layer.GetShape(1).IsSelected = true);
+                _app.Click("SELECT_INFO");
+                Assert.Equal("2", _app.Run(() => Field<DataGridView>(_app.Viewer.InfoControl, "gisDataGridView").Rows[0].Cells["NO"].Value));
+                _app.Click("SELECT_INFO");
             }
-            finally { Close(layer); }
+            finally
+            {
+                Close(layer);
+                Close(other);
+            }
         }
 
         [Fact]
@@ -218,7 +205,7 @@ namespace PeldeVex.Tests
                 string target = Path.Combine(dir, "out" + ext);
                 _app.Click("EXPORT_LAYER");
                 _app.Dialog<LayerExportForm>(f => f.BeginInvoke(new Action(Field<Button>(f, "btnOk").PerformClick)));
-                FileDialog(target);
+                _app.FileDialog(target);
                 Closed<LayerExportForm>();
                 Assert.True(File.Exists(target), target);
             }
@@ -274,7 +261,7 @@ namespace PeldeVex.Tests
             {
                 _app.Click("EXPORT_TO_GEODATABASE");
                 _app.Dialog<PeldeVex.Integration.GeoDatabase.ExportToGeoDatabaseDialog>(f => f.BeginInvoke(new Action(Field<Button>(f, "btnOkWW").PerformClick)));
-                FileDialog(target);
+                _app.FileDialog(target);
                 Closed<PeldeVex.Integration.GeoDatabase.ExportToGeoDatabaseDialog>();
                 using (var db = Esri.FileGDB.Geodatabase.Open(target))
                     Assert.Equal(new[] { "a", "b" }, db.ExecuteSQL("SELECT * FROM pts").Select(r => r.GetString("NAME")).ToArray());
@@ -286,7 +273,7 @@ namespace PeldeVex.Tests
                 Form browser = _app.MonoDialog();
                 _app.Run(() =>
                 {
-                    var tree = All(browser).OfType<TreeView>().Single();
+                    var tree = App.All(browser).OfType<TreeView>().Single();
                     ((FolderBrowserDialog)Field<object>(tree, "parentDialog")).SelectedPath = target;
                     ((Button)browser.AcceptButton).PerformClick();
                 });
@@ -312,7 +299,7 @@ namespace PeldeVex.Tests
 <Geometrie><Geometriedaten><Knoten><Punkt><Rechtswert>100</Rechtswert><Hochwert>200</Hochwert><Punkthoehe>6</Punkthoehe></Punkt></Knoten></Geometriedaten></Geometrie>
 </AbwassertechnischeAnlage></Stammdatenkollektiv></Datenkollektive></Identifikation>");
             _app.Click("LAYER_ADD_FROM_ISYBAU_2013");
-            FileDialog(xml);
+            _app.FileDialog(xml);
             TGIS_LayerVector pipes = null;
             for (int i = 0; i < 100 && pipes == null; i++, System.Threading.Thread.Sleep(100))
                 pipes = _app.Run(() => _app.Viewer.GISViewer.Get("ISYBAU_LAYER") as TGIS_LayerVector);
@@ -350,7 +337,7 @@ namespace PeldeVex.Tests
                 "short,row",
             });
             _app.Click("LAYER_ADD_VIVAX_CSV");
-            FileDialog(csv);
+            _app.FileDialog(csv);
             TGIS_LayerVector layer = null;
             for (int i = 0; i < 100 && layer == null; i++, System.Threading.Thread.Sleep(100))
                 layer = _app.Run(() => _app.Viewer.GISViewer.Items.OfType<TGIS_LayerVector>().FirstOrDefault(l => l.Name.StartsWith("Vivax_") && l.Loop().Any()));
@@ -376,15 +363,19 @@ namespace PeldeVex.Tests
             string project = Path.Combine(dir, "imported.ttkproject");
             _app.Click("IMPORT_SHAPES_TO_VXMAP");
             Action<string> press = text => _app.Dialog<CDLAB.TatukWrapper.ImportShape.ImportShapesDialog>(f =>
-                f.BeginInvoke(new Action(All(f).OfType<Button>().Single(b => b.Text == text).PerformClick)));
+                f.BeginInvoke(new Action(App.All(f).OfType<Button>().Single(b => b.Text == text).PerformClick)));
             press("Add files...");
-            FileDialog(shp);
+            _app.FileDialog(shp);
             press("Import...");
-            FileDialog(project);
-            Assert.Contains("open the project", _app.Answer(DialogResult.No));
-            var layer = new TGIS_LayerProject { Path = project };
-            layer.Open();
-            Assert.Equal("pts", Assert.IsAssignableFrom<TGIS_Layer>(layer.Items.Cast<object>().Single()).Name);
+            _app.FileDialog(project);
+            Assert.Contains("open the project", _app.Answer(DialogResult.Yes));
+            try
+            {
+                Assert.Equal(new[] { "pts" }, _app.Run(() => _app.Viewer.GISViewer.Items.Cast<TGIS_Layer>().Select(l => l.Name).ToArray()));
+                Assert.Equal("a", _app.Run(() => ((TGIS_LayerVector)_app.Viewer.GISViewer.Items[0]).GetShape(1).GetField("NAME")));
+                Assert.EndsWith(" -  imported", _app.Run(() => _app.Form.Text));
+            }
+            finally { _app.Click("FILE_NEW_PROJECT"); }
         }
 
         [Fact]
@@ -453,7 +444,7 @@ namespace PeldeVex.Tests
                     _app.Form.puLegend.Close();
                 });
                 // With no project open, saving the project asks for its file; the test declines.
-                FileDialog(null);
+                _app.FileDialog(null);
                 swapped = _app.Run(() => _app.Viewer.GISViewer.Get("pts_25832") as TGIS_Layer);
                 Assert.Null(_app.Run(() => _app.Viewer.GISViewer.Get("pts")));
                 var point = ((TGIS_LayerVector)swapped).GetShape(1).GetPoint(0, 0);
@@ -500,7 +491,7 @@ namespace PeldeVex.Tests
             try
             {
                 _app.Click("LAYER_ADD_VIVAX_API");
-                Action<string> press = text => _app.Dialog<VivaxApiImportWizard>(f => All(f).OfType<Button>().Single(b => b.Text == text).PerformClick());
+                Action<string> press = text => _app.Dialog<VivaxApiImportWizard>(f => App.All(f).OfType<Button>().Single(b => b.Text == text).PerformClick());
                 _app.Dialog<VivaxApiImportWizard>(f =>
                 {
                     Field<TextBox>(f, "sourceLoginTextBox").Text = "user";

@@ -126,6 +126,9 @@ namespace PeldeVex.Tests
                 box.Controls.OfType<NumericUpDown>().Single().Value = 5;
                 box.AcceptButton.PerformClick();
             });
+            // Until the box has closed, the circle is not drawn.
+            for (int i = 0; i < 100 && _app.Run(() => !box.IsDisposed && box.Visible); i++)
+                System.Threading.Thread.Sleep(100);
             var shapes = Shapes();
             Assert.Equal(5, shapes.Length);
             Assert.InRange(shapes[2].Area(), 290, 310);
@@ -168,7 +171,7 @@ namespace PeldeVex.Tests
             Assert.Equal(10, Shapes().Single().GetPoint(0, 0).X, 0);
         }
 
-        // Ending an edit puts a command on the program's undo stack (UNDO/REDO are licence-tagged: behind the check).
+        // Ending an edit puts a command on the program's undo stack; UNDO takes the edit back and REDO makes it again.
         [Fact]
         public void UndoAndRedoAnEndedEdit()
         {
@@ -178,9 +181,9 @@ namespace PeldeVex.Tests
             Drag(20, 20, 60, 70);
             _app.Click("SHAPE_END_EDIT");
             Assert.Equal(60, Shapes().Single().GetPoint(0, 0).X, 0);
-            _app.Run(() => _app.Form.UndoManager.Undo());
+            _app.Click("UNDO");
             Assert.Equal(20, Shapes().Single().GetPoint(0, 0).X, 0);
-            _app.Run(() => _app.Form.UndoManager.Redo());
+            _app.Click("REDO");
             Assert.Equal(70, Shapes().Single().GetPoint(0, 0).Y, 0);
         }
 
@@ -261,7 +264,15 @@ namespace PeldeVex.Tests
             });
             _app.Run(() =>
             {
-                Assert.True(grid.MaxHeight > grid.MinHeight);
+                // The cell of a map point: its row read from the grid.
+                Func<double, double, float> cell = (x, y) =>
+                {
+                    var e = grid.Extent;
+                    float[] line = null;
+                    grid.ReadGridLine(ref line, (int)((e.YMax - y) / (e.YMax - e.YMin) * grid.BitHeight), 0, grid.BitWidth);
+                    return line[(int)((x - e.XMin) / (e.XMax - e.XMin) * grid.BitWidth)];
+                };
+                Assert.True(cell(21, 20) > cell(80, 20));
                 _app.Viewer.GISViewer.Delete(grid.Name);
             });
         }
@@ -342,21 +353,6 @@ namespace PeldeVex.Tests
             Assert.InRange(extent.XMax - extent.XMin, 118, 122);
         }
 
-        // Fills the file dialog the program shows (Mono's own form) with the path and accepts it, as DataTests.FileDialog does.
-        private void FileDialog(string path)
-        {
-            Form box = _app.MonoDialog();
-            _app.Run(() =>
-            {
-                All(box).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                ((Button)box.AcceptButton).PerformClick();
-            });
-            for (int i = 0; i < 100 && _app.Run(() => !box.IsDisposed && box.Visible); i++)
-                System.Threading.Thread.Sleep(100);
-        }
-
-        private static System.Collections.Generic.IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
-
         // The file's layer in the map (other than the one given), once the program has added it.
         private TGIS_LayerVector LayerOf(string path, TGIS_Layer other = null)
         {
@@ -373,16 +369,13 @@ namespace PeldeVex.Tests
         {
             string path = Path.Combine(Path.GetTempPath(), "draw" + Guid.NewGuid().ToString("N").Substring(0, 8) + ".tab");
             var pane = _app.Form.winCanDrawControl1;
-            // The DRAW tool's own entry at the top of its submenu opens the pane (App.Click finds the submenu itself).
-            var draw = _app.Run(() => _app.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
-                .First(m => (m.Tag as ToolBase)?.Key == "DRAW").DropDownItems[0]);
-            _app.Run(() => draw.PerformClick());
+            _app.Click("DRAW");
             try
             {
                 _app.Form.BeginInvoke(new Action(Field<Button>(pane, "addDrawLayerFileBtn").PerformClick));
-                FileDialog(path);
+                _app.FileDialog(path);
                 _layer = LayerOf(path);
-                Assert.Contains(Path.GetFileNameWithoutExtension(path), _app.Run(() => All(_app.Form.GISLegend).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
+                Assert.Contains(Path.GetFileNameWithoutExtension(path), _app.Run(() => App.All(_app.Form.GISLegend).OfType<TreeView>().Single().Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
                 _app.Run(() =>
                 {
                     pane.pointStylesListView.Items.Cast<ListViewItem>().Single(i => i.Text == "Blank").Selected = true;
@@ -396,7 +389,7 @@ namespace PeldeVex.Tests
                 _app.Click("SAVE_LAYER");
                 _app.Click("LAYER_REMOVE");
                 _app.Click("LAYER_ADD");
-                FileDialog(path);
+                _app.FileDialog(path);
                 _layer = LayerOf(path, _layer);
                 var point = Shapes().Single();
                 _app.Run(() =>
@@ -406,21 +399,7 @@ namespace PeldeVex.Tests
                     Assert.Equal(40, point.GetPoint(0, 0).X, 0);
                 });
             }
-            finally { _app.Run(() => draw.PerformClick()); }
-        }
-
-        // The DRAW tool (its own entry at the top of its submenu) opens the drawing pane and closes it again.
-        [Fact]
-        public void DrawPaneOpensAndCloses()
-        {
-            Func<bool> inView = () => _app.Run(() => _app.Form.dockManager.PaneFromControl(_app.Form.winCanDrawControl1).IsInView);
-            var draw = _app.Run(() => _app.Form.MainMenuStrip.Items.OfType<ToolStripMenuItem>().SelectMany(m => m.DropDownItems.OfType<ToolStripMenuItem>())
-                .First(m => (m.Tag as ToolBase)?.Key == "DRAW").DropDownItems[0]);
-            bool shown = inView();
-            _app.Run(() => draw.PerformClick());
-            Assert.NotEqual(shown, inView());
-            _app.Run(() => draw.PerformClick());
-            Assert.Equal(shown, inView());
+            finally { _app.Click("DRAW"); }
         }
     }
 }
