@@ -157,7 +157,10 @@ namespace PeldeVex.Classes.CoordinateSystem
                 DeleteDefaultCoordinateSystem();
             }
             else
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(DefaultProjectionPath));
                 File.WriteAllText(DefaultProjectionPath, coordinateSystem.FullWKT);
+            }
         }
 
         private const string CLASS_NAME = "TORLATIX.App.ValvaRiaMap.VX.Classes.CoordinateSystem.CoordinateSystemHelper";
