@@ -12,13 +12,14 @@ namespace PeldeVex.Classes
 
         public LayerData(TGIS_Layer layer)
         {
-            // Only WinCan layers have their parameter list written out; the result is not assigned
+            // Only WinCan layers have their parameter list written out; the result is assigned
             // to LayerConfig.
             if (VxLayersHandler.IsWinCanLayer(layer))
             {
                 var configList = new TatukGIS.RTL.TStrings();
 
                 layer.ParamsList.SaveToStrings(configList);
+                LayerConfig = configList.Text;
             }
 
             ZOrder = layer.ZOrder;
