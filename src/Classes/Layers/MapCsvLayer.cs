@@ -65,7 +65,7 @@ namespace PeldeVex.Classes.Layers
 
             // Field positions come from the header. A row with fewer tokens than header columns
             // would index past the token list.
-            if (indexOfField >= 0)
+            if (indexOfField >= 0 && indexOfField < _tkn.Result.Count)
                 e.Value = _tkn.Result[indexOfField];
         }
 
@@ -93,6 +93,7 @@ namespace PeldeVex.Classes.Layers
             // Rewinding to zero lands on the header again, so that line is read and skipped here
             // before the first data row is fetched.
             _fileUDF.Position = 0;
+            _fileUDFLine = _fileUDF.ReadLine();
             _fileUDFLine = _fileUDF.ReadLine();
         }
 
@@ -132,7 +133,9 @@ namespace PeldeVex.Classes.Layers
             // and the first such column wins. Without that column the depth is 0 and a derived
             // point lands on the known one.
             int indexOfField = Fields.FindIndex(f => f.Name.Contains(DEPTH_FIELD));
-            double depth = indexOfField >= 0 ? Convert.ToDouble(_tkn.Result[indexOfField], CultureInfo.InvariantCulture) : 0;
+            double depth = 0;
+            if (indexOfField >= 0 && indexOfField < _tkn.Result.Count)
+                double.TryParse(_tkn.Result[indexOfField], NumberStyles.Any, CultureInfo.InvariantCulture, out depth);
             bool hasCoverPoint = TryGetPoint3D(X_FIELD, Y_FIELD, Z_FIELD, out cover);
             bool chamberPointExists = TryGetPoint3D(X2_FIELD, Y2_FIELD, Z2_FIELD, out chamber);
 
@@ -162,7 +165,7 @@ namespace PeldeVex.Classes.Layers
             int indexOfYField = Fields.FindIndex(f => f.Name == yField);
             int indexOfZField = Fields.FindIndex(f => f.Name == zField);
 
-            if (indexOfXField < 0 || indexOfYField < 0)
+            if (indexOfXField < 0 || indexOfYField < 0 || indexOfXField >= _tkn.Result.Count || indexOfYField >= _tkn.Result.Count)
                 return false;
 
             // The invariant culture is used so a decimal point parses the same on any system
@@ -172,7 +175,7 @@ namespace PeldeVex.Classes.Layers
             {
                 point.X = x;
                 point.Y = y;
-                if (indexOfZField >= 0 && double.TryParse(_tkn.Result[indexOfZField], NumberStyles.Any, CultureInfo.InvariantCulture, out double z))
+                if (indexOfZField >= 0 && indexOfZField < _tkn.Result.Count && double.TryParse(_tkn.Result[indexOfZField], NumberStyles.Any, CultureInfo.InvariantCulture, out double z))
                     point.Z = z;
                 return true;
             }
