@@ -2,12 +2,13 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 
 namespace PeldeVex.Classes
 {
     /// <summary>
-    /// One row of the OSTN15 data file, in column order. Convert uses the current culture, so
-    /// decimal separators depend on the machine locale.
+    /// One row of the OSTN15 data file, in column order. Shift values are parsed with the
+    /// invariant culture, so a dot is the decimal separator on any machine locale.
     /// </summary>
     public struct OSTN15_Cell
     {
@@ -24,9 +25,9 @@ namespace PeldeVex.Classes
             Point_ID = Convert.ToInt32(args[0]);
             ETRS89_Easting = Convert.ToInt32(args[1]);
             ETRS89_Northing = Convert.ToInt32(args[2]);
-            ETRS89_OSGB36_EShift = Convert.ToDouble(args[3]);
-            ETRS89_OSGB36_NShift = Convert.ToDouble(args[4]);
-            ETRS89_ODN_HeightShift = Convert.ToDouble(args[5]);
+            ETRS89_OSGB36_EShift = Convert.ToDouble(args[3], CultureInfo.InvariantCulture);
+            ETRS89_OSGB36_NShift = Convert.ToDouble(args[4], CultureInfo.InvariantCulture);
+            ETRS89_ODN_HeightShift = Convert.ToDouble(args[5], CultureInfo.InvariantCulture);
             Height_Datum_Flag = Convert.ToInt32(args[6]);
         }
     }
