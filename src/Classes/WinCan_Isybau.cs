@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 using TatukGIS.NDK;
@@ -223,15 +224,15 @@ namespace PeldeVex.Classes
                                 }
                             }
                             point3d = new TGIS_Point3D();
-                            point3d.X = Convert.ToDouble(reader.Value);
+                            point3d.X = Convert.ToDouble(reader.Value, CultureInfo.InvariantCulture);
                         }
                         if (attributPosition == 4 && myShape != null)
                         {
-                            point3d.Y = Convert.ToDouble(reader.Value);
+                            point3d.Y = Convert.ToDouble(reader.Value, CultureInfo.InvariantCulture);
                         }
                         if (attributPosition == 5 && myShape != null)
                         {
-                            point3d.Z = Convert.ToDouble(reader.Value);
+                            point3d.Z = Convert.ToDouble(reader.Value, CultureInfo.InvariantCulture);
                         }
                         if (attributPosition == 6 && myShape != null)
                         {
