@@ -364,14 +364,14 @@ namespace PeldeVex.Features.DDMSCleanup
 
                     archive.CreateEntryFromFile(fileDir.FullName, fileName);
 
-                    // Swaps the extension text to reach the companion files; for example,
-                    // "roads.shp" becomes "roads.shx" and then "roads.dbf". Replace acts on every
-                    // occurrence, so a base name containing "shp" or "shx" is changed too. A
+                    // Swaps the extension to reach the companion files; for example,
+                    // "roads.shp" becomes "roads.shx" and then "roads.dbf". Only the extension
+                    // is changed, so the base name is kept as it is. A
                     // missing companion file throws from CreateEntryFromFile.
-                    fileName = fileName.Replace("shp", "shx");
+                    fileName = Path.ChangeExtension(fileName, "shx");
                     archive.CreateEntryFromFile(Path.Combine(directory, fileName), fileName);
 
-                    fileName = fileName.Replace("shx", "dbf");
+                    fileName = Path.ChangeExtension(fileName, "dbf");
                     archive.CreateEntryFromFile(Path.Combine(directory, fileName), fileName);
                 });
             }
