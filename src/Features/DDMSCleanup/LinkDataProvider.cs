@@ -100,13 +100,12 @@ namespace PeldeVex.Features.DDMSCleanup
                 {
                     command.CommandText = "INSERT INTO LINKDATA (ASSET_REF, PRIREGSTAT, NUM_DOCS, SUPP_REF, ASSET_TYPE, ITEM_TY_CO) VALUES (?, ?, ?, ?, ?, ?)";
                     command.Parameters.Add(new OleDbParameter("@assetRef", assetData.ASSET_REF));
-                    // Only priority status maps null to DBNull; the other fields are passed as
-                    // they are.
+                    // Null fields are mapped to DBNull.
                     command.Parameters.Add(new OleDbParameter("@priregstat", (object)assetData.PRIREGSTAT ?? DBNull.Value));
-                    command.Parameters.Add(new OleDbParameter("@numDocs", assetData.NUM_DOCS));
-                    command.Parameters.Add(new OleDbParameter("@suppRef", assetData.SUPP_REF));
-                    command.Parameters.Add(new OleDbParameter("@assetType", assetData.ASSET_TYPE));
-                    command.Parameters.Add(new OleDbParameter("@itemTyCo", assetData.ITEM_TY_CO));
+                    command.Parameters.Add(new OleDbParameter("@numDocs", (object)assetData.NUM_DOCS ?? DBNull.Value));
+                    command.Parameters.Add(new OleDbParameter("@suppRef", (object)assetData.SUPP_REF ?? DBNull.Value));
+                    command.Parameters.Add(new OleDbParameter("@assetType", (object)assetData.ASSET_TYPE ?? DBNull.Value));
+                    command.Parameters.Add(new OleDbParameter("@itemTyCo", (object)assetData.ITEM_TY_CO ?? DBNull.Value));
 
                     command.ExecuteNonQuery();
                 }
@@ -154,9 +153,9 @@ namespace PeldeVex.Features.DDMSCleanup
                     command.Parameters.Add(new OleDbParameter("@priregstat", (object)fromAssetLinkData.PRIREGSTAT ?? DBNull.Value));
                     // For example, 3 documents on the source and 2 on the target give "5".
                     command.Parameters.Add(new OleDbParameter("@numDocs", GetNewDocNum(fromAssetLinkData?.NUM_DOCS, toAssetLinkData?.NUM_DOCS)));
-                    command.Parameters.Add(new OleDbParameter("@suppRef", fromAssetLinkData.SUPP_REF));
-                    command.Parameters.Add(new OleDbParameter("@assetType", fromAssetLinkData.ASSET_TYPE));
-                    command.Parameters.Add(new OleDbParameter("@itemTyCo", fromAssetLinkData.ITEM_TY_CO));
+                    command.Parameters.Add(new OleDbParameter("@suppRef", (object)fromAssetLinkData.SUPP_REF ?? DBNull.Value));
+                    command.Parameters.Add(new OleDbParameter("@assetType", (object)fromAssetLinkData.ASSET_TYPE ?? DBNull.Value));
+                    command.Parameters.Add(new OleDbParameter("@itemTyCo", (object)fromAssetLinkData.ITEM_TY_CO ?? DBNull.Value));
 
                     command.ExecuteNonQuery();
                 }
