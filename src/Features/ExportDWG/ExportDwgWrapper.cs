@@ -245,10 +245,10 @@ namespace PeldeVex.Features.ExportDWG
         {
             TGIS_ShapeMultiPoint multiPoint = tgisShape.AsMultiPoint();
             // Every vertex becomes its own point with a copy of the shape's fields; the inner
-            // bound is the shape's total point count, not a per-part count.
+            // bound is the part's point count.
             for (int i = 0; i < multiPoint.GetNumParts(); i++)
             {
-                for (int j = 0; j < tgisShape.GetNumPoints(); j++)
+                for (int j = 0; j < tgisShape.GetPartSize(i); j++)
                 {
                     Point p = new Point();
                     ExportShapeFields(p, tgisLayer, tgisShape);
@@ -270,9 +270,8 @@ namespace PeldeVex.Features.ExportDWG
 
         private void ExportShapeVertex(IShape exportShape, TGIS_Shape tgisShape, int tgisPartNumber)
         {
-            // Loops over the shape's total point count while reading from one part, so the bound
-            // is right only when the shape has a single part.
-            for (int i = 0; i < tgisShape.GetNumPoints(); i++)
+            // Loops over the point count of the given part only.
+            for (int i = 0; i < tgisShape.GetPartSize(tgisPartNumber); i++)
             {
                 TGIS_Point3D tgisPoint = tgisShape.GetPoint3D(tgisPartNumber, i);
                 Vertex vertex = new Vertex(tgisPoint.X, tgisPoint.Y, tgisPoint.Z);
