@@ -155,6 +155,10 @@ namespace PeldeVex.Features.GeoTiff
                 // Pixels are loaded even without a transform, but coordinate lookups then return
                 // NaN.
                 this.LoadImageIntoMemory(tiff);
+                if (this.buffer == null)
+                {
+                    return false;
+                }
             }
 
             return true;
@@ -178,10 +182,10 @@ namespace PeldeVex.Features.GeoTiff
             {
                 // Geo X grows with the pixel column. Example: tie point geo X 1000, pixel 0, scale
                 // 0.5 maps geoX 1010 to column 20.
-                int pixelX = (int)Math.Round((geoX - this.tiePointGeoX) / this.pixelScaleX + this.tiePointPixelX);
+                int pixelX = (int)Math.Floor((geoX - this.tiePointGeoX) / this.pixelScaleX + this.tiePointPixelX);
                 // Geo Y is subtracted because rows count downward from the tie point. Example: tie
                 // point geo Y 2000, scale 0.5 maps geoY 1990 to row 20.
-                int pixelY = (int)Math.Round((this.tiePointGeoY - geoY) / this.pixelScaleY + this.tiePointPixelY);
+                int pixelY = (int)Math.Floor((this.tiePointGeoY - geoY) / this.pixelScaleY + this.tiePointPixelY);
 
                 return this.GetValueForImageXY(pixelX, pixelY);
             }
@@ -254,6 +258,12 @@ namespace PeldeVex.Features.GeoTiff
                             ushort floatBits = BitConverter.ToUInt16(this.buffer, pixelOffset);
                             value = floatBits;
                             this.logger.Debug(floatBits.ToString());
+                        }
+                        else if (this.sampleFormat == SampleFormat.INT)
+                        {
+                            short intValue = BitConverter.ToInt16(this.buffer, pixelOffset);
+                            value = intValue;
+                            this.logger.Debug(intValue.ToString());
                         }
                         else
                         {
@@ -499,7 +509,12 @@ namespace PeldeVex.Features.GeoTiff
             {
                 // Rows are read with sample plane 0 only, so planar-configured images load just
                 // their first plane.
-                tiff.ReadScanline(this.buffer, row * this.scanlineSize, row, 0);
+                if (!tiff.ReadScanline(this.buffer, row * this.scanlineSize, row, 0))
+                {
+                    this.logger.Error($"Failed to read scanline {row}.");
+                    this.buffer = null;
+                    return;
+                }
             }
         }
 
