@@ -1,5 +1,6 @@
 using CDLAB.Core;
 using CDLAB.TatukWrapper;
+using System;
 using System.Collections.Generic;
 using System.IO;
 using TatukGIS.NDK;
@@ -29,11 +30,11 @@ namespace PeldeVex.Features.Helpers
         };
 
         /// <summary>
-        /// Non-DXF files get 1.0; the extension check is case-sensitive, so ".DXF" also gets 1.0.
+        /// Non-DXF files get 1.0; the extension check ignores case.
         /// </summary>
         public static double GetDxfFileUnitScaleFactor(FileInfo file)
         {
-            if (file.Extension != ".dxf")
+            if (!string.Equals(file.Extension, ".dxf", StringComparison.OrdinalIgnoreCase))
                 return 1.0;
 
             return ReadDxfFileUnitScaleFactor(file.FullName);
