@@ -40,29 +40,36 @@ namespace PeldeVex.Features.LinkData.DataProviders
             string connectionString = GetConnectionString(tempFileName);
 
             var test = new DataSet();
-            using (var connection = new OleDbConnection(connectionString))
+            try
             {
-                connection.Open();
-                using (var command = connection.CreateCommand())
+                using (var connection = new OleDbConnection(connectionString))
                 {
-                    var filenameWithoutExtension = Path.GetFileNameWithoutExtension(tempFileName);
-                    command.CommandText = $"SELECT * FROM " + filenameWithoutExtension;
-                    OleDbDataAdapter dataAdapter = new OleDbDataAdapter(command);
-                    dataAdapter.Fill(test);
-                    if (test.Tables.Count > 0)
+                    connection.Open();
+                    using (var command = connection.CreateCommand())
                     {
-                        _table = test.Tables[0];
+                        var filenameWithoutExtension = Path.GetFileNameWithoutExtension(tempFileName);
+                        command.CommandText = $"SELECT * FROM [" + filenameWithoutExtension + "]";
+                        OleDbDataAdapter dataAdapter = new OleDbDataAdapter(command);
+                        dataAdapter.Fill(test);
+                        if (test.Tables.Count > 0)
+                        {
+                            _table = test.Tables[0];
+                        }
                     }
                 }
             }
-            DeleteTempFiles(tempFileName);
+            finally
+            {
+                DeleteTempFiles(tempFileName);
+            }
         }
 
         public void SaveData(IEnumerable<LinkedDataChanges> changes)
         {
+            string tempFileName = null;
             try
             {
-                var tempFileName = CreateTempFileName(Source);
+                tempFileName = CreateTempFileName(Source);
                 var connectionString = GetConnectionString(tempFileName);
                 var tableName = Path.GetFileNameWithoutExtension(tempFileName);
                 using (var connection = new OleDbConnection(connectionString))
@@ -88,11 +95,11 @@ namespace PeldeVex.Features.LinkData.DataProviders
                         string command;
                         if (string.IsNullOrEmpty(additionalValue))
                         {
-                            command = $"UPDATE {tableName} SET {changeList} WHERE {linkedField} = ?;";
+                            command = $"UPDATE [{tableName}] SET {changeList} WHERE {linkedField} = ?;";
                         }
                         else
                         {
-                            command = $"UPDATE {tableName} SET {changeList} WHERE {linkedField} = ? AND {additionalField} = ?;";
+                            command = $"UPDATE [{tableName}] SET {changeList} WHERE {linkedField} = ? AND {additionalField} = ?;";
                             parameters.Add(additionalValue);
                         }
                         SaveData(connection, command, parameters);
@@ -102,14 +109,16 @@ namespace PeldeVex.Features.LinkData.DataProviders
                 }
                 // The edited copy overwrites the source file only after all updates have run.
                 File.Copy(tempFileName, Source, true);
-
-                DeleteTempFiles(tempFileName);
             }
             catch (Exception ex)
             {
                 // Any failure is wrapped in a DataException, and the source file is left
                 // unchanged.
                 throw new DataException("Error saving data to dbf", ex);
+            }
+            finally
+            {
+                DeleteTempFiles(tempFileName);
             }
         }
 
@@ -131,7 +140,7 @@ namespace PeldeVex.Features.LinkData.DataProviders
             using (var testConnection = dbConnection.CreateCommand())
             {
                 var test = new DataSet();
-                testConnection.CommandText = $"SELECT * FROM " + tableName;
+                testConnection.CommandText = $"SELECT * FROM [" + tableName + "]";
                 OleDbDataAdapter dataAdapter = new OleDbDataAdapter(testConnection);
                 dataAdapter.Fill(test);
                 if (test.Tables.Count > 0)
@@ -166,12 +175,8 @@ namespace PeldeVex.Features.LinkData.DataProviders
                 fileName = fileName.Substring(0, 8);
             }
             var tempFileName = Path.Combine(path, fileName + extension);
-            // An existing copy is reused rather than copied again, so a copy left over from an
-            // earlier run is what gets read.
-            if (!File.Exists(tempFileName))
-            {
-                File.Copy(source, tempFileName, true);
-            }
+            // The copy is always refreshed from the source, so the current file is what gets read.
+            File.Copy(source, tempFileName, true);
             return tempFileName;
         }
 
