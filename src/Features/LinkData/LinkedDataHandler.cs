@@ -45,13 +45,12 @@ namespace PeldeVex.Features.LinkData
             // With no additional value, the first row matching the primary field alone is updated.
             if (string.IsNullOrEmpty(additionalLookupValue))
             {
-                // Link must be set before any update, and a null cell in the key column would
-                // throw here.
-                DataProvider.Data.AsEnumerable().FirstOrDefault(r => r.Field<string>(Link.PrimaryField).Equals(lookupFieldValue))?.SetField(fieldName, newValue);
+                // Link must be set before any update; a null cell in the key column never matches.
+                DataProvider.Data.AsEnumerable().FirstOrDefault(r => string.Equals(r.Field<string>(Link.PrimaryField), lookupFieldValue))?.SetField(fieldName, newValue);
             }
             else
             {
-                DataProvider.Data.AsEnumerable().FirstOrDefault(r => r.Field<string>(Link.PrimaryField).Equals(lookupFieldValue) && r.Field<string>(Link.AdditionalPrimaryField).Equals(additionalLookupValue))?.SetField(fieldName, newValue);
+                DataProvider.Data.AsEnumerable().FirstOrDefault(r => string.Equals(r.Field<string>(Link.PrimaryField), lookupFieldValue) && string.Equals(r.Field<string>(Link.AdditionalPrimaryField), additionalLookupValue))?.SetField(fieldName, newValue);
             }
         }
     }
