@@ -128,8 +128,15 @@ namespace PeldeVex.Features.Measure
                     return _unit;
                 }
 
+                // The units follow the coordinate system the measurement is computed in.
+                TGIS_CSCoordinateSystem cs = _viewer.GISViewer.CS;
+                if (_viewer.SelectionLayer != null && cs != _viewer.SelectionLayer.CS)
+                {
+                    cs = _viewer.SelectionLayer.CS;
+                }
+
                 // An unknown coordinate system has no unit, so the symbol is cached as empty.
-                if (_viewer.GISViewer.CS.FullWKT == "UNKNOWN")
+                if (cs.FullWKT == "UNKNOWN")
                 {
                     _unit = string.Empty;
                     return _unit;
@@ -139,13 +146,13 @@ namespace PeldeVex.Features.Measure
                 // projected nor geographic is not checked again.
                 _unit = string.Empty;
 
-                TGIS_CSProjectedCoordinateSystem projectedCS = _viewer.GISViewer.CS as TGIS_CSProjectedCoordinateSystem;
+                TGIS_CSProjectedCoordinateSystem projectedCS = cs as TGIS_CSProjectedCoordinateSystem;
                 if (projectedCS != null)
                 {
                     _unit = projectedCS.Units.Symbol;
                 } else
                 {
-                    TGIS_CSGeographicCoordinateSystem geogrSCS = _viewer.GISViewer.CS as TGIS_CSGeographicCoordinateSystem;
+                    TGIS_CSGeographicCoordinateSystem geogrSCS = cs as TGIS_CSGeographicCoordinateSystem;
                     if (geogrSCS != null)
                     {
                         _unit = geogrSCS.Units.Symbol;
