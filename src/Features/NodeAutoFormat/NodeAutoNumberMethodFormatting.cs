@@ -43,12 +43,12 @@ namespace PeldeVex.Features.NodeAutoFormat
 
             StringBuilder result = new StringBuilder();
 
-            // Values above the alphabet length emit the last character and carry on with the
-            // remainder. For example, 40 gives "9" and then 40-36-1=3, which is "D".
-            while (value > ALPHABET.Length)
+            // Values at or above the alphabet length emit the last character and carry on with the
+            // remainder. For example, 40 gives "9" and then 40-36=4, which is "E".
+            while (value >= ALPHABET.Length)
             {
                 result.Append(GetConsecutiveAlphanumericNumber(ALPHABET.Length - 1, isUpperCase));
-                value = value - ALPHABET.Length - 1;
+                value = value - ALPHABET.Length;
             }
             if (value >= 0)
             {
@@ -64,7 +64,7 @@ namespace PeldeVex.Features.NodeAutoFormat
         {
             // Unanchored, so any format containing 'A' or 'a' is taken as custom.
             Regex customFormat = new Regex("[Aa]\\d?");
-            return customFormat.IsMatch(format);
+            return format != null && customFormat.IsMatch(format);
         }
 
         private string GetDefaultFormat(string format, object arg, IFormatProvider formatProvider)
