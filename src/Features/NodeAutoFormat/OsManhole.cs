@@ -28,7 +28,7 @@ namespace PeldeVex.Features.NodeAutoFormat
         {
             // The bounds match the first-letter table, which is 2 columns by 3 rows of 500 km. Y
             // is limited to 2 squares here, so the "H"/"J" row is never reached.
-            get { return 6 * GRID_FIRST_LETTER_SQUARE_SIZE; }
+            get { return 2 * GRID_FIRST_LETTER_SQUARE_SIZE; }
         }
 
         protected override double YCoordUpperLimit
