@@ -210,8 +210,7 @@ namespace PeldeVex.Features.PRILAVEXExport
                 // relies on the two staying in step.
                 prilavexMapping = prilavexMappings[selectedMapping];
 
-                // A description with no case here keeps the layer and filter of the previous
-                // entry; on the first entry both are empty.
+                // A description with no case here is skipped, so nothing is exported for it.
                 switch (selectedMapping)
                 {
                     #region Section mappings
@@ -244,11 +243,12 @@ namespace PeldeVex.Features.PRILAVEXExport
                     #endregion
 
                     default:
-                        break;
+                        continue;
                 }
 
 
                 sourceLayer = gisViewer.Get(sourceLayerName) as TGIS_LayerVector;
+                if (sourceLayer == null) continue;
 
 
 
@@ -834,9 +834,9 @@ namespace PeldeVex.Features.PRILAVEXExport
                     string listMeaning = row["List Meaning"].ToString();
 
 
-                    // Rows marked "na" are skipped without updating the grouping, because
-                    // previousTarget is already set before this check.
-                    if (currentTarget == "na") continue;
+                    // Rows marked "na" are skipped and the previous target is restored, so the
+                    // grouping is not updated.
+                    if (currentTarget == "na") { currentTarget = previousTarget; continue; }
                     //tarkastetaan onko muodostettava uusi olio vai ei (ensimmäisestä rivistä tulee vertailemaan tyhjä)
                     if (currentTarget != previousTarget)
                     {
