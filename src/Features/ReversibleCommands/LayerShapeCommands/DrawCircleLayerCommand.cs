@@ -62,7 +62,7 @@ namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands
                     multiPolygonshape.AddPoint(_shapeAdded.GetPoint(0, i));
                 }
 
-                _shapeAdded = Layer.AddShape(multiPolygonshape);
+                _shapeAdded = multiPolygonshape;
                 return;
             }
 
