@@ -147,7 +147,7 @@ namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
                 }
             }
 
-            if (_isStrang)
+            if (_isStrang && rebuildPk)
             {
                 // Example: group "A" and asset "12" give "A__12".
                 fields["OBJ_Key"] = groupStrang + "__" + assetNumberStrang;
