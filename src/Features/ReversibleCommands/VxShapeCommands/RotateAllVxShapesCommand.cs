@@ -75,10 +75,16 @@ namespace PeldeVex.Features.ReversibleCommands.VxShapeCommands
                 return false;
             }
 
-            // A start point on the pivot has no direction, so the angle cannot be derived.
+            // A start or end point on the pivot has no direction, so the angle cannot be derived.
             if (rotationStart == rotateAround)
             {
                 _logger.Error("Rotation start and rotate around points are the same.");
+                return false;
+            }
+
+            if (rotationEnd == rotateAround)
+            {
+                _logger.Error("Rotation end and rotate around points are the same.");
                 return false;
             }
 
