@@ -23,6 +23,7 @@ namespace PeldeVex.Features.ShapeManipulation
         private Matrix3D _rotationMatrix;
 
         private Point3D _rotationCenter;
+        private TGIS_CSCoordinateSystem _pipeCs;
         private TGIS_Point3D _lastMousePosition;
         private Section _pipeToRotate;
         private bool _rotateUpstream;
@@ -31,10 +32,10 @@ namespace PeldeVex.Features.ShapeManipulation
             Vector3 baseVector, bool rotateUpstream, Section pipe, double rotationCenterDistance)
             : base(viewer, vxConnector, manipultionCenterPoint, baseVector, null)
         {
-            var pipeCs = ((TGIS_ShapeArc)pipe.ExternalItem).Layer.CS;
+            _pipeCs = ((TGIS_ShapeArc)pipe.ExternalItem).Layer.CS;
             // The centre point is converted into the pipe layer's coordinate system, because the
             // rotated points are written back to that shape.
-            var manipulationCenter = viewer.GISViewer.CS.ToCS3D(pipeCs, _manipulationCenterPoint);
+            var manipulationCenter = viewer.GISViewer.CS.ToCS3D(_pipeCs, _manipulationCenterPoint);
 
             _rotationCenter = new Point3D(manipulationCenter.X, manipulationCenter.Y, manipulationCenter.Z);
 
@@ -44,7 +45,7 @@ namespace PeldeVex.Features.ShapeManipulation
             _rotateUpstream = rotateUpstream;
             _pipeToRotate = pipe;
 
-            var mapPoints = GetMapCoordinates(pipe, pipeCs).ToList();
+            var mapPoints = pipe.Shape.Points.ToList();
 
             var totalLength = pipe.Shape.GetLength();
             // For upstream rotation the distance is measured from the other end. For example, on a
@@ -108,17 +109,18 @@ namespace PeldeVex.Features.ShapeManipulation
             _rotationMatrix.RotateAt(new Quaternion(new Vector3D(0, 0, 1), angle), _rotationCenter);
 
             // The preview adds the centre at the joining end, so the rotated part is drawn
-            // attached to the bend.
+            // attached to the bend. Rotated layer points are drawn in the viewer system.
             _renderPoints = new List<Point>();
             if (_rotateUpstream)
-                _renderPoints.Add(_viewer.GISViewer.MapToScreen(new TGIS_Point(_rotationCenter.X, _rotationCenter.Y)));
+                _renderPoints.Add(_viewer.GISViewer.MapToScreen(new TGIS_Point(_manipulationCenterPoint.X, _manipulationCenterPoint.Y)));
             _renderPoints.AddRange(_pointsToRotate.Select( x =>
             {
                 var pt = _rotationMatrix.Transform(x);
-                return _viewer.GISViewer.MapToScreen(new TGIS_Point(pt.X, pt.Y));
+                var viewerPoint = _pipeCs.ToCS3D(_viewer.GISViewer.CS, new TGIS_Point3D(pt.X, pt.Y, pt.Z));
+                return _viewer.GISViewer.MapToScreen(new TGIS_Point(viewerPoint.X, viewerPoint.Y));
             }));
             if (!_rotateUpstream)
-                _renderPoints.Add(_viewer.GISViewer.MapToScreen(new TGIS_Point(_rotationCenter.X, _rotationCenter.Y)));
+                _renderPoints.Add(_viewer.GISViewer.MapToScreen(new TGIS_Point(_manipulationCenterPoint.X, _manipulationCenterPoint.Y)));
         }
 
         public override void ShowEditingHandles(TGIS_RendererAbstract renderer)
@@ -193,24 +195,6 @@ namespace PeldeVex.Features.ShapeManipulation
             {
                 _pointsToRotate.Add(mapPoints.Last());
             }
-        }
-
-
-        private IEnumerable<Point3D> GetMapCoordinates(Section section, TGIS_CSCoordinateSystem cs)
-        {
-            // When the layer already uses the viewer's coordinate system the points are returned
-            // unchanged; otherwise each one is converted.
-            if (cs == _viewer.GISViewer.CS)
-                return section.Shape?.Points;
-
-            var viewerCs = _viewer.GISViewer.CS;
-            return section.Shape?.Points
-                .Select(x =>
-                {
-                    TGIS_Point3D pt = new TGIS_Point3D(x.X, x.Y, x.Z);
-                    pt = cs.ToCS3D(viewerCs, pt);
-                    return new Point3D(pt.X, pt.Y, pt.Z);
-                });
         }
     }
 }

@@ -84,15 +84,17 @@ namespace PeldeVex.Features.ShapeManipulation
             this._rotationMatrix = new Matrix3D();
             // The rotation is about the Z axis only, so heights stay unchanged.
             this._rotationMatrix.RotateAt(new Quaternion(new Vector3D(0, 0, 1), angle), _rotationCenter);
+            var previewMatrix = new Matrix3D();
+            previewMatrix.RotateAt(new Quaternion(new Vector3D(0, 0, 1), angle), new Point3D(_manipulationCenterPoint.X, _manipulationCenterPoint.Y, _manipulationCenterPoint.Z));
 
             _renderPoints = new List<List<System.Drawing.Point>>();
             foreach (var points in _baseShapePoints)
             {
                 _renderPoints.Add(new List<System.Drawing.Point>(points.Select(x =>
                 {
-                    // Points are rotated in the layer system and then drawn with MapToScreen,
+                    // Points are rotated in the viewer system and then drawn with MapToScreen,
                     // which takes viewer coordinates.
-                    var transformed = _rotationMatrix.Transform(x);
+                    var transformed = previewMatrix.Transform(x);
                     return _viewer.GISViewer.MapToScreen(new TGIS_Point(transformed.X, transformed.Y));
                 })));
             }
