@@ -146,7 +146,7 @@ namespace PeldeVex.FormServices
             var layerAddInfo = TGIS_LayerWMTSAdditionalInfo.GetWMTSLayerAddInfoFromLayerName(sublayerInfo);
 
             var path = new StringBuilder();
-            path.AppendLine("[TatukGIS Layer");
+            path.AppendLine("[TatukGIS Layer]");
             path.AppendLine("Storage=WMTS");
             path.AppendLine("Layer=" + layerAddInfo.Path);
             path.AppendLine("Url=" + parentLayer.Path);
@@ -205,8 +205,8 @@ namespace PeldeVex.FormServices
         }
 
         /// <summary>
-        /// Creates a fresh WFS reader on every call. The result is decided by the Error text after
-        /// the load.
+        /// Creates a fresh WFS reader on every call. The result is decided by an exception or by the
+        /// Error text after the load.
         /// </summary>
         public bool LoadWfsService(string url, string proxyUrl)
         {
@@ -224,6 +224,7 @@ namespace PeldeVex.FormServices
             catch (Exception exception)
             {
                 _logger.Exception(exception, $"Error while loading WFS layer: {url}.");
+                return false;
             }
 
             if (!string.IsNullOrWhiteSpace(WfsFile.Error))
