@@ -48,7 +48,7 @@ namespace PeldeVex.Forms.Gps
             var delIndex = Items.IndexOf(current);
             Items.RemoveAt(delIndex);
 
-            delIndex = (Items.Count - 1 > delIndex) ? delIndex : delIndex - 1;
+            delIndex = Math.Max(0, (Items.Count - 1 > delIndex) ? delIndex : delIndex - 1);
             LastUsed = Items[delIndex].Name;
         }
 
