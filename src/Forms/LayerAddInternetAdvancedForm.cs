@@ -313,9 +313,10 @@ namespace PeldeVex.Forms
 				// Fill the text limitations info
 				void AddValueOnUIThread(UltraComboEditor comboEditor, string value)
 				{
-					// Values are added without clearing first, so selecting WMTS layers one after
-					// another keeps adding entries. Index 0 stays selected each time.
+					// Entries are cleared first, so selecting WMTS layers one after another keeps
+					// only the current layer's value. Index 0 stays selected each time.
 					comboEditor.BeginUpdate();
+					comboEditor.Items.Clear();
 					comboEditor.Items.Add(value);
 					comboEditor.SelectedIndex = 0;
 					comboEditor.EndUpdate();
