@@ -127,6 +127,7 @@ namespace PeldeVex.Forms
 
             if (first == null) return retval;
             retval.Add(first.ShapeType);
+            if (srcLayer == null) return retval;
 
             // Walks every shape of srcLayer, not just the selection. On an exception it logs and
             // returns the types found so far.
@@ -240,7 +241,8 @@ namespace PeldeVex.Forms
             {
                 // Lock and Unlock bracket the export on the map viewer.
                 m_MAPVXGisViewer.GISViewer.Lock();
-
+                try
+                {
                 string layername = cbExportMappingLayerName.SelectedValue as string;
                 // The name comes from the viewer's own item list, but a layer that is not vector
                 // resolves to null.
@@ -249,8 +251,11 @@ namespace PeldeVex.Forms
                 m_MAPVXGisViewer.MainForm.WinCanLayer.ExportLayer(first, saveFileDialog.FileName, mycoordsys, m_MAPVXGisViewer.SelectionLayer,
                     (Guid guid) => { return m_MAPVXGisViewer.VxConnector.GetGisObject(guid, EntityType.Project); }
                     , rbFullExtent.Checked, mappingLayer, cbSelectionOnly.Checked, m_MAPVXGisViewer.m_OutputExtent, cbClipExtent.Checked, GetSelectedShapeType() );
-
-                m_MAPVXGisViewer.GISViewer.Unlock();
+                }
+                finally
+                {
+                    m_MAPVXGisViewer.GISViewer.Unlock();
+                }
                 DialogResult = DialogResult.OK;
             }
         }
@@ -462,7 +467,7 @@ namespace PeldeVex.Forms
             appearance2.Image = ((object)(resources.GetObject("appearance2.Image")));
             appearance2.ImageHAlign = Infragistics.Win.HAlign.Right;
             this.btnOk.Appearance = appearance2;
-            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnOk.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnOk.Function = CDLAB.Core.UI.ButtonBase.FunctionType.OK;
             this.btnOk.ImageSize = new System.Drawing.Size(32, 32);
             this.btnOk.Location = new System.Drawing.Point(102, 11);

@@ -66,9 +66,6 @@ namespace PeldeVex.Integration.GeoDatabase
 		private void OkButtonClicked(object sender, EventArgs e)
 		{
 			ExportSelectedLayers();
-			// DialogResult is set to OK even when the save dialog was cancelled and nothing was
-			// exported.
-			DialogResult = DialogResult.OK;
 		}
 
 		private void ExportSelectedLayers()
@@ -93,6 +90,8 @@ namespace PeldeVex.Integration.GeoDatabase
             };
 
             GeoDatabaseExporter.ExportToGeodatabase(saveFileDialog.FileName, selectedLayers, exportParams);
+            // OK only once exported; a cancelled save dialog leaves the form open.
+            DialogResult = DialogResult.OK;
 		}
 
         /// <summary>
@@ -235,7 +234,7 @@ namespace PeldeVex.Integration.GeoDatabase
             // 
             // btnOkWW
             // 
-            this.btnOkWW.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.btnOkWW.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btnOkWW.Function = CDLAB.Core.UI.ButtonBase.FunctionType.OK;
             this.btnOkWW.ImageAlign = Infragistics.Win.HAlign.Center;
             this.btnOkWW.Location = new System.Drawing.Point(156, 339);
