@@ -117,7 +117,7 @@ public partial class MakeGridForm : Form
 
     private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
     {
-        m_Fieldname = m_InputLayer.FieldInfo(comboBox1.SelectedIndex).NewName;
+        m_Fieldname = Convert.ToString(comboBox1.SelectedItem) ?? "";
         checkfield();
     }
 
@@ -151,7 +151,7 @@ public partial class MakeGridForm : Form
         {
             if (m_MAPVXGisViewer.GISViewer.Get(tbOutputGridName.Text) == null)
             {
-                string outputgrid = tbOutputGridName.Text;
+                sOutputGridName = tbOutputGridName.Text;
             }
         }
 
@@ -191,7 +191,7 @@ public partial class MakeGridForm : Form
 
         TGIS_LayerPixel l_OutputLayerPixel = new()
         {
-            Name = "",
+            Name = sOutputGridName,
             CS = m_InputLayer.CS
         };
         WinCan_Density_Grid l_grid;
