@@ -153,9 +153,16 @@ namespace PeldeVex.Forms
             CreateCacheFolder(_cachefolder);
             tbCachePath.Text = _cachefolder;
 
-            // Every call, including each project change, makes a new HttpProxy for the folder just
-            // chosen and replaces the field.
-            _httpProxy = new HttpProxy(_cachefolder, this, _tileProviders, _tileLoadingTimeout);
+            // The first call makes the HttpProxy; later calls, including each project change,
+            // point the existing proxy at the folder just chosen.
+            if (_httpProxy == null)
+            {
+                _httpProxy = new HttpProxy(_cachefolder, this, _tileProviders, _tileLoadingTimeout);
+            }
+            else
+            {
+                _httpProxy.CacheFolder = _cachefolder;
+            }
         }
 
         /// <summary>
@@ -350,7 +357,7 @@ namespace PeldeVex.Forms
         {
             int offset = 20;
             int textHeight = offset / 2;
-            var logoHeight = _copyright?.LogoCachePath != null ? Image.FromFile(_copyright?.LogoCachePath).Height : 0;
+            var logoHeight = _copyright?.LogoCachePath != null ? GetImageHeight(_copyright.LogoCachePath) : 0;
             var y = _viewer.GISViewer.Height - offset - logoHeight / 2;
             // This has to match the box drawn in GISViewer_AddBingCopyrightStatement. With an
             // 800x600 viewer, no logo and a 150 px text, it gives x 610, y 580, width 150 and
@@ -358,6 +365,14 @@ namespace PeldeVex.Forms
             // no width and nothing is hit.
             var textRectangle = new Rectangle(_viewer.GISViewer.Width - 2 * offset - (int)_lastCopyrightTextWidth, y, (int)_lastCopyrightTextWidth, textHeight);
             return textRectangle;
+        }
+
+        private static int GetImageHeight(string path)
+        {
+            using (var image = Image.FromFile(path))
+            {
+                return image.Height;
+            }
         }
 
         /// <summary>
@@ -472,6 +487,10 @@ namespace PeldeVex.Forms
                 }
 
                 var tilesParamsPath = Path.Combine(VXRootPathsProvider.DocumentsRootPath, "PeldeVex", "WebTiles.ttkwp");
+                if (!File.Exists(tilesParamsPath))
+                {
+                    return null;
+                }
                 var tilesParamsStr = File.ReadAllText(tilesParamsPath);
                 return InsertUrlToTilesLayerParams(tilesParamsStr);
             }
@@ -615,7 +634,7 @@ namespace PeldeVex.Forms
                 return;
             }
 
-            if (!_viewer.VxConnector.IsConnected)
+            if (!_viewer.VxConnector.IsConnected || _viewer.VxConnector.Project == null)
             {
                 MessageBox.Show(Translation.Txt(CLASS_NAME, "msgTileExportProjectMustBeConnected", "A VX with opened project must be connected to export tiles to 3D"));
                 return;
