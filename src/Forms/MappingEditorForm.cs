@@ -296,7 +296,7 @@ namespace PeldeVex.Forms
                 return;
             // Only names that are real layer fields go back to the list. Special fields and names
             // missing from the layer reappear only after the next RenderAll rebuilds the list.
-            if (((TGIS_LayerVector)_layer).FindField(row.MapField) != -1)
+            if (_layer is TGIS_LayerVector layerVector && layerVector.FindField(row.MapField) != -1)
             {
                 int i = 0;
                 foreach (string s in _mapFields)
