@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using Infragistics.Win;
@@ -206,6 +207,12 @@ namespace PeldeVex.Forms
         /// </summary>
         private void btnOk_Click(object sender, EventArgs e)
         {
+            if (!int.TryParse(tbTranparency.Text, out _) || !int.TryParse(tbTimeout.Text, out _))
+            {
+                MessageBox.Show(Translation.Txt(CLASS_NAME, "ErrorInvalidIntegerValue", "Please enter whole numbers for opacity and timeout."));
+                return;
+            }
+
             //save the settings
             SaveSettings();
 
@@ -260,10 +267,10 @@ namespace PeldeVex.Forms
                 m_WinCanSettings.Add("NetworkMessageAction", emailClient);
             }
             //ManholeRadius
-            if (double.TryParse(tbManholeRadius.Text.Replace(",", "."), out double radius))
+            if (double.TryParse(tbManholeRadius.Text.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out double radius))
             {
-                // Commas become dots before parsing, so under a culture whose decimal separator is
-                // a dot, "0,5" is stored as 0.5. Text that does not parse leaves the key out, and
+                // Commas become dots before parsing with the invariant culture, so "0,5" is
+                // stored as 0.5. Text that does not parse leaves the key out, and
                 // the form shows the "0" default next time.
                 m_WinCanSettings.Add("ManholeRadius", radius.ToString());
             }
@@ -288,7 +295,7 @@ namespace PeldeVex.Forms
             m_WinCanSettings.Add("Backcolor", pnlBKcolor.BackColor.ToArgb().ToString());
 
             //TGIS_Renderer
-            m_WinCanSettings.Add("TGIS_Renderer", cbTgisRenderer.SelectedItem.ToString());
+            m_WinCanSettings.Add("TGIS_Renderer", (cbTgisRenderer.SelectedItem ?? "TGIS_RendererSharpDX").ToString());
 
             //Startup Project
             if (cbUseStartupproject.Checked) m_WinCanSettings.Add("UseStartupProject", "true");
@@ -1117,7 +1124,7 @@ namespace PeldeVex.Forms
             appearance1.Image = (object)resources.GetObject("appearance1.Image");
             appearance1.ImageHAlign = Infragistics.Win.HAlign.Center;
             this.btnOk.Appearance = appearance1;
-            this.btnOk.DialogResult = DialogResult.OK;
+            this.btnOk.DialogResult = DialogResult.None;
             this.btnOk.Function = CDLAB.Core.UI.ButtonBase.FunctionType.OK;
             this.btnOk.ImageSize = new Size(32, 32);
             this.btnOk.Location = new Point(255, 430);
