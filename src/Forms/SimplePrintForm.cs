@@ -103,7 +103,7 @@ namespace PeldeVex.Forms
             // The title fills text slot 1 of the template and the subtitle fills slot 2.
             template.set_Text(1, edTitle.Text);
             template.set_Text(2, edSubtitle.Text);
-            PrvSimple.Preview();
+            PrvSimple.Preview(new TGIS_PrintManager { Template = template });
         }
 
         private void btnSelectdir_Click(object sender, EventArgs e)
@@ -152,8 +152,9 @@ namespace PeldeVex.Forms
         private void SimplePrintForm_FormClosing(object sender, FormClosingEventArgs e)
         {
            
-            // Closing only hides the form, so the same instance keeps its folder, template list
-            // and texts for the next time it is shown.
+            // Closing by the user only hides the form, so the same instance keeps its folder,
+            // template list and texts for the next time it is shown.
+            if (e.CloseReason != CloseReason.UserClosing) return;
             e.Cancel = true;
             this.Hide();
         }
