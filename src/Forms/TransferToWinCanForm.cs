@@ -652,12 +652,14 @@ namespace PeldeVex.Forms
             {
                 TransferSelection();
                 // Setting DialogResult closes the form when it was shown with ShowDialog.
-                DialogResult = DialogResult.OK;
+                if (listBox1.Items[listBox1.Items.Count - 1].ToString() == "Transfer successful.")
+                    DialogResult = DialogResult.OK;
             }
             else
             {
                 TransferLayer();
-                DialogResult = DialogResult.OK;
+                if (listBox1.Items[listBox1.Items.Count - 1].ToString() == "Transfer successful.")
+                    DialogResult = DialogResult.OK;
             }
         }
 
