@@ -128,14 +128,24 @@ namespace PeldeVex.Forms
         }
         private void btnOkWW_Click(object sender, EventArgs e)
         {
-            // A field must be selected. With none, SelectedItem is null and this call throws.
+            // A field must be selected. With none, SelectedItem is null and nothing is done.
+            if (cbField.SelectedItem == null)
+                return;
             string nodeidfieldname = cbField.SelectedItem.ToString();
             listBox1.Items.Clear();
             int nodeidcount = 0;
             string Connectionstring = "Provider=Microsoft.ACE.OLEDB.16.0;Data Source=" + m_V8dbfilename + ";";
             using (OleDbConnection sqlConnection2 = new OleDbConnection(Connectionstring))
             {
-                sqlConnection2.Open();
+                try
+                {
+                    sqlConnection2.Open();
+                }
+                catch (Exception)
+                {
+                    MessageBox.Show(Txt(CLASS_NAME, "DBConnectionTestFailed", "Connection Test Failed"));
+                    return;
+                }
                 TGIS_LayerVector nodelayer =
                     (TGIS_LayerVector)m_MAPVXGisViewer.GetLayerFromCaption(cbLayer.SelectedItem.ToString());
 
@@ -150,10 +160,9 @@ namespace PeldeVex.Forms
                         if (s == null)
                             break;
                         String nodeid = s.GetField(nodeidfieldname).ToString();
-                        // This ends the whole loop rather than skipping the shape, so manholes
-                        // after the first one with an empty id are not written.
+                        // A shape with an empty id is skipped; later manholes are still written.
                         if (nodeid == "")
-                            break;
+                            continue;
                        
 
                             // OLE DB binds parameters by position, so the order of the
