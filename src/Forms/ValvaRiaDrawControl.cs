@@ -118,7 +118,7 @@ namespace PeldeVex.Forms
             {
                 // DataSourceChanged is also wired to this handler, so binding an empty list clears
                 // the pending item instead of keeping one from the old list.
-                if (((ICollection)lbsections.DataSource).Count == 0)
+                if (lbsections.Items.Count == 0)
                 {
                     Gis.SelectedItemWithMissingShape = null;
                     return;
