@@ -86,9 +86,11 @@ namespace PeldeVex
         {
             TGIS_Shape shape = _dataLayer.GetShape(Uid);
             // MakeEditable is called before SetField so the change is made on an editable shape;
-            // unlike GetValue, there is no null check, so a shape removed from the layer fails
-            // here.
-            shape.MakeEditable().SetField(column.BoundColumn, value);
+            // as in GetValue, a shape removed from the layer is skipped.
+            if (shape != null)
+            {
+                shape.MakeEditable().SetField(column.BoundColumn, value);
+            }
         }
 
         public void Update(object dataObject)

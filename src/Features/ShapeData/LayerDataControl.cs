@@ -274,6 +274,9 @@ namespace PeldeVex.Features.ShapeData
         }
 
         TGIS_Shape s = _layerData.GetShape(((GisShapeModel)e.Cell.Row.ListObject).Uid);
+        // A shape removed from the layer since the row was made is skipped.
+        if (s == null)
+          return;
         // The shape from GetShape is replaced by its editable form before the field is written.
         s = s.MakeEditable();
         // Text that does not parse as a boolean counts as deselect.
