@@ -283,6 +283,7 @@ namespace PeldeVex
             catch (Exception ex)
             {
                 clsLogging.WriteException(clsCore.enmClassTypes.HttpProxy, "HttpProxy", "ReatTailFromWeb", "", ex);
+                response.Close();
             }
         }
 
