@@ -79,8 +79,12 @@ namespace PeldeVex.Integration.GeoDatabase
             var selectedLayers = new List<TGIS_LayerVector>();
 			foreach (string layerName in clbLayers.CheckedItems)
 			{
-				// The cast throws if the layer with this caption is not a vector layer.
-				selectedLayers.Add((TGIS_LayerVector)gisViewer.GetLayerFromCaption(layerName));
+				// Layers with this caption that are not vector layers are skipped.
+				var vectorLayer = gisViewer.GetLayerFromCaption(layerName) as TGIS_LayerVector;
+				if (vectorLayer != null)
+				{
+					selectedLayers.Add(vectorLayer);
+				}
 			}
 
             var exportParams = new ExportParameters()
