@@ -1,5 +1,7 @@
 using Esri.FileGDB;
 using System;
+using System.Globalization;
+using System.Security;
 using System.Text;
 using TatukGIS.NDK;
 
@@ -45,16 +47,16 @@ namespace PeldeVex.Integration.GeoDatabase
             documentation.Append("<linkage Sync=\"FALSE\">file:\\\\fileserver.example\\Projects\\Export\\export.gdb</linkage>");
             documentation.Append("<protocol Sync=\"FALSE\">Local Area Network</protocol>");
             documentation.Append("</itemLocation>");
-            // Table names, field names and WKT are inserted without XML escaping.
-            documentation.AppendFormat("<itemName Sync=\"FALSE\">{0}</itemName>", tableName);
+            // WKT is inserted without XML escaping.
+            documentation.AppendFormat("<itemName Sync=\"FALSE\">{0}</itemName>", SecurityElement.Escape(tableName));
             documentation.Append("<imsContentType Sync=\"FALSE\">002</imsContentType>");
             documentation.Append("<nativeExtBox>");
-            // Extent values are formatted with the current culture, so a comma may be used as the
-            // decimal separator.
-            documentation.AppendFormat("<westBL Sync=\"FALSE\">{0}</westBL>", extent.XMin);
-            documentation.AppendFormat("<eastBL Sync=\"FALSE\">{0}</eastBL>", extent.XMax);
-            documentation.AppendFormat("<southBL Sync=\"FALSE\">{0}</southBL>", extent.YMin);
-            documentation.AppendFormat("<northBL Sync=\"FALSE\">{0}</northBL>", extent.YMax);
+            // Extent values are formatted with the invariant culture, so a point is always used as
+            // the decimal separator.
+            documentation.AppendFormat(CultureInfo.InvariantCulture, "<westBL Sync=\"FALSE\">{0}</westBL>", extent.XMin);
+            documentation.AppendFormat(CultureInfo.InvariantCulture, "<eastBL Sync=\"FALSE\">{0}</eastBL>", extent.XMax);
+            documentation.AppendFormat(CultureInfo.InvariantCulture, "<southBL Sync=\"FALSE\">{0}</southBL>", extent.YMin);
+            documentation.AppendFormat(CultureInfo.InvariantCulture, "<northBL Sync=\"FALSE\">{0}</northBL>", extent.YMax);
             documentation.Append("<exTypeCode Sync=\"FALSE\">1</exTypeCode>");
             documentation.Append("</nativeExtBox>");
             documentation.Append("</itemProps>");
@@ -89,9 +91,9 @@ namespace PeldeVex.Integration.GeoDatabase
         private static void TableDefinitionEainfoTag(StringBuilder documentation, FieldDef[] fields, string tableName)
         {
             documentation.Append("<eainfo>");
-            documentation.AppendFormat("<detailed Name=\"{0}\">", tableName);
+            documentation.AppendFormat("<detailed Name=\"{0}\">", SecurityElement.Escape(tableName));
             documentation.Append("<enttyp>");
-            documentation.AppendFormat("<enttypl Sync=\"FALSE\">{0}</enttypl>", tableName);
+            documentation.AppendFormat("<enttypl Sync=\"FALSE\">{0}</enttypl>", SecurityElement.Escape(tableName));
             documentation.Append("<enttypt Sync=\"FALSE\">Feature Class</enttypt>");
             documentation.Append("<enttypc Sync=\"FALSE\">0</enttypc>");
             documentation.Append("</enttyp>");
@@ -99,9 +101,9 @@ namespace PeldeVex.Integration.GeoDatabase
             foreach (var field in fields)
             {
                 documentation.Append("<attr>");
-                documentation.AppendFormat("<attrlabl Sync=\"FALSE\">{0}</attrlabl>", field.Name);
+                documentation.AppendFormat("<attrlabl Sync=\"FALSE\">{0}</attrlabl>", SecurityElement.Escape(field.Name));
                 // When a field has no alias, its name is used instead.
-                documentation.AppendFormat("<attalias Sync=\"FALSE\">{0}</attalias>", field.Alias ?? field.Name);
+                documentation.AppendFormat("<attalias Sync=\"FALSE\">{0}</attalias>", SecurityElement.Escape(field.Alias ?? field.Name));
                 documentation.AppendFormat("<attrtype Sync=\"FALSE\">{0}</attrtype>", field.Type);
                 documentation.AppendFormat("<attwidth Sync=\"FALSE\">{0}</attwidth>", field.Length);
                 documentation.AppendFormat("<atprecis Sync=\"FALSE\">{0}</atprecis>", 0);
