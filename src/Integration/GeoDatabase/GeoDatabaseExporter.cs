@@ -80,7 +80,8 @@ namespace PeldeVex.Integration.GeoDatabase
                 switch ((FieldType)field.Type)
                 {
                     case FieldType.String:
-                        string stringValue = shape.GetField(field.Name) as string;
+                        object stringField = shape.GetField(field.Name);
+                        string stringValue = stringField is bool ? stringField.ToString() : stringField as string;
                         if (stringValue != null)
                         {
                             row.SetString(field.Name, stringValue);
@@ -166,8 +167,7 @@ namespace PeldeVex.Integration.GeoDatabase
                 case TGIS_FieldType.Date:
                     return FieldType.Date;
                 case TGIS_FieldType.Boolean:
-                    // Booleans are stored as strings, but CopyFields writes them as null because
-                    // the value is not a string.
+                    // Booleans are stored as strings; CopyFields writes their text form.
                     return FieldType.String;
                 default:
                     // Any other TatukGIS field type stops the export of that layer and of all
