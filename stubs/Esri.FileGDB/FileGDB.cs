@@ -29,6 +29,7 @@ namespace Esri.FileGDB
 
     public enum ShapeType
     {
+        Polyline,
         Polygon,
         GeneralMultipoint
     }
@@ -90,6 +91,8 @@ namespace Esri.FileGDB
 
     public class MultiPartShapeBuffer : ShapeBuffer
     {
+        private ShapeType shapeType;
+
         /// <summary>
         /// Index of the first point of each part.
         /// </summary>
@@ -99,27 +102,30 @@ namespace Esri.FileGDB
 
         public void Setup(ShapeType shapeType, int numParts, int numPoints)
         {
+            this.shapeType = shapeType;
             Parts = new int[numParts];
             Points = new Point[numPoints];
         }
 
         /// <summary>
-        /// Each part is a ring of the polygon, closed back to its first point.
+        /// A polyline's parts are the lines of a MULTILINESTRING; a polygon's parts are its rings,
+        /// each closed back to its first point.
         /// </summary>
         internal override string ToWkt()
         {
+            bool line = shapeType == ShapeType.Polyline;
             if (Parts.Length == 0)
-                return "POLYGON EMPTY";
+                return line ? "MULTILINESTRING EMPTY" : "POLYGON EMPTY";
             var rings = new List<string>();
             for (int i = 0; i < Parts.Length; i++)
             {
                 int end = i + 1 < Parts.Length ? Parts[i + 1] : Points.Length;
                 var ring = Points.Skip(Parts[i]).Take(end - Parts[i]).ToList();
-                if (ring.Count > 0 && (ring[0].x != ring[ring.Count - 1].x || ring[0].y != ring[ring.Count - 1].y))
+                if (!line && ring.Count > 0 && (ring[0].x != ring[ring.Count - 1].x || ring[0].y != ring[ring.Count - 1].y))
                     ring.Add(ring[0]);
                 rings.Add("(" + Coordinates(ring) + ")");
             }
-            return "POLYGON (" + string.Join(", ", rings) + ")";
+            return (line ? "MULTILINESTRING (" : "POLYGON (") + string.Join(", ", rings) + ")";
         }
     }
 

@@ -33,14 +33,14 @@ namespace PeldeVex.Integration.GeoDatabase
         }
 
         /// <summary>
-        /// Arcs and multipatches are written as a polygon buffer as well.
+        /// Multipatches are written as a polygon buffer as well; arcs are written as a polyline buffer.
         /// </summary>
         private static void SetMultiPartGeometry(Row row, TGIS_Shape shape)
         {
             var points = shape.GetNumPoints();
             var parts = shape.GetNumParts();
             var ms = new MultiPartShapeBuffer();
-            ms.Setup(ShapeType.Polygon, parts, points);
+            ms.Setup(shape.ShapeType == TGIS_ShapeType.Arc ? ShapeType.Polyline : ShapeType.Polygon, parts, points);
 
             var geomPoints = new List<ESRIPoint>();
             var geomParts = new List<int>();
