@@ -42,7 +42,7 @@ namespace PeldeVex.Integration.GeoDatabase
         {
             // Only catalog items with a non-empty Path and PhysicalName are kept, so items without
             // a stored table are left out.
-            var rows = _db.ExecuteSQL("SELECT * from GDB_Items").Where(r=> !r.IsNull("Path") && r.GetString("Path") != string.Empty && r.GetString("PhysicalName") != string.Empty);
+            var rows = _db.ExecuteSQL("SELECT * from GDB_Items").Where(r=> !r.IsNull("Path") && r.GetString("Path") != string.Empty && !r.IsNull("PhysicalName") && r.GetString("PhysicalName") != string.Empty);
             return rows.Select(r => new ImportLayerIdentity(r.GetString("PhysicalName"), r.GetString("Name"), r.GetString("Path"))).ToList();
         }
 

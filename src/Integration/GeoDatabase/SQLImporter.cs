@@ -93,9 +93,9 @@ namespace PeldeVex.Integration.GeoDatabase
                 LockTypeEnum.adLockUnspecified);
             while (!gItems.EOF)
             {
-                yield return new ImportLayerIdentity((string)gItems.Fields["PhysicalName"].Value,
-                    (string)gItems.Fields["Name"].Value,
-                    (string)gItems.Fields["Path"].Value);
+                yield return new ImportLayerIdentity(gItems.Fields["PhysicalName"].Value as string,
+                    gItems.Fields["Name"].Value as string,
+                    gItems.Fields["Path"].Value as string);
                 gItems.MoveNext();
             }
 
