@@ -147,7 +147,10 @@ public static class RenderedShapeGeometry
         var trimmedAtHead = CountPointsTrimmedAtHead(modelPoints, displayPoints.First());
         // The displayed first point replaces the trimmed head points. For example, with 2 points
         // trimmed, rendered index 3 maps to model index 4.
-        var modelIndex = renderedPointIndex + trimmedAtHead - 1;
+        // A displayed start lying on a model vertex is that vertex, so nothing is replaced.
+        var startsOnVertex = trimmedAtHead < modelPoints.Count &&
+                             Calculations.ArePointsSimilar(modelPoints[trimmedAtHead], displayPoints.First(), POINT_TOLERANCE);
+        var modelIndex = renderedPointIndex + trimmedAtHead - (startsOnVertex ? 0 : 1);
         if(modelIndex < 0 || modelIndex >= modelPoints.Count)
         {
             return renderedPointIndex;
