@@ -64,7 +64,7 @@ namespace PeldeVex.Integration.VX
             Reset();
             AddPart();
 
-            for (var i = 0; i < arc.GetNumPoints(); i++)
+            for (var i = 0; i < arc.GetPartSize(0); i++)
             {
                 // Only part 0 of the parsed shape is read, so a multi-part WKT line comes in as
                 // its first part alone.
