@@ -876,7 +876,7 @@ namespace PeldeVex.Integration.VX
                 if (shape != null)
                 {
                     // For nodes, the matching imported shape is removed first, looked up by the
-                    // uid of the node's own shape.
+                    // uid of the node's imported shape.
                     RemoveOriginalNode(entity, shape.Uid);
                     shape.Delete();
                 }
@@ -895,13 +895,12 @@ namespace PeldeVex.Integration.VX
                 var node = entity as Node;
                 if (node != null)
                 {
-                    // The imported layer is searched by the uid of the node's main shape. The
-                    // match depends on ExternalItemId having been set the same way when the
-                    // imported shape was added.
-                    var originalShape = ManholeOriginalLayer.GetShape(shapeUid);
+                    // The imported layer is searched by the uid of the node's imported shape.
+                    var importedShape = node.ExternalImportedItem as TGIS_Shape;
+                    var originalShape = importedShape == null ? null : ManholeOriginalLayer.GetShape(importedShape.Uid);
                     if (originalShape != null && !originalShape.IsDeleted)
                     {
-                        ManholeOriginalLayer.Deselect(shapeUid);
+                        ManholeOriginalLayer.Deselect(originalShape.Uid);
                         var editableShape = originalShape.MakeEditable();
                         // The tag is cleared before deletion so the deleted shape no longer
                         // references the ImportedNode.
@@ -1768,10 +1767,11 @@ namespace PeldeVex.Integration.VX
             var wasShapeSelected = false;
 
             var shapeWKT = ShapeWKT.Parse(originalShape.ExportToWKT());
-            // This early return leaves the viewer locked.
+            // This early return unlocks the viewer before leaving.
             if(shapeWKT == null)
             {
                 _logger.Error("Cannot parse wkt of shape to valid shape. WKT: " + originalShape.ExportToWKT());
+                _tatukViewer.Unlock();
                 return;
             }
 
