@@ -64,6 +64,8 @@ namespace PeldeVex
 
         private TGIS_CSCoordinateSystem m_SelectedCS;
 
+        private List<string> m_DeletedFields = new List<string>();
+
         System.ComponentModel.IContainer components;
 
         #endregion
@@ -317,7 +319,11 @@ namespace PeldeVex
 
         private void btnUpdateField_Click(object sender, EventArgs e)
         {
-            // This assumes at least one item is selected.
+            // Nothing is updated when no item is selected.
+            if (lvFields.SelectedItems.Count == 0)
+            {
+                return;
+            }
             var selectedItem = lvFields.SelectedItems[0];
             var changeData = selectedItem.Tag as ListItemChangeData;
             // An Added item stays Added so it is created with the edited values rather than
@@ -329,6 +335,7 @@ namespace PeldeVex
 
             selectedItem.ForeColor = Color.FromName("blue");
             selectedItem.SubItems[0].Text = edFieldName.Text;
+            selectedItem.SubItems[1].Text = cbFieldType.Text;
             selectedItem.SubItems[2].Text = Convert.ToString(numLength.Value);
             selectedItem.SubItems[3].Text = Convert.ToString(numDecimals.Value);
         }
@@ -347,11 +354,11 @@ namespace PeldeVex
             {
                 var item = (ListViewItem)selectedItems.Current;
                 tmpItemFieldName = item.Text;
-                // Deletion goes straight to the layer, before OK is pressed. Items for fields not
-                // yet in the layer are only removed from the list.
+                // Deletion of layer fields is recorded and applied to the layer when OK is pressed.
+                // Items for fields not yet in the layer are only removed from the list.
                 if (m_LayerToHandle != null && m_LayerToHandle.FindField(tmpItemFieldName) != -1)
                 {
-                    m_LayerToHandle.DeleteField(tmpItemFieldName);
+                    m_DeletedFields.Add(tmpItemFieldName);
                 }
                 lvFields.Items.Remove(item);
             }
@@ -430,6 +437,7 @@ namespace PeldeVex
                 m_GisViewer.Add(m_LayerToHandle);
                 m_MapGisViewer.AddWinCanObjectList(m_LayerToHandle);
                 UpdateFieldsForLayer();
+                m_LayerToHandle.SaveAll();
 
                 // Items.Count is 1 here only when the layer just added is the only one, so the map
                 // view takes the new layer's coordinate system.
@@ -461,6 +469,10 @@ namespace PeldeVex
         /// </summary>
         private void UpdateFieldsForLayer()
         {
+            foreach (var deletedName in m_DeletedFields)
+            {
+                m_LayerToHandle.DeleteField(deletedName);
+            }
 
             for (int i = 0; i < lvFields.Items.Count; i++)
             {
