@@ -292,13 +292,13 @@ namespace PeldeVex
 
                 if (xAbsDiff > yAbsDiff)
                 {
-                    // Example: start (0,0), end (4,-1) gives xDiff -4 and yAbsDiff 1, so Y becomes
+                    // Example: start (0,0), end (4,-1) gives xAbsDiff 4 and yDiff 1, so Y becomes
                     // -4 and the corner becomes (4,-4).
-                    mapEndPosition.Y = this._shapeManipulationPoint3D.Y + xDiff * (yAbsDiff > 0 ? +1 : -1);
+                    mapEndPosition.Y = this._shapeManipulationPoint3D.Y + xAbsDiff * (yDiff > 0 ? -1 : +1);
                 }
                 else
                 {
-                    mapEndPosition.X = this._shapeManipulationPoint3D.X + yDiff * (xAbsDiff > 0 ? +1 : -1);
+                    mapEndPosition.X = this._shapeManipulationPoint3D.X + yAbsDiff * (xDiff > 0 ? -1 : +1);
                 }
             }
 
