@@ -112,7 +112,7 @@ namespace PeldeVex
       var shape = new TGIS_ShapePoint();
       shape.AddPart();
       shape.AddPoint3D(_lastMapPosition);
-      layer.AddShape(shape);
+      shape = (TGIS_ShapePoint) layer.AddShape(shape);
       // The label fields are set only when a point style is active and the layer has those fields.
       if (NewPointStyle != "")
       {
