@@ -350,7 +350,7 @@ namespace PeldeVex
                 var mp = GISViewer.ScreenToMap3D(screenPoint);
 
                 //Punkt und Linie haben katürlich kein Z
-                if ((snapShape.Dimension & (TGIS_DimensionType.XYZ | TGIS_DimensionType.XYZM)) == 0)
+                if ((snapShape.Dimension & (TGIS_DimensionType.XYZ | TGIS_DimensionType.XYZM)) != 0)
                 {
                     mp.Z = snapShape.GetFirstPoint3D().Z;
                 }
