@@ -103,6 +103,11 @@ namespace PeldeVex
 
 
 
+            if (m_Server != null)
+            {
+                stopWincanServer();
+            }
+
             // Subscribe before Run so that no message arriving right after start is missed.
             m_Server = new WinCan_InterprocessServer(newServerName);
             m_Server.NewClientMessage += new WinCan_InterprocessServer.NewMessageHandler(HandleWinCanMessage);
