@@ -257,13 +257,12 @@ namespace PeldeVex
 
 
             // Turns on receiving messages and showing positions through the network control's
-            // checkboxes, then locks the viewer.
+            // checkboxes.
             if (commandLineArgs.StartMQ)
             {
                 _logger?.Info("StartMQ");
                 networkControl1.cbReceiveMessages.Checked = true;
                 networkControl1.cbShowPosition.Checked = true;
-                GISViewer.Lock();
             }
         }
 
