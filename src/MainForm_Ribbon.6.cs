@@ -267,7 +267,7 @@ namespace PeldeVex
                     break;
 
                 case "SAVE_LAYER":
-                    GISDataLinker.SaveData(this.MAPVXGisViewer.SelectionLayer.Caption);
+                    GISDataLinker.SaveData(this.MAPVXGisViewer.SelectionLayer?.Caption);
                     WinCanLayer.SaveLayer(); // before saving data the data panel may look if there have been changes to the geometry (shape)
                     break;
 
@@ -874,9 +874,9 @@ namespace PeldeVex
 
                 case "DRAW_LINE":
                     // For the WinCan_Sections layer a section is created whatever the button
-                    // state, and the extended mode is not changed. This throws when no selection
-                    // layer is set.
-                    if (this.MAPVXGisViewer.SelectionLayer.Name == "WinCan_Sections")
+                    // state, and the extended mode is not changed. With no selection layer set,
+                    // the extended mode is set as for any other layer.
+                    if (this.MAPVXGisViewer.SelectionLayer?.Name == "WinCan_Sections")
                     {
                         this.MAPVXGisViewer.gis_CreateSection();
                     }

@@ -70,6 +70,8 @@ namespace PeldeVex.Features.LinkData
 
         public void SaveData(string layerName)
         {
+            if (string.IsNullOrEmpty(layerName)) { return; }
+
             if (!_linkedDataHandlers.ContainsKey(layerName)) { return; }
 
             _linkedDataHandlers[layerName].Save();
