@@ -46,7 +46,7 @@ namespace PeldeVex
             // The mini-map gets its own layer filled from the source rather than sharing the main
             // viewer's layer object.
             m_BackGroundLayer = new TGIS_LayerVector();
-            m_BackGroundLayer.ImportLayer(layer, layer.Extent, TGIS_ShapeType.Point, null, false);
+            m_BackGroundLayer.ImportLayer(layer, layer.Extent, TGIS_ShapeType.Unknown, null, false);
             m_BackGroundLayer.Name = layer.Name;
             m_BackGroundLayer.Params = (TGIS_ParamsSectionVector)layer.Params.CreateCopy();
             MiniMap.Items.Clear();
@@ -129,7 +129,7 @@ namespace PeldeVex
             }
 
             m_BackGroundLayer = new TGIS_LayerVector();
-            m_BackGroundLayer.ImportLayer(layer, layer.Extent, TGIS_ShapeType.Point, null, false);
+            m_BackGroundLayer.ImportLayer(layer, layer.Extent, TGIS_ShapeType.Unknown, null, false);
             m_BackGroundLayer.Name = layer.Name;
             m_BackGroundLayer.Params.Labels.Visible = false;
             MiniMap.Items.Clear();
