@@ -185,13 +185,22 @@ namespace PeldeVex
         /// <param name="e"></param>
         private void btnNumeric_Click(object sender, System.EventArgs e)
         {
-            // Empty or non-numeric text throws FormatException before anything is assigned, so the
+            // Empty or non-numeric text is reported before anything is assigned, so the
             // previous output extent is kept.
-            TGIS_Extent tempextent = new TGIS_Extent(Convert.ToDouble(this.tbMinX.Text),
-                Convert.ToDouble(this.tbMinY.Text),
-                Convert.ToDouble(this.tbMaxX.Text),
-                Convert.ToDouble(this.tbMaxY.Text)
-                );
+            TGIS_Extent tempextent;
+            try
+            {
+                tempextent = new TGIS_Extent(Convert.ToDouble(this.tbMinX.Text),
+                    Convert.ToDouble(this.tbMinY.Text),
+                    Convert.ToDouble(this.tbMaxX.Text),
+                    Convert.ToDouble(this.tbMaxY.Text)
+                    );
+            }
+            catch (FormatException)
+            {
+                MessageBox.Show(CDLAB.Core.Translation.Txt(CLASS_NAME, "msgInvalidCoordinates", "Please enter a numeric value in every coordinate box."));
+                return;
+            }
             this.m_MAPVXGISViewer.m_OutputExtent = tempextent;
             this.m_MAPVXGISViewer.Update();
             // Rewrites the boxes from the stored extent so they show the values as parsed.
