@@ -71,7 +71,8 @@ namespace PeldeVex
                 // dialog.
                 CDLAB.Core.Logs.Logger.Get("Program", CDLAB.Core.Logs.VXComponent.WinCanMap).Exception(e.Exception, "Unhandled exception");
                 var result = new ThreadExceptionDialog(e.Exception);
-                result.ShowDialog();
+                if (result.ShowDialog() == DialogResult.Abort)
+                    Application.Exit();
             }
         }
 
