@@ -862,7 +862,7 @@ namespace PeldeVex
                 _editShapeBaseSnapPointIndex = -1;
                 for (int partIndex = 0; partIndex < m_EditShapeBase.GetNumParts(); partIndex++)
                 {
-                    for (int pointIndex = 0; pointIndex < m_EditShapeBase.GetNumPoints(); pointIndex++)
+                    for (int pointIndex = 0; pointIndex < m_EditShapeBase.GetPartSize(partIndex); pointIndex++)
                     {
                         if (m_EditShapeBase.GetPoint3D(partIndex, pointIndex).Equals(_shapeManipulationPoint3D))
                         {

@@ -172,7 +172,10 @@ namespace PeldeVex
             var wktShape = modelShape ?? ShapeWKT.Parse(gisShape.ToWKT());
 
             if(wktShape == null)
+            {
+                dataGridViewGISData.DataSource = gisDataRowItems;
                 return;
+            }
 
             if (wktShape is INodePointRetrievable nodePointRetrievable && VxLayersHandler.IsWinCanLayer((TGIS_LayerVector)gisShape.Layer))
             {
@@ -245,10 +248,13 @@ namespace PeldeVex
             // Unlock must follow the loop so that the lock taken here does not stay on the shape.
             gisShape.Lock(TGIS_Lock.Projection);
 
-            for (var i = 0; i < gisShape.GetNumPoints(); i++)
+            for (var p = 0; p < gisShape.GetNumParts(); p++)
             {
-                var point = gisShape.GetPoint3D(0, i);
-                rows.Add(new GisDataRowItem { X = point.X, Y = point.Y, Z = point.Z, M = point.M });
+                for (var i = 0; i < gisShape.GetPartSize(p); i++)
+                {
+                    var point = gisShape.GetPoint3D(p, i);
+                    rows.Add(new GisDataRowItem { X = point.X, Y = point.Y, Z = point.Z, M = point.M });
+                }
             }
 
             gisShape.Unlock();
@@ -805,7 +811,7 @@ namespace PeldeVex
                 int r = Convert.ToInt32(m_linkedDataChangeList[i]);
                 DataGridViewRow row = linkedDataGridView.Rows[r];
                 string cellName = row.Cells[0].Value.ToString();
-                string cellOriginalFieldName = row.Cells[2].Value.ToString();
+                string cellOriginalFieldName = row.Cells[2].Value?.ToString();
                 string fieldNameAdditional = string.Empty;
                 if (!string.IsNullOrEmpty(cellOriginalFieldName))
                 {
@@ -828,7 +834,7 @@ namespace PeldeVex
                                              .AsEnumerable()
                                              .FirstOrDefault(
                                                              r1 =>
-                                                             r1.Field<string>(link.LinkedField).Equals(lookupValue));
+                                                             r1.Field<string>(link.LinkedField) == lookupValue);
 
                 if (data != null)
                 {
@@ -1056,6 +1062,8 @@ namespace PeldeVex
             var batchItems = new UpdateBatch();
 
             var gisObject = m_currentshape.TagPointer as IGisObject;
+            if (gisObject == null)
+                return;
             // Sending null for OBJ_Shape_WKT, keyed by OBJ_PK, clears the stored geometry, which
             // is what the confirmation dialog warns cannot be reverted.
             var parameters = new Dictionary<string, object>
