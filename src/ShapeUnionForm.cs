@@ -71,21 +71,21 @@ namespace PeldeVex
             // a vector layer for this cast.
             TGIS_LayerVector m_OutputLayer = (this.rbCurrentLayer.Checked ? (TGIS_LayerVector)selectionLayer : m_MAPVXGISViewer.GetOutputLayer(this.tbNewLayerName.Text));
 
-            if (this.cbCopyAttributes.Checked)
+            TGIS_ShapeList m_Selection = new TGIS_ShapeList(CanSelect);
+            m_Selection.AddRange(m_MAPVXGISViewer.Selection.SelectedShapesEnumerator);
+            TGIS_Shape SelectedShape = m_Topology.UnionOnList(m_Selection, true);
+            if (SelectedShape != null)
             {
-                TGIS_ShapeList m_Selection = new TGIS_ShapeList(CanSelect);
-                m_Selection.AddRange(m_MAPVXGISViewer.Selection.SelectedShapesEnumerator);
-                TGIS_Shape SelectedShape = m_Topology.UnionOnList(m_Selection, true);
-                if (SelectedShape != null)
+                // Fields come from whichever shape the selection enumerated first.
+                if (this.cbCopyAttributes.Checked)
                 {
-                    // Fields come from whichever shape the selection enumerated first.
                     TGIS_Shape FirstSelectedShape = m_Selection[0];
                     SelectedShape.CopyFields(FirstSelectedShape);
-                    // Cleared before adding, so the new shape is not among the selected shapes
-                    // deleted below.
-                    SelectedShape.IsSelected = false;
-                    m_OutputLayer.AddShape(SelectedShape, true);
                 }
+                // Cleared before adding, so the new shape is not among the selected shapes
+                // deleted below.
+                SelectedShape.IsSelected = false;
+                m_OutputLayer.AddShape(SelectedShape, true);
             }
 
             // Deletion comes after the union, which reads the selected shapes.
