@@ -25,12 +25,12 @@ namespace TatukGIS.NDK
             // Projection is locked so that points are read and written in the shape's own
             // coordinates, not the viewer's. The finally block always releases the lock, even on
             // an early return.
+            // Only the local variable is reassigned. The caller's reference still points to
+            // the object passed in.
+            shape = shape.MakeEditable();
             shape.Lock(TGIS_Lock.Projection);
             try
             {
-                // Only the local variable is reassigned. The caller's reference still points to
-                // the object passed in.
-                shape = shape.MakeEditable();
                 // Reset the shape to empty
                 shape.Reset();
                 TGIS_Shape wktShape = TGIS_Utils.GisCreateShapeFromWKT(wkt);
@@ -442,9 +442,8 @@ namespace TatukGIS.NDK
         {
             Dictionary<TGIS_LayerVector, List<long>> list = FindNearestShapes(gisViewer, screenPoint, size, ShouldSearchOnLayer, ShouldReturnShape);
 
-            // Distances are measured from the top-left corner of the search square, not from the
-            // click point.
-            TGIS_Point gisPoint = gisViewer.ScreenToMap(new System.Drawing.Point(screenPoint.X - size, screenPoint.Y - size));
+            // Distances are measured from the click point.
+            TGIS_Point gisPoint = gisViewer.ScreenToMap(screenPoint);
 
             return list.FindNearest(gisViewer.CS, gisPoint, 0);
         }
