@@ -151,7 +151,7 @@ namespace TatukGIS.NDK
                     resultb.Append(")");
                     break;
                 case TGIS_ShapeType.Point:
-                    var orig_point = shape.GetPoint3D(0, 0);
+                    var orig_point = tmp.GetPoint3D(0, 0);
                     var point = new Point3D(orig_point.X, orig_point.Y, z != null ? z.Value : orig_point.Z);
 
                     return CDLAB.WinCan.SDK.GIS.Features.NodePoint.NodeShapePointHelper.Cover.CreateNewShape(point, depth)?.ToWKTString();
@@ -166,17 +166,27 @@ namespace TatukGIS.NDK
         }
         private static void AppendPoints(this StringBuilder builder, TGIS_Shape shape, double? z)
         {
-            int num = shape.GetNumPoints();
-            for (int j = 0; j < num; j++)
+            bool first = true;
+            for (int p = 0; p < shape.GetNumParts(); p++)
             {
-                if (j != 0)
-                    builder.Append(",");
+                if (p != 0 && shape.ShapeType == TGIS_ShapeType.Polygon)
+                {
+                    builder.Append("),(");
+                    first = true;
+                }
+                int num = shape.GetPartSize(p);
+                for (int j = 0; j < num; j++)
+                {
+                    if (!first)
+                        builder.Append(",");
+                    first = false;
 
-                var point = shape.GetPoint3D(0, j);
-                // The M value is always written as 2. The format allows up to 8 decimals with
-                // trailing zeros dropped.
-                builder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.########} {1:0.########} {2:0.########} {3:0.########}",
-                    point.X, point.Y, z != null ? z : point.Z,2);
+                    var point = shape.GetPoint3D(p, j);
+                    // The M value is always written as 2. The format allows up to 8 decimals with
+                    // trailing zeros dropped.
+                    builder.AppendFormat(CultureInfo.InvariantCulture, "{0:0.########} {1:0.########} {2:0.########} {3:0.########}",
+                        point.X, point.Y, z != null ? z : point.Z,2);
+                }
             }
         }
 
@@ -198,14 +208,21 @@ namespace TatukGIS.NDK
         }
 
         /// <summary>
-        /// pointPos indexes part 0 of the copy in the target system. The M value is written as 2.
+        /// pointPos counts points over all parts of the copy in the target system. The M value is written as 2.
         /// </summary>
         private static string ExportPointToWKT(this TGIS_Shape shape, double? z, TGIS_CSCoordinateSystem cs, int pointPos)
         {
             TGIS_Shape tmp = shape.CreateCopyCS(cs);
             tmp.Lock(TGIS_Lock.Projection);
 
-            var orig_point = tmp.GetPoint3D(0, pointPos);
+            int part = 0;
+            while (part < tmp.GetNumParts() - 1 && pointPos >= tmp.GetPartSize(part))
+            {
+                pointPos -= tmp.GetPartSize(part);
+                part++;
+            }
+
+            var orig_point = tmp.GetPoint3D(part, pointPos);
 
             return string.Format(CultureInfo.InvariantCulture, "POINT ZM({0:0.########} {1:0.########} {2:0.########} {3:0.########})",
                 orig_point.X, orig_point.Y, z != null ? z : orig_point.Z, 2);
