@@ -701,7 +701,7 @@ namespace PeldeVex
                                     
                                     if (!m_isrootsection)
                                     {
-                                        if (m_SectionInspection["reverse"] == "false")
+                                        if (!m_SectionInspection.ContainsKey("reverse") || m_SectionInspection["reverse"] == "false")
                                         {
                                             wco.m_ObservationShape.SetField("manhole_start_id", this["manhole_start_id"]);
 
@@ -721,7 +721,7 @@ namespace PeldeVex
                                     
                                     if (!m_isrootsection)
                                     {
-                                        if (m_SectionInspection["reverse"] == "false")
+                                        if (!m_SectionInspection.ContainsKey("reverse") || m_SectionInspection["reverse"] == "false")
                                         {
                                             wco.m_ObservationShape.SetField("manhole_start_id", this["manhole_end_id"]);
 
