@@ -39,7 +39,7 @@ namespace PeldeVex
                     shape = new VxPointShape( TGIS_DimensionType.Dimension4D );
                     shape.AddPart();
                     wkt = wkt.Substring( start + 1, end - start - 1 );
-                    string[] coordsPoint = wkt.Split( ' ' );
+                    string[] coordsPoint = wkt.Split( new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries );
                     // Any coordinate written with an exponent, such as "1.5E-7", is replaced by 0
                     // rather than parsed, so tiny or huge values become 0.
                     if( wkt.IndexOf( "E" ) != -1 )
@@ -62,7 +62,7 @@ namespace PeldeVex
                     shape = new VxPointShape( TGIS_DimensionType.Dimension4D );
                     shape.AddPart();
                     wkt = wkt.Substring( start + 1, end - start - 1 );
-                    string[] coordsPoint3D = wkt.Split( ' ' );
+                    string[] coordsPoint3D = wkt.Split( new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries );
                     if( wkt.IndexOf( "E" ) != -1 )
                     {
                         for( var i = 0; i < 3; i++ )
@@ -80,7 +80,7 @@ namespace PeldeVex
                     shape = new VxPointShape( TGIS_DimensionType.Dimension4D );
                     shape.AddPart();
                     wkt = wkt.Substring( start + 1, end - start - 1 );
-                    string[] coordsPoint2D = wkt.Split( ' ' );
+                    string[] coordsPoint2D = wkt.Split( new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries );
 
 
                     if( wkt.IndexOf( "E" ) != -1 )
