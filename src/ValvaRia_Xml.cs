@@ -57,9 +57,10 @@ namespace PeldeVex
         {
             // The file is opened for reading and shared for reading. No NetworkControl is passed,
             // so ResetNetworkControl does nothing for file input.
-            FileStream fs = new FileStream(xmlfile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read);
-
-            ParseXML(fs, null);
+            using (FileStream fs = new FileStream(xmlfile, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read))
+            {
+                ParseXML(fs, null);
+            }
         }
         public void ParseXML(Stream xmlstream, NetworkControl p_networkcontrol)
         {
@@ -191,9 +192,9 @@ namespace PeldeVex
                     break;
                 case "ZoomEast":
                     // Centring on a screen edge point pans the view by half the viewport. This
-                    // case centres on the middle of the top edge, so with a height of 600 pixels
-                    // the view moves 300 pixels upward.
-                    m_GISViewer.CenterViewport(m_GISViewer.ScreenToMap(new Point(m_GISViewer.Width / 2, 0)));
+                    // case centres on the middle of the right edge, so with a width of 800 pixels
+                    // the view moves 400 pixels to the right.
+                    m_GISViewer.CenterViewport(m_GISViewer.ScreenToMap(new Point(m_GISViewer.Width, m_GISViewer.Height / 2)));
                     break;
                 case "ZoomSouth":
                     // Centres on the middle of the bottom edge.
@@ -204,8 +205,8 @@ namespace PeldeVex
                     m_GISViewer.CenterViewport(m_GISViewer.ScreenToMap(new Point(0, m_GISViewer.Height / 2)));
                     break;
                 case "ZoomNorth":
-                    // Centres on the middle of the right edge.
-                    m_GISViewer.CenterViewport(m_GISViewer.ScreenToMap(new Point(m_GISViewer.Width, m_GISViewer.Height / 2)));
+                    // Centres on the middle of the top edge.
+                    m_GISViewer.CenterViewport(m_GISViewer.ScreenToMap(new Point(m_GISViewer.Width / 2, 0)));
                     break;
                 case "ResetNetworkControl":
                     if (m_NetworkControl != null)
@@ -633,7 +634,8 @@ namespace PeldeVex
                     {
                         myshape = ((ValvaRia_Section)myobject).m_SectionShape;
                         // Deletes the section's own shape, its base shape when it has one, and
-                        // every observation shape, then drops the section id from the object map.
+                        // every observation shape, then drops the section and its observations
+                        // from both maps.
                         myshape.Delete();
 
                         if (((ValvaRia_Section)myobject).m_SectionShapeBase != null)
@@ -645,8 +647,15 @@ namespace PeldeVex
                         {
                             myshape = ((ValvaRia_Observation)myobservation).m_ObservationShape;
                             myshape.Delete();
+                            string myobservationid = ((ValvaRia_Observation)myobservation).m_ObservationId;
+                            object mymapped;
+                            if (myobservationid != null && m_MAPVXGisViewer.m_ValvaRiaObjects.TryGetValue(myobservationid, out mymapped) && mymapped == myobservation)
+                            {
+                                m_MAPVXGisViewer.m_ValvaRiaObjects.Remove(myobservationid);
+                            }
                         }
 
+                        m_Sectionlist.Remove(((ValvaRia_Section)myobject).m_SectionName);
                         m_MAPVXGisViewer.m_ValvaRiaObjects.Remove(sectionstring);
                         m_GISViewer.Update();
                     }
@@ -1075,7 +1084,7 @@ namespace PeldeVex
                         }
                         else
                         {
-                            myquery = myquery + '"' + mykey + '"' + "=" + myvalue2 + '"';
+                            myquery = myquery + '"' + mykey + '"' + "=" + myvalue2;
                         }
                         // m counts every pair, whether or not it matched a field, and the
                         // separator is added unless the pair is the last one in the dictionary.
@@ -1089,6 +1098,10 @@ namespace PeldeVex
                    
 
                     m += 1;
+                }
+                if (myquery.EndsWith(" and "))
+                {
+                    myquery = myquery.Substring(0, myquery.Length - 5);
                 }
                 // Only the first match inside the viewer's Extent is taken.
                 TestShape = mylayer.FindFirst(m_GISViewer.Extent, myquery);
@@ -1161,7 +1174,7 @@ namespace PeldeVex
                                             }
                                             else
                                             {
-                                                myquery = myquery + '"' + mykey + '"' + "=" + myvalue2 + '"';
+                                                myquery = myquery + '"' + mykey + '"' + "=" + myvalue2;
                                             }
                                             if (m != (retranslatedvalues.Count - 1))
                                             {
@@ -1171,6 +1184,10 @@ namespace PeldeVex
                                       
 
                                         m += 1;
+                                    }
+                                    if (myquery.EndsWith(" and "))
+                                    {
+                                        myquery = myquery.Substring(0, myquery.Length - 5);
                                     }
                                     TestShape = ((TGIS_LayerVector)myuserlayer).FindFirst(m_GISViewer.Extent, myquery);
                                     if (TestShape != null)
@@ -1599,10 +1616,13 @@ namespace PeldeVex
             getSectionBaseLayer(true);
             m_Sectionlist.Clear();
             m_ValvaRiaObjectList.Clear();
+            Manholelist.Clear();
 
             // Lock suspends redrawing while shapes are added. The matching Unlock below must be
             // reached for drawing to resume.
             m_GISViewer.Lock();
+            try
+            {
 
             while (reader.ReadToFollowing("Section"))
             {
@@ -1657,7 +1677,11 @@ namespace PeldeVex
 
             // The extent is recalculated after rendering, so it includes the new shapes.
             SectionLayer.RecalcExtent();
-            m_GISViewer.Unlock();
+            }
+            finally
+            {
+                m_GISViewer.Unlock();
+            }
             // The view is fitted to the start-vector layer's extent, converted from that layer's
             // coordinate system into the viewer's.
             m_GISViewer.VisibleExtent = m_GISViewer.CS.ExtentFromCS(SectionBaseLayer.CS, SectionBaseLayer.Extent);
@@ -1936,15 +1960,15 @@ namespace PeldeVex
 
         /// <summary>
         /// Creates a manhole shape only when no shape with this id exists, so a node shared by
-        /// sections appears once. The id goes into the query unquoted.
+        /// sections appears once. The id goes into the query quoted.
         /// </summary>
         private void AddManhole(string p_manhole_id, TatukGIS.NDK.TGIS_Point3D p_manhole_location)
         {
             TatukGIS.NDK.TGIS_Shape TestShape = null;
-            TestShape = ManholeLayer.FindFirst(ManholeLayer.Extent, "MA_UNIQUE_ID = " + p_manhole_id);
+            TestShape = ManholeLayer.FindFirst(ManholeLayer.Extent, "MA_UNIQUE_ID = '" + p_manhole_id.Replace("'", "''") + "'");
             if (TestShape == null)
             {
-                TestShape = ManholeLayer.CreateShape(TGIS_ShapeType.Polygon);
+                TestShape = ManholeLayer.CreateShape(TGIS_ShapeType.Point);
                 TestShape.AddPart();
                 TestShape.AddPoint3D(p_manhole_location);
                 TestShape.SetField("MA_UNIQUE_ID", p_manhole_id);
