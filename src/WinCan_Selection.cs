@@ -438,7 +438,7 @@ namespace PeldeVex
             try
             {
                 this.m_GISViewer.Lock();
-                var shapeEnumerator = Layer.Loop(selectionshape.Extent, "", p_selectionshape, TGIS_Utils.GIS_RELATE_INTERSECT(), true).GetEnumerator();
+                var shapeEnumerator = Layer.Loop(selectionshape.Extent, "", selectionshape, TGIS_Utils.GIS_RELATE_INTERSECT(), true).GetEnumerator();
                 
                 l_selected = SelectShapes(shapeEnumerator, stMode);
             }
@@ -488,15 +488,17 @@ namespace PeldeVex
 
                 //first try to find all the shapes which contain the selection shape (which is a Point in this case) in between. (Arcs, Annotations, Chambers, Pipes are typically in this group)
                 //Arcs are usually containing the points in between, but they do not intersect
-                var shapeEnumerator = Layer.Loop(l_selectionshape.Extent, "", selectionshape, TGIS_Utils.GIS_RELATE_INTERSECT3(), true).GetEnumerator();
+                var shapeEnumerator = Layer.Loop(l_selectionshape.Extent, "", l_selectionshape, TGIS_Utils.GIS_RELATE_INTERSECT3(), true).GetEnumerator();
                 l_selected = SelectShapes(shapeEnumerator, stMode);
 
                 //after we already selected Arcs, Annotations etc. etc., then select the Points. (Sometimes when we press near the Arc, the Point is also detected, we should add it only if no other Arcs are detected.)
-                shapeEnumerator = Layer.Loop(l_selectionshape.Extent, "", selectionshape, TGIS_Utils.GIS_RELATE_INTERSECT(), true).GetEnumerator();
-                // Second pass uses plain intersection but keeps only Point and Text shapes, so a
-                // point near an arc is added to what the first (INTERSECT3) pass found. The |=
-                // keeps a hit from either pass.
-                l_selected |= SelectShapes(shapeEnumerator, stMode, x => x.ShapeType == TGIS_ShapeType.Point || x.ShapeType == TGIS_ShapeType.Text);
+                // Second pass uses plain intersection but keeps only Point and Text shapes. It runs
+                // only when the first (INTERSECT3) pass found nothing.
+                if (!l_selected)
+                {
+                    shapeEnumerator = Layer.Loop(l_selectionshape.Extent, "", l_selectionshape, TGIS_Utils.GIS_RELATE_INTERSECT(), true).GetEnumerator();
+                    l_selected = SelectShapes(shapeEnumerator, stMode, x => x.ShapeType == TGIS_ShapeType.Point || x.ShapeType == TGIS_ShapeType.Text);
+                }
 
                 //in the case when there is nothing found yet, lets add it the usual way, trough single pass. It will find pipe profiles, record profiles and other undesired things.
                 if (!l_selected)
