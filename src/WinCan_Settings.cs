@@ -85,6 +85,7 @@ namespace PeldeVex
         }
 
         public TGIS_ParamsSectionVector NodeParams = new TGIS_ParamsSectionVector();
+        public TGIS_ParamsSectionVector NodeOriginalParams = new TGIS_ParamsSectionVector();
         public TGIS_ParamsSectionVector InspectionParams = new TGIS_ParamsSectionVector();
         public TGIS_ParamsSectionVector ObservationParams = new TGIS_ParamsSectionVector();
         public TGIS_ParamsVector SectionParams = new TGIS_ParamsVector();
@@ -154,8 +155,7 @@ namespace PeldeVex
             
             string path = SettingsDirectoryPath;
 
-            // Both nodes and nodesoriginal load into NodeParams, so the call made later decides
-            // its final values.
+            // nodes loads into NodeParams and nodesoriginal into NodeOriginalParams.
             LoadParams("sections", path);
             LoadParams("inspections", path);
             LoadParams("nodes", path);
@@ -329,13 +329,13 @@ namespace PeldeVex
                     if (File.Exists(settingsPath + @"\nodesoriginal.ini"))
                     {
                         var config = TGIS_ConfigFactory.CreateConfig(layer, settingsPath + @"\nodesoriginal.ini");
-                        NodeParams.LoadFromConfig(config);
+                        NodeOriginalParams.LoadFromConfig(config);
                     }
                     else
                     {
-                        NodeParams.Marker.Style = TGIS_MarkerStyle.Circle;
-                        NodeParams.Marker.Size = -10;
-                        NodeParams.Marker.Color = TGIS_Color.Maroon;
+                        NodeOriginalParams.Marker.Style = TGIS_MarkerStyle.Circle;
+                        NodeOriginalParams.Marker.Size = -10;
+                        NodeOriginalParams.Marker.Color = TGIS_Color.Maroon;
                     }
                     break;
                 case "observations":
