@@ -562,7 +562,7 @@ namespace PeldeVex
         {
             DxfPolyline2D result = new DxfPolyline2D();
             // Reads part 0 only. The polyline stays open and drops Z.
-            for (int i = 0; i < p_shape.GetNumPoints(); i++)
+            for (int i = 0; i < p_shape.GetPartSize(0); i++)
             {
                 TGIS_Point3D pt = p_shape.GetPoint3D(0, i);
                 result.Vertices.Add(pt.X, pt.Y);
@@ -583,7 +583,7 @@ namespace PeldeVex
         {
             DxfPolyline3D result = new DxfPolyline3D();
             // Same as the 2D version, but keeps Z.
-            for (int i = 0; i < p_shape.GetNumPoints(); i++)
+            for (int i = 0; i < p_shape.GetPartSize(0); i++)
             {
                 TGIS_Point3D pt = p_shape.GetPoint3D(0, i);
                 result.Vertices.Add(pt.X, pt.Y, pt.Z);
