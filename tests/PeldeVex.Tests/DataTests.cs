@@ -51,6 +51,16 @@ namespace PeldeVex.Tests
             return path;
         }
 
+        // A layer "lines" on the map with one line of two parts, its yes/no field OK set.
+        private TGIS_LayerVector AddLines() => _app.Run(() =>
+        {
+            var layer = new TGIS_LayerVector { Name = "lines" };
+            layer.AddField("OK", TGIS_FieldType.Boolean, 1, 0);
+            layer.AddShape(TGIS_Utils.GisCreateShapeFromWKT("MULTILINESTRING((0 0, 1 0), (5 5, 6 5))")).SetField("OK", true);
+            _app.Form.WinCanLayer.AddLayer(layer);
+            return layer;
+        });
+
         // Adds the file as the program does and makes it the current layer through the legend.
         private TGIS_LayerVector Open(string path) => _app.Run(() =>
         {
@@ -119,6 +129,19 @@ namespace PeldeVex.Tests
                     Assert.Equal("saved", layer.GetShape(1).GetField("NAME"));
                     Assert.Equal("b", layer.GetShape(2).GetField("NAME"));
                 });
+                // With no selection layer on the viewer, SAVE_LAYER still saves the legend's layer.
+                _app.Run(() =>
+                {
+                    _app.Viewer.SelectionLayer = null;
+                    layer.GetShape(2).MakeEditable().SetField("NAME", "kept");
+                });
+                _app.Click("SAVE_LAYER");
+                Assert.Equal("kept", _app.Run(() =>
+                {
+                    var back = new TGIS_LayerSHP { Path = path };
+                    back.Open();
+                    return back.GetShape(2).GetField("NAME");
+                }));
             }
             finally { Close(layer); }
         }
@@ -233,12 +256,15 @@ namespace PeldeVex.Tests
         {
             string dir = NewDir();
             var layer = Open(MakePoints(dir, "a", "b"));
+            var lines = AddLines();
             string target = Path.Combine(dir, "out.dxf");
             try
             {
                 _app.Click("EXPORT_LAYER_DXF");
                 _app.Dialog<ExportDXFForm>(f =>
                 {
+                    var list = Field<CheckedListBox>(f, "clbLayers");
+                    list.SetItemChecked(list.Items.IndexOf(lines), true);
                     Field<TextBox>(f, "tbFileName").Text = target;
                     ((Button)f.AcceptButton).PerformClick();
                 });
@@ -246,8 +272,14 @@ namespace PeldeVex.Tests
                 string dxf = File.ReadAllText(target);
                 Assert.Contains("pts", dxf);
                 Assert.Equal(2, dxf.Split('\n').Count(l => l.Trim() == "POINT"));
+                // The two-part line, checked too, is one polyline (of its first part: the export reads part 0 only).
+                Assert.Equal(1, dxf.Split('\n').Count(l => l.Trim() == "POLYLINE"));
             }
-            finally { Close(layer); }
+            finally
+            {
+                Close(layer);
+                Close(lines);
+            }
         }
 
         [Fact]
@@ -255,8 +287,18 @@ namespace PeldeVex.Tests
         {
             string dir = NewDir();
             var layer = Open(MakePoints(dir, "a", "b"));
+            var lines = AddLines();
+            // A WMS layer (map images, no vector layer) on the map is listed, and checked, too.
+            _app.Click("LAYER_ADD_FROM_INTERNET");
+            _app.Dialog<LayerAddInternetForm>(f =>
+            {
+                Field<TextBox>(f, "tbAddress").Text = "http://127.0.0.1/wms";
+                ((Button)f.AcceptButton).PerformClick();
+            });
+            Closed<LayerAddInternetForm>();
+            var images = _app.Run(() => _app.Viewer.GISViewer.Items.OfType<TGIS_LayerWMS>().Single());
             string target = Path.Combine(dir, "out.gdb");
-            TGIS_LayerVector imported = null;
+            TGIS_LayerVector imported = null, importedLines = null;
             try
             {
                 _app.Click("EXPORT_TO_GEODATABASE");
@@ -264,9 +306,13 @@ namespace PeldeVex.Tests
                 _app.FileDialog(target);
                 Closed<PeldeVex.Integration.GeoDatabase.ExportToGeoDatabaseDialog>();
                 using (var db = Esri.FileGDB.Geodatabase.Open(target))
+                {
                     Assert.Equal(new[] { "a", "b" }, db.ExecuteSQL("SELECT * FROM pts").Select(r => r.GetString("NAME")).ToArray());
+                    Assert.Equal("True", db.ExecuteSQL("SELECT * FROM lines").Single().GetString("OK"));
+                }
 
                 Close(layer);
+                Close(lines);
                 _app.Click("IMPORT_GEODATABASE_LAYER");
                 _app.Dialog<PeldeVex.Integration.GeoDatabase.GeoDatabaseImportDialog>(f => f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick)));
                 // Mono's folder browser (its tree does not reach the temp folder): the folder is given to it and accepted.
@@ -281,8 +327,15 @@ namespace PeldeVex.Tests
                 imported = Until(() => _app.Viewer.GISViewer.Items.OfType<TGIS_LayerVector>().FirstOrDefault(l => l.Path != null && l.Path.EndsWith("pts.ttkls")));
                 Assert.Equal(new[] { "a", "b" }, _app.Run(() => imported.Loop().Select(s => s.GetField("NAME")).ToArray()));
                 Assert.Equal(15, _app.Run(() => imported.Loop().Last().GetPoint(0, 0).X));
+                importedLines = _app.Run(() => _app.Viewer.GISViewer.Items.OfType<TGIS_LayerVector>().Single(l => l.Path != null && l.Path.EndsWith("lines.ttkls")));
+                Assert.Equal(TGIS_ShapeType.Arc, _app.Run(() => importedLines.Loop().Single().ShapeType));
             }
-            finally { Close(imported ?? layer); }
+            finally
+            {
+                Close(imported ?? layer);
+                Close(importedLines ?? lines);
+                Close(images);
+            }
         }
 
         [Fact]
@@ -353,6 +406,29 @@ namespace PeldeVex.Tests
                 });
             }
             finally { Close(layer); }
+        }
+
+        // A .csv file added as a layer gives a node shape per data row, its chamber the depth below its cover; a short row has no depth.
+        [Fact]
+        public void CsvLayerGivesOneNodeShapePerDataRow()
+        {
+            string csv = Path.Combine(NewDir(), "nodes.csv");
+            File.WriteAllLines(csv, new[] { "ID,X,Y,Z,DepthToInvert", "N1,10,20,5,2", "N2,30,40,6" });
+            _app.Click("LAYER_ADD");
+            _app.FileDialog(csv);
+            var layer = Until(() => _app.Viewer.GISViewer.Get("nodes") as TGIS_LayerVector);
+            try
+            {
+                Assert.NotNull(layer);
+                _app.Run(() =>
+                {
+                    var shapes = layer.Loop().ToList();
+                    Assert.Equal(new[] { "N1", "N2" }, shapes.Select(s => s.GetField("ID")).ToArray());
+                    Assert.Equal(3, shapes[0].GetPoint3D(0, 1).Z);
+                    Assert.Equal(6, shapes[1].GetPoint3D(0, 1).Z);
+                });
+            }
+            finally { if (layer != null) Close(layer); }
         }
 
         [Fact]

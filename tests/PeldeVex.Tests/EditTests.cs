@@ -223,6 +223,16 @@ namespace PeldeVex.Tests
             var shapes = Shapes();
             Assert.Equal(2, shapes.Length);
             Assert.InRange(shapes[1].Area(), 600 + 2 * 50 + Math.PI - 0.1, 600 + 2 * 50 + Math.PI);
+
+            // Without copying fields the union is made all the same: the buffer takes in the square.
+            _app.Run(() => _app.Viewer.Selection.SelectAll());
+            _app.Click("SHAPE_UNION");
+            _app.Dialog<ShapeUnionForm>(f =>
+            {
+                Field<CheckBox>(f, "cbCopyAttributes").Checked = false;
+                Field<Button>(f, "btnOk").PerformClick();
+            });
+            Assert.InRange(Shapes().Single().Area(), 600 + 2 * 50 + Math.PI - 0.1, 600 + 2 * 50 + Math.PI);
         }
 
         [Fact]
@@ -253,15 +263,26 @@ namespace PeldeVex.Tests
         public void HeatMapOfPoints()
         {
             Layer("POINT(20 20)", "POINT(22 20)", "POINT(80 80)");
+            // Each point weighs 1 in its field W, the last entry of the dialog's field combo.
+            _app.Run(() =>
+            {
+                _layer.AddField("W", TGIS_FieldType.Number, 5, 0);
+                foreach (TGIS_Shape point in _layer.Loop())
+                    point.SetField("W", 1);
+            });
             _app.Click("CREATE_HEATMAP");
             TGIS_LayerPixel grid = null;
             _app.Dialog<PeldeVex.Forms.MakeGridForm>(f =>
             {
                 int before = _app.Viewer.GISViewer.Items.Count;
+                var fields = Field<ComboBox>(f, "comboBox1");
+                fields.SelectedIndex = fields.Items.Count - 1;
+                Field<TextBox>(f, "tbOutputGridName").Text = "heat";
                 Field<TextBox>(f, "tbSearchRadius").Text = "30";
                 Field<Button>(f, "btnOk").PerformClick();
                 grid = (TGIS_LayerPixel)_app.Viewer.GISViewer.Items[before];
             });
+            Assert.Equal("heat", _app.Run(() => grid.Name));
             _app.Run(() =>
             {
                 // The cell of a map point: its row read from the grid.

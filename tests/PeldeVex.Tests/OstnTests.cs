@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using PeldeVex.Classes;
 using Xunit;
 
@@ -23,10 +24,13 @@ namespace PeldeVex.Tests
         public void GridShiftBlendsTheFourCornersAndSubtractsTheHeight()
         {
             // A grid whose easting shift grows by 1 m per km to the east; northing and height shifts are constant.
+            // The data file writes decimals with a point, read alike on a machine whose locale writes a comma.
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             var grid = new List<OSTN15_Cell>();
             for (int row = 0; row < 40; row++)
                 for (int col = 0; col < 701; col++)
-                    grid.Add(new OSTN15_Cell(new[] { (row * 701 + col + 1).ToString(), (col * 1000).ToString(), (row * 1000).ToString(), col.ToString(), "-50", "40", "1" }));
+                    grid.Add(new OSTN15_Cell(new[] { (row * 701 + col + 1).ToString(), (col * 1000).ToString(), (row * 1000).ToString(), col.ToString(), "-50.5", "40", "1" }));
             var kept = OSTN15.m_OSTN15_Grid;
             OSTN15.m_OSTN15_Grid = grid;
             try
@@ -36,13 +40,17 @@ namespace PeldeVex.Tests
                 double x = Rad(-1.9), y = Rad(50.2), z = 100;
                 Assert.True(OSTN15.ETRS89ToOSGB36(ref x, ref y, ref z));
                 Assert.Equal(Math.Round(e + e / 1000, 3), x, 2);
-                Assert.Equal(Math.Round(n - 50, 3), y, 3);
+                Assert.Equal(Math.Round(n - 50.5, 3), y, 3);
                 Assert.Equal(60, z, 3);
 
                 double ox = Rad(-2), oy = Rad(49), oz = 0;
                 Assert.False(OSTN15.ETRS89ToOSGB36(ref ox, ref oy, ref oz));
             }
-            finally { OSTN15.m_OSTN15_Grid = kept; }
+            finally
+            {
+                OSTN15.m_OSTN15_Grid = kept;
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

@@ -170,18 +170,31 @@ namespace PeldeVex.Tests
         public void SettingsOfferTheNodeTemplatesAndOkStoresTheManholeRadius()
         {
             string old = _app.Run(() => _app.Viewer.m_Settings["ManholeRadius", "0"]);
+            string oldTimeout = _app.Run(() => _app.Viewer.m_Settings["TileTimeout", "10"]);
             _app.Click("FILE_SETTINGS");
+            PeldeVex.Forms.OptionsForm form = null;
             _app.Dialog<PeldeVex.Forms.OptionsForm>(f =>
             {
                 // The template files of the settings' folder, where the settings create default.xml.
                 var templates = (DataGridViewComboBoxColumn)Get(Get(f, "NodeTemplatesGrid"), "TemplateColumn");
                 Assert.Contains("default.xml", (System.Collections.Generic.IEnumerable<string>)templates.DataSource);
                 ((TextBox)Get(f, "tbManholeRadius")).Text = "0,5";
-                ((Button)Get(f, "btnOk")).PerformClick();
+                ((TextBox)Get(f, "tbTimeout")).Text = "2.5";
+                form = f;
             });
-            Assert.Equal(0.5.ToString(), _app.Run(() => _app.Viewer.m_Settings["ManholeRadius", "0"]));
-            Assert.True(Eventually(() => _app.Viewer.VxConnector.GeneratorOptions.NodeOffset == 0.5.ToString()), "the node offset follows the radius");
-            _app.Run(() => { _app.Viewer.m_Settings["ManholeRadius"] = old; _app.Viewer.m_Settings.SaveSettings(); });
+            try
+            {
+                // A timeout that is no whole number is refused, and the dialog stays open to correct it.
+                var ok = (Button)Get(form, "btnOk");
+                _app.Form.BeginInvoke(new Action(() => { try { ok.PerformClick(); } catch (Exception e) { _app.LastUnhandled = e; } }));
+                Assert.Contains("whole numbers", _app.Answer());
+                Assert.True(_app.Run(() => form.Visible));
+                _app.Run(() => { ((TextBox)Get(form, "tbTimeout")).Text = oldTimeout; ok.PerformClick(); });
+                WaitClosed<PeldeVex.Forms.OptionsForm>();
+                Assert.Equal(0.5.ToString(), _app.Run(() => _app.Viewer.m_Settings["ManholeRadius", "0"]));
+                Assert.True(Eventually(() => _app.Viewer.VxConnector.GeneratorOptions.NodeOffset == 0.5.ToString()), "the node offset follows the radius");
+            }
+            finally { _app.Run(() => { _app.Viewer.m_Settings["ManholeRadius"] = old; _app.Viewer.m_Settings["TileTimeout"] = oldTimeout; _app.Viewer.m_Settings.SaveSettings(); }); }
         }
 
         [Fact]
@@ -440,6 +453,10 @@ namespace PeldeVex.Tests
             var layer = (TGIS_LayerVector)_app.Run(() => _app.Viewer.GISViewer.Get("NewPoints"));
             Assert.NotNull(layer);
             Assert.True(_app.Run(() => layer.FindField("NAME")) >= 0);
+            // The file itself has the field, as the next opening reads it.
+            var onDisk = new TGIS_LayerSHP { Path = shp };
+            onDisk.Open();
+            Assert.True(onDisk.FindField("NAME") >= 0, "the field is not in the file");
         }
     }
 }

@@ -384,6 +384,25 @@ namespace PeldeVex.Tests
                 });
                 Assert.Equal(new[] { "z" }, Selected(layer));
                 _app.Click("SELECT_INFO");
+
+                // A square with a hole lists the points of both its rings.
+                _app.Run(() =>
+                {
+                    layer.Loop().Skip(1).First().IsSelected = false;
+                    var c = layer.Loop().Last();
+                    c.AddPart();
+                    foreach (var p in new[] { (2600042, 1200002), (2600042, 1200008), (2600048, 1200008), (2600042, 1200002) })
+                        c.AddPoint(new TGIS_Point(p.Item1, p.Item2));
+                    c.IsSelected = true;
+                });
+                _app.Click("SELECT_INFO");
+                _app.Run(() =>
+                {
+                    var rows = Field<DataGridView>(info, "dataGridViewGISData").Rows.Cast<DataGridViewRow>().ToArray();
+                    Assert.Equal(9, rows.Length);
+                    Assert.Equal(2600048.0, rows[7].Cells["XColumn"].Value);
+                });
+                _app.Click("SELECT_INFO");
             }
             finally { Remove(layer); }
         }

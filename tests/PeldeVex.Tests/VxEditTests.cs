@@ -443,6 +443,26 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
+        public void ShapeInfoEditOfAnObservationInAStrangProjectKeepsTheKeyInVx()
+        {
+            // A Strang project builds OBJ_Key from group and asset number; an edit that touches neither sends no key.
+            var layers = Connect(j => j["Project"]["PRJ_IsStrang"] = "True");
+            Select(layers.ObservationLayer, 2600012.12, 1200003.03);
+            _app.Click("SELECT_INFO");
+            var info = _app.Run(() => _app.Viewer.InfoControl);
+            _app.Run(() =>
+            {
+                var grid = (DataGridView)typeof(ShapeInfoControl).GetField("shapeDataGridView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(info);
+                grid.Rows.Cast<DataGridViewRow>().First(r => "OBS_Text".Equals(r.Cells[2].Value)).Cells[1].Value = "Crack wide";
+                typeof(ShapeInfoControl).GetMethod("OnCommitClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(info, new object[] { null, EventArgs.Empty });
+            });
+            _app.Click("SELECT_INFO");
+            string sent = File.ReadAllLines(_data + ".sent.log").Single(l => l.Contains("Crack wide"));
+            Assert.Contains("\"OBS_PK\":\"00000000-0000-4000-8000-000000000401\"", sent);
+            Assert.DoesNotContain("OBJ_Key", sent);
+        }
+
+        [Fact]
         public void InspectionDirectionApprovalSendsTheApproval()
         {
             // A lateral (child of MH1-MH2) longer than 80 % of its main section asks for the inspection direction to be approved.
