@@ -6,7 +6,7 @@ using Xunit;
 
 namespace PeldeVex.Tests
 {
-    // Sending a map position in the British grid shifts ETRS89 points by the OSTN15 grid (MAPVXGisViewer.10.cs).
+    // Sending a map position in the British grid shifts ETRS89 points by the OSTN15 grid (MAPVXGisViewer.Commands.cs).
     public class OstnTests
     {
         static double Rad(double deg) => deg * Math.PI / 180;

@@ -1,6 +1,0 @@
-namespace PeldeVex
-{
-    public partial class MAPVXGisViewer
-    {
-    }
-}
