@@ -82,7 +82,7 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void Job22_TilesComeFromTheSourceThroughTheLocalProxyIntoCacheAndExport()
+        public void TilesComeFromTheSourceThroughTheLocalProxyIntoCacheAndExport()
         {
             string baseAddress = WebIntegrationConfigProvider.GetConfig(null).TileServerUrl.TrimEnd('/');
             MapTileControl tiles = _app.Form.mapTileControl;
@@ -147,7 +147,7 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void Job75_GpsSentencePlacesThePositionAndAddsItToTheLayer()
+        public void GpsSentencePlacesThePositionAndAddsItToTheLayer()
         {
             GPSControl gps = _app.Form.gpsControl1;
             var layer = new TGIS_LayerVector { Name = "GpsPoints", CS = TGIS_CSFactory.ByEPSG(4326) };
@@ -199,7 +199,7 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void Job9_UserRibbonCustomizationIsLoadedAtStart()
+        public void UserRibbonCustomizationIsLoadedAtStart()
         {
             var tools = _app.Run(() => Field<UltraToolbarsManager>(_app.Form, "tlbrManager"));
             // The window's own customization; with no "/user" argument it is the user "default".
@@ -234,7 +234,7 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void Job78_SplitDrainageSystemMovesThePickedPipeOffTheNodeAndCatchmentLayerToggles()
+        public void SplitDrainageSystemMovesThePickedPipeOffTheNodeAndCatchmentLayerToggles()
         {
             string dir = TempDir();
             var nodes = DdmsLayer(dir, "Point", "SCH1");
@@ -306,7 +306,7 @@ namespace PeldeVex.Tests
         }
 
         [Fact]
-        public void Job77_DdmsLayersAreValidatedAndZipped()
+        public void DdmsLayersAreValidatedAndZipped()
         {
             string dir = TempDir();
             var layer = DdmsLayer(dir, "Point_Assets", "SCH42");
