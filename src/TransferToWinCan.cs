@@ -74,7 +74,7 @@ namespace PeldeVex
 
             _transferForm.PrapareControl(PrepareTransferFormCustomizations());
 
-            if (selection.Layer.ContainsZCoordinate())
+            if (selection.Layer.LacksZCoordinate())
                 _transferForm.AddMissingZCoordinateMessage();
 
             // The handlers are attached before ShowDialog, because ShowDialog blocks until the

@@ -124,7 +124,7 @@ namespace TatukGIS.NDK
         /// </summary>
         /// <param name="layer"></param>
         /// <returns>bool</returns>
-        public static bool ContainsZCoordinate(this TGIS_Layer layer)
+        public static bool LacksZCoordinate(this TGIS_Layer layer)
         {
             var exentItem3D = layer.Extent3D;
             return exentItem3D.ZMax == 0.0 && exentItem3D.ZMin == 0.0;
