@@ -298,7 +298,7 @@ namespace PeldeVex
                     var dirInPlane = new Vector3(dir.Y, dir.X, 0);
                     dirInPlane.Normalize();
 
-                    ShapeManipulator = new ExpoldeInspections(this, VxConnector,
+                    ShapeManipulator = new ExplodeInspections(this, VxConnector,
                         start.ToPoint3d(),
                         dirInPlane,
                         inspections);
@@ -486,7 +486,7 @@ namespace PeldeVex
             var dirInPlane = new Vector3(dir.Y, dir.X, 0);
             dirInPlane.Normalize();
 
-            ShapeManipulator = new ExpoldeSections(this, VxConnector,
+            ShapeManipulator = new ExplodeSections(this, VxConnector,
                 start.ToPoint3d(),
                 dirInPlane,
                 sections);

@@ -14,7 +14,7 @@ namespace PeldeVex.Features.ShapeManipulation
     /// Draws every pipe of an overlapping group shifted along the base vector, each with its own
     /// colour and label, together with its laterals, inspections and defects.
     /// </summary>
-    internal class ExpoldeSections : BaseShapeManipulator
+    internal class ExplodeSections : BaseShapeManipulator
     {
         public override bool CleanOnMouseClick => true;
 
@@ -33,7 +33,7 @@ namespace PeldeVex.Features.ShapeManipulation
 
         private Random _random = new Random();
 
-        public ExpoldeSections(MAPVXGisViewer viewer, VxConnector vxConnector, TGIS_Point3D manipultionCenterPoint, Vector3 sectionPerpendicularVector, List<Section> sections)
+        public ExplodeSections(MAPVXGisViewer viewer, VxConnector vxConnector, TGIS_Point3D manipultionCenterPoint, Vector3 sectionPerpendicularVector, List<Section> sections)
             : base(viewer, vxConnector, manipultionCenterPoint, sectionPerpendicularVector, sections.Select(x => (IGisObject)x).ToList())
         {
             // Sorting by SortOrder fixes both the offset and the colour each pipe gets, so a pipe

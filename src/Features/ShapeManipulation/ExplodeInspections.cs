@@ -11,13 +11,13 @@ namespace PeldeVex.Features.ShapeManipulation
     /// Draws the inspections of one pipe in red, each shifted a further 12 screen units along the
     /// base vector, together with their defects.
     /// </summary>
-    internal class ExpoldeInspections : BaseShapeManipulator
+    internal class ExplodeInspections : BaseShapeManipulator
     {
         public override bool CleanOnMouseClick => true;
 
         private IEnumerable<SectionInspection> _inspections;
 
-        public ExpoldeInspections(MAPVXGisViewer viewer, VxConnector vxConnector, TGIS_Point3D manipultionCenterPoint, Vector3 sectionPerpendicularVector, List<IGisObject> inspections)
+        public ExplodeInspections(MAPVXGisViewer viewer, VxConnector vxConnector, TGIS_Point3D manipultionCenterPoint, Vector3 sectionPerpendicularVector, List<IGisObject> inspections)
             : base(viewer, vxConnector, manipultionCenterPoint, sectionPerpendicularVector, inspections)
         {
             // Every object passed in must be a SectionInspection, otherwise the cast fails when
