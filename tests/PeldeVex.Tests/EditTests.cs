@@ -383,7 +383,7 @@ namespace PeldeVex.Tests
             return layer;
         }
 
-        // Job 50: the draw pane's new draw layer shows in the legend, Draw Point gives its point the symbol picked in the
+        // The draw pane's new draw layer shows in the legend, Draw Point gives its point the symbol picked in the
         // pane, and the layer saved, removed and added again keeps the point and its fields.
         [Fact]
         public void DrawLayerFromThePaneKeepsPointsWithThePickedSymbol()

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace PeldeVex.Tests
 {
-    // Editing the network linked to the host VX (jobs 61-73, 80): what the map sends lands in the VX stand-in's <file>.sent.log.
+    // Editing the network linked to the host VX: what the map sends lands in the VX stand-in's <file>.sent.log.
     [Collection("App")]
     public class VxEditTests : IDisposable
     {
