@@ -39,7 +39,7 @@ namespace PeldeVex.Features.LinkData.DataProviders
             var tempFileName = CreateTempFileName(path);
             string connectionString = GetConnectionString(tempFileName);
 
-            var test = new DataSet();
+            var dataSet = new DataSet();
             try
             {
                 using (var connection = new OleDbConnection(connectionString))
@@ -50,10 +50,10 @@ namespace PeldeVex.Features.LinkData.DataProviders
                         var filenameWithoutExtension = Path.GetFileNameWithoutExtension(tempFileName);
                         command.CommandText = $"SELECT * FROM [" + filenameWithoutExtension + "]";
                         OleDbDataAdapter dataAdapter = new OleDbDataAdapter(command);
-                        dataAdapter.Fill(test);
-                        if (test.Tables.Count > 0)
+                        dataAdapter.Fill(dataSet);
+                        if (dataSet.Tables.Count > 0)
                         {
-                            _table = test.Tables[0];
+                            _table = dataSet.Tables[0];
                         }
                     }
                 }
@@ -124,28 +124,28 @@ namespace PeldeVex.Features.LinkData.DataProviders
 
         private void SaveData(OleDbConnection dbConnection, string command, IEnumerable<object> parameters)
         {
-            using (var testConnection = dbConnection.CreateCommand())
+            using (var dbCommand = dbConnection.CreateCommand())
             {
-                testConnection.CommandText = $"{command}";
+                dbCommand.CommandText = command;
                 foreach (var parameter in parameters)
                 {
-                    testConnection.Parameters.AddWithValue("?", parameter);
+                    dbCommand.Parameters.AddWithValue("?", parameter);
                 }
-                testConnection.ExecuteNonQuery();
+                dbCommand.ExecuteNonQuery();
             }
         }
 
         private void UpdateTable(OleDbConnection dbConnection, string tableName)
         {
-            using (var testConnection = dbConnection.CreateCommand())
+            using (var dbCommand = dbConnection.CreateCommand())
             {
-                var test = new DataSet();
-                testConnection.CommandText = $"SELECT * FROM [" + tableName + "]";
-                OleDbDataAdapter dataAdapter = new OleDbDataAdapter(testConnection);
-                dataAdapter.Fill(test);
-                if (test.Tables.Count > 0)
+                var dataSet = new DataSet();
+                dbCommand.CommandText = $"SELECT * FROM [" + tableName + "]";
+                OleDbDataAdapter dataAdapter = new OleDbDataAdapter(dbCommand);
+                dataAdapter.Fill(dataSet);
+                if (dataSet.Tables.Count > 0)
                 {
-                    _table = test.Tables[0];
+                    _table = dataSet.Tables[0];
                 }
             }
         }
