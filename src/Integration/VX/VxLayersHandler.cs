@@ -877,7 +877,7 @@ namespace PeldeVex.Integration.VX
                 {
                     // For nodes, the matching imported shape is removed first, looked up by the
                     // uid of the node's imported shape.
-                    RemoveOriginalNode(entity, shape.Uid);
+                    RemoveOriginalNode(entity);
                     shape.Delete();
                 }
                 // The link is always cleared, even when no shape existed, so a later update
@@ -888,7 +888,7 @@ namespace PeldeVex.Integration.VX
             _tatukViewer.InvalidateWholeMap();
         }
 
-        private void RemoveOriginalNode(IGisObject entity, long shapeUid)
+        private void RemoveOriginalNode(IGisObject entity)
         {
             if (entity.EntityType == EntityType.Node)
             {
@@ -896,7 +896,7 @@ namespace PeldeVex.Integration.VX
                 if (node != null)
                 {
                     // The imported layer is searched by the uid of the node's imported shape.
-                    var importedShape = node.ExternalImportedItem as TGIS_Shape;
+                    var importedShape = node.ExternalImportedItem;
                     var originalShape = importedShape == null ? null : ManholeOriginalLayer.GetShape(importedShape.Uid);
                     if (originalShape != null && !originalShape.IsDeleted)
                     {
