@@ -314,9 +314,12 @@ namespace PeldeVex.Tests
             try
             {
                 _app.Run(() => _app.Viewer.GISViewer.Add(layer));
-                // DDMS_VALIDATE (on the DDMS tab, off without the DDMSCleanup module): saves, validates, zips.
+                // DDMS_VALIDATE (on the DDMS tab, off without the DDMSCleanup module) saves and validates only.
                 _app.Run(() => Ddms.ToolClick("DDMS_VALIDATE"));
                 string zip = Path.Combine(dir, "SCH42.zip");
+                Assert.False(File.Exists(zip));
+                // DDMS_CLEANUP_EXPORT validates and zips.
+                _app.Run(() => Ddms.ToolClick("DDMS_CLEANUP_EXPORT"));
                 Assert.True(File.Exists(zip));
                 string entries = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(zip));
                 Assert.All(new[] { "Point_Assets.shp", "Point_Assets.shx", "Point_Assets.dbf" }, n => Assert.Contains(n, entries));

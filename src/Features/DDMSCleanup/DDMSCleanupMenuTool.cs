@@ -174,13 +174,13 @@ namespace PeldeVex.Features.DDMSCleanup
                     ToggleCatchmentLayer();
                     break;
                 case "DDMS_CLEANUP_EXPORT":
-                    Validate();
+                    ValidateAndExportToDdms();
                     break;
                 case "DDMS_LINK_DATA":
                     LinkData();
                     break;
                 case "DDMS_VALIDATE":
-                    ValidateAndExportToDdms();
+                    Validate();
                     break;
                 default:
                     return false;
