@@ -408,7 +408,7 @@ namespace PeldeVex.FormServices
             for (int i = 0; i < linkedData.Rows.Count; i++)
             {
                 // Apostrophes are doubled so the value is valid inside the quoted filter.
-                var primaryValue = Convert.ToString(linkedData.Rows[i][dataMapping.PrimaryField]).Replace("'", "''");
+                var primaryValue = Convert.ToString(linkedData.Rows[i][dataMapping.LinkedField]).Replace("'", "''");
                 var shape = layer.FindFirst(
                     TGIS_Utils.GisWholeWorld(),
                     $"\"{dataMapping.PrimaryField}\" = '{primaryValue}'");

@@ -46,11 +46,11 @@ namespace PeldeVex.Features.LinkData
             if (string.IsNullOrEmpty(additionalLookupValue))
             {
                 // Link must be set before any update; a null cell in the key column never matches.
-                DataProvider.Data.AsEnumerable().FirstOrDefault(r => string.Equals(r.Field<string>(Link.PrimaryField), lookupFieldValue))?.SetField(fieldName, newValue);
+                DataProvider.Data.AsEnumerable().FirstOrDefault(r => string.Equals(r.Field<string>(Link.LinkedField), lookupFieldValue))?.SetField(fieldName, newValue);
             }
             else
             {
-                DataProvider.Data.AsEnumerable().FirstOrDefault(r => string.Equals(r.Field<string>(Link.PrimaryField), lookupFieldValue) && string.Equals(r.Field<string>(Link.AdditionalPrimaryField), additionalLookupValue))?.SetField(fieldName, newValue);
+                DataProvider.Data.AsEnumerable().FirstOrDefault(r => string.Equals(r.Field<string>(Link.LinkedField), lookupFieldValue) && string.Equals(r.Field<string>(Link.LinkedAdditionalField), additionalLookupValue))?.SetField(fieldName, newValue);
             }
         }
     }

@@ -77,7 +77,7 @@ namespace PeldeVex.Features.LinkData.DataProviders
                     connection.Open();
                     foreach (var change in changes)
                     {
-                        var additionalField = change.Link.AdditionalPrimaryField;
+                        var additionalField = change.Link.LinkedAdditionalField;
                         var additionalValue = change.AdditionalLookupValue;
 
                         var linkedField = change.Link.LinkedField;
