@@ -409,6 +409,12 @@ namespace PeldeVex.Tests
                 _app.Dialog<PeldeVex.Forms.Themes.LoadThemesForAllDialog>(f => { ((ListBox)Get(f, "lbxThemes")).SelectedItem = name; ((Button)Get(f, "btnOk")).PerformClick(); });
                 WaitClosed<PeldeVex.Forms.Themes.LoadThemesForAllDialog>();
                 Assert.Equal(5, Blue());
+
+                // Saving for all again under that package's name asks before it overwrites the package.
+                _app.Form.BeginInvoke(new Action(((ToolStripMenuItem)Get(_app.Form, "saveThemeForAllToolStripMenuItem")).PerformClick));
+                _app.Dialog<PeldeVex.Forms.Themes.SaveThemesForAllDialog>(f => { ((TextBox)Get(f, "tbxThemeName")).Text = name; f.BeginInvoke(new Action(((Button)Get(f, "btnSave")).PerformClick)); });
+                Assert.Contains("already exists", _app.Answer(DialogResult.Yes));
+                _app.Answer();
             }
             finally
             {

@@ -136,7 +136,7 @@ namespace PeldeVex.Forms.Themes
 
         private bool ValidateProvidedName()
         {
-            var validationResult = ThemeManager.ValidateThemeNameForSave(tbxThemeName.Text, string.Empty);
+            var validationResult = ThemeManager.ValidateThemeNameForSave(tbxThemeName.Text, string.Empty, package: true);
             //not valid, can't proceed
             if(!validationResult.Valid)
             {

@@ -49,9 +49,10 @@ namespace PeldeVex.Forms.Themes
 
         /// <summary>
         /// The checks run in a fixed order: empty, same as old, characters, existing. An empty name
-        /// is the only error that skips the character check.
+        /// is the only error that skips the character check. With package set, the name is checked
+        /// against the theme packages instead of the single themes.
         /// </summary>
-        public static ThemeNameValidationResult ValidateThemeNameForSave(string newName, string oldName = "")
+        public static ThemeNameValidationResult ValidateThemeNameForSave(string newName, string oldName = "", bool package = false)
         {
             //Empty name
             if (string.IsNullOrWhiteSpace(newName))
@@ -81,7 +82,7 @@ namespace PeldeVex.Forms.Themes
             }
 
             //Theme already exists
-            if (GetThemes().Any(x => x == newName))
+            if ((package ? GetThemesPackage() : GetThemes()).Any(x => x == newName))
             {
                 return new ThemeNameValidationResult(true, warning: CDLAB.Core.Translation.Txt(CLASS_NAME,"MessageOverwritteTheme", "Saved theme with this name already exists. It will be overwritten."));
             }
