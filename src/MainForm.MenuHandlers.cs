@@ -167,10 +167,10 @@ namespace PeldeVex {
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void ThreeD_Click(object sender, EventArgs e) {
       if (menu3D.Checked == true) {
-        statusMode.Text = "2D Mode";
+        statusMode.Text = "3D Mode";
       }
       else {
-        statusMode.Text = "3D Mode";
+        statusMode.Text = "2D Mode";
       }
 
       // View3D follows the menu's Checked state as it stands when this handler runs.
