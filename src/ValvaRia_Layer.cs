@@ -1627,7 +1627,7 @@ namespace PeldeVex {
         /// </summary>
         internal void ClearLayers() {
             m_GISViewer.Items.RemoveAll( layer => !VxLayersHandler.IsWinCanLayer( layer as TGIS_Layer ) );
-            if ( VxLayersHandler.IsWinCanLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
+            if ( !VxLayersHandler.IsWinCanLayer( m_MAPVXGisViewer.SelectionLayer ) ) {
                m_MAPVXGisViewer.SelectionLayer = null;
             }
         }
