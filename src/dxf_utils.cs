@@ -650,6 +650,7 @@ namespace PeldeVex
             // ByBlock colour, as for the symbol fills, leaves the colour to the block that holds
             // the hatch.
             result.Color = EntityColor.ByBlock;
+            result.Layer = p_layer;
             return result;
         }
 
