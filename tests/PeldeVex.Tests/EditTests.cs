@@ -194,6 +194,9 @@ namespace PeldeVex.Tests
             _app.Run(() => _app.Viewer.Selection.Select(_layer.FindFirst()));
             _app.Click("DELETE_SELECTION");
             Assert.Equal(40, Shapes().Single().GetPoint(0, 0).X, 0);
+            // Undo brings it back.
+            _app.Click("UNDO");
+            Assert.Equal(2, Shapes().Length);
         }
 
         [Fact]

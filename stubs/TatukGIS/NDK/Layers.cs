@@ -362,7 +362,8 @@ namespace TatukGIS.NDK
         public TGIS_Shape GetShape(long _uid)
         {
             Open();
-            return FItems.FirstOrDefault(s => s.Uid == _uid && !s.IsDeleted);
+            // A deleted shape is still found, so its IsDeleted flag can be read and cleared.
+            return FItems.FirstOrDefault(s => s.Uid == _uid);
         }
 
         public void Delete(long _uid) => GetShape(_uid)?.Delete();

@@ -60,7 +60,8 @@ namespace PeldeVex.Features.ReversibleCommands.LayerShapeCommands
         }
 
         /// <summary>
-        /// Undo does not rebuild the shapes; it reselects them by uid on the layer.
+        /// Undo does not rebuild the shapes; it finds them by uid on the layer, where
+        /// ClearSelectionAndSelect marks them not deleted and selects them.
         /// </summary>
         private bool UndoCommand()
         {
