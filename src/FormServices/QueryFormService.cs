@@ -110,12 +110,12 @@ namespace PeldeVex.FormServices
         /// </summary>
         public static QueryItem ParseLine(string line, List<FieldItem> queryFields, Dictionary<string,string> queryOperators)
         {
+            line = line.Trim();
+
             if (line.Length < 1)
             {
                 return null;
             }
-
-            line = line.Trim();
 
             string fieldCode = string.Empty;
             int index = 0;

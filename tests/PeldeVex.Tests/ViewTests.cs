@@ -361,6 +361,11 @@ namespace PeldeVex.Tests
                     f.Close();
                 });
                 Assert.Equal(new[] { "b", "c" }, Selected(layer));
+
+                // The dialog opens with the last query of the settings, also with a blank part between two operators.
+                _app.Run(() => _app.Viewer.Settings["LastSelectByAttributesQuery"] = "VAL > 1 and   or VAL < 0");
+                _app.Click("SELECT_BY_ATTRIBUTE");
+                _app.Dialog<PeldeVex.Forms.Filter.QueryForm>(f => f.Close());
             }
             finally { Remove(layer); }
         }
