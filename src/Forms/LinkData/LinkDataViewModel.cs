@@ -48,6 +48,13 @@ namespace PeldeVex.Forms.LinkData
                 if (!string.IsNullOrEmpty(SelectedPath))
                 {
                     ParseExternalColumns();
+                    // The reload drops the stored mapping, so it is linked again and its choices
+                    // are shown in place of the default name matches.
+                    gisDataLinker.LinkFields(_layer.Caption, linkedFields);
+                    LinkedFields[0].SelectedLayerField = linkedFields.PrimaryField;
+                    LinkedFields[0].SelectedLinkedField = linkedFields.LinkedField;
+                    LinkedFields[1].SelectedLayerField = linkedFields.AdditionalPrimaryField;
+                    LinkedFields[1].SelectedLinkedField = linkedFields.LinkedAdditionalField;
                 }
             }
         }
