@@ -130,6 +130,12 @@ namespace PeldeVex.Forms
                     double dbl;
                     if (m_FieldValueString != null)
                     {
+                        // A date field takes the text, typed or read from the named field, as a
+                        // date when it parses as one.
+                        if (m_Fieldtype == TGIS_FieldType.Date && DateTime.TryParse(p_applyfield ? p_shape.GetField(m_FieldValueString).ToString() : m_FieldValueString, out DateTime date))
+                        {
+                            return date;
+                        }
                         if (p_applyfield)
                         {
                             // The named field is read per shape and parsed as a double; a value
@@ -145,8 +151,7 @@ namespace PeldeVex.Forms
                         }
                         else
                         {
-                            // Date fields are also parsed as a number here; typed text that does
-                            // not parse gives 0.
+                            // Typed text that does not parse gives 0.
                             if (double.TryParse(m_FieldValueString, out dbl))
                             {
                                 return dbl;

@@ -165,6 +165,18 @@ namespace PeldeVex.Tests
                     Assert.Equal("a_1", layer.GetShape(1).GetField("NAME"));
                     Assert.Equal("b_2", layer.GetShape(2).GetField("NAME"));
                 });
+
+                // A typed date goes into a date field as that date.
+                _app.Run(() => layer.AddField("SEEN", TGIS_FieldType.Date, 8, 0));
+                _app.Click("LAYER_BULK_UPDATE_FIELD");
+                _app.Dialog<BulkUpdateForm>(f =>
+                {
+                    Field<ComboBox>(f, "comboBox1").Text = "SEEN";
+                    Field<TextBox>(f, "textBox1").Text = "2024-05-01";
+                    Field<Button>(f, "btnOk").PerformClick();
+                });
+                Closed<BulkUpdateForm>();
+                _app.Run(() => Assert.Equal(new DateTime(2024, 5, 1), layer.GetShape(2).GetField("SEEN")));
             }
             finally { Close(layer); }
         }
