@@ -73,11 +73,19 @@ namespace PeldeVex.Integration.GeoDatabase
             dbs.ForEach(delegate(string db)
             {
                 recordSet = new Recordset();
-                // Closing brackets are doubled so the name stays inside the bracket quoting.
-                recordSet.Open("SELECT IIF (EXISTS (SELECT * FROM [" + db.Replace("]", "]]") +
-                               "].INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'GDB_Items'), 1, 0)", connection,
-                    CursorTypeEnum.adOpenUnspecified,
-                    LockTypeEnum.adLockUnspecified);
+                try
+                {
+                    // Closing brackets are doubled so the name stays inside the bracket quoting.
+                    recordSet.Open("SELECT IIF (EXISTS (SELECT * FROM [" + db.Replace("]", "]]") +
+                                   "].INFORMATION_SCHEMA.TABLES WHERE TABLE_NAME = 'GDB_Items'), 1, 0)", connection,
+                        CursorTypeEnum.adOpenUnspecified,
+                        LockTypeEnum.adLockUnspecified);
+                }
+                catch (System.Runtime.InteropServices.COMException)
+                {
+                    // A database the login cannot open, or one that is offline, is skipped.
+                    return;
+                }
 
                 // A database counts as a geodatabase only when it holds a GDB_Items table.
                 if (recordSet.Fields[0].Value == 1)
