@@ -1450,7 +1450,7 @@ namespace PeldeVex {
                 scope = "GIS_SELECTED=true";
             }
 
-            switch (Path.GetExtension(filename)) {
+            switch (Path.GetExtension(filename).ToLowerInvariant()) {
                 case ".shp":
                     // A VX layer exported to SHP without a mapping layer goes through the service
                     // that knows the VX fields, and returns early.
@@ -1489,6 +1489,9 @@ namespace PeldeVex {
                 case ".json":
                     exportLayer = new TGIS_LayerJSON();
                     break;
+                default:
+                    MessageBox.Show(Translation.Txt(CLASS_NAME, "FailedToExport", "Failed to export. Invalid path or export file is already in use"));
+                    return;
             }
 
             exportLayer.Path = filename;

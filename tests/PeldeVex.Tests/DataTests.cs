@@ -228,21 +228,27 @@ namespace PeldeVex.Tests
                 Assert.Equal("b", back.GetShape(2).GetField("NAME"));
                 Assert.Equal(2, back.GetShape(2).GetNumPoints());
                 Assert.Equal(3, File.ReadAllLines(Path.Combine(dir, "out.csv")).Length);
+
+                // An upper-case extension is a shapefile all the same (the stand-in writes its files in lower case).
+                Export(dir, "upper.SHP");
+                back = new TGIS_LayerSHP { Path = Path.Combine(dir, "upper.shp") };
+                back.Open();
+                Assert.Equal("b", back.GetShape(2).GetField("NAME"));
             }
             finally { Close(layer); }
         }
 
         // Home > Export of the current layer, OK in the export dialog, to out.shp and then to out.csv in the folder.
-        private void Export(string dir)
+        private void Export(string dir, params string[] names)
         {
-            foreach (string ext in new[] { ".shp", ".csv" })
+            foreach (string name in names.Length > 0 ? names : new[] { "out.shp", "out.csv" })
             {
-                string target = Path.Combine(dir, "out" + ext);
+                string target = Path.Combine(dir, name);
                 _app.Click("EXPORT_LAYER");
                 _app.Dialog<LayerExportForm>(f => f.BeginInvoke(new Action(Field<Button>(f, "btnOk").PerformClick)));
                 _app.FileDialog(target);
                 Closed<LayerExportForm>();
-                Assert.True(File.Exists(target), target);
+                Assert.True(Directory.GetFiles(dir).Any(f => string.Equals(f, target, StringComparison.OrdinalIgnoreCase)), target);
             }
         }
 
