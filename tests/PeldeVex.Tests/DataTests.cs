@@ -150,16 +150,21 @@ namespace PeldeVex.Tests
         public void BulkUpdateJoinsFieldsAndTextIntoAField()
         {
             var layer = Open(MakePoints(NewDir(), "a", "b"));
-            try
+            // Bulk update (LAYER_BULK_UPDATE_FIELD) of the current layer: the field and the value typed, then OK.
+            void BulkUpdate(string field, string value)
             {
                 _app.Click("LAYER_BULK_UPDATE_FIELD");
                 _app.Dialog<BulkUpdateForm>(f =>
                 {
-                    Field<ComboBox>(f, "comboBox1").Text = "NAME";
-                    Field<TextBox>(f, "textBox1").Text = "NAME+\"_\"+NO";
+                    Field<ComboBox>(f, "comboBox1").Text = field;
+                    Field<TextBox>(f, "textBox1").Text = value;
                     Field<Button>(f, "btnOk").PerformClick();
                 });
                 Closed<BulkUpdateForm>();
+            }
+            try
+            {
+                BulkUpdate("NAME", "NAME+\"_\"+NO");
                 _app.Run(() =>
                 {
                     Assert.Equal("a_1", layer.GetShape(1).GetField("NAME"));
@@ -168,14 +173,7 @@ namespace PeldeVex.Tests
 
                 // A typed date goes into a date field as that date.
                 _app.Run(() => layer.AddField("SEEN", TGIS_FieldType.Date, 8, 0));
-                _app.Click("LAYER_BULK_UPDATE_FIELD");
-                _app.Dialog<BulkUpdateForm>(f =>
-                {
-                    Field<ComboBox>(f, "comboBox1").Text = "SEEN";
-                    Field<TextBox>(f, "textBox1").Text = "2024-05-01";
-                    Field<Button>(f, "btnOk").PerformClick();
-                });
-                Closed<BulkUpdateForm>();
+                BulkUpdate("SEEN", "2024-05-01");
                 _app.Run(() => Assert.Equal(new DateTime(2024, 5, 1), layer.GetShape(2).GetField("SEEN")));
             }
             finally { Close(layer); }
